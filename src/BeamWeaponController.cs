@@ -1,0 +1,47 @@
+using UnityEngine;
+public class BeamWeaponController : MonoBehaviour {
+	public BeamWeapon[] beamWeapons;
+	public Animator anim;
+	public int stage;
+	
+	public ShipSkill skill;
+	
+	public void Awake () {
+		if (skill!=null){
+			skill.levelUpFunc = LevelUp;
+			skill.openFunc = Open;
+			skill.rebornFunc = Reborn;
+		}
+	}
+	
+	public void Start () {
+	}
+	
+	public void Update () {
+	}
+	
+	public void Fire () {
+		anim.Play("Ship6Attack");
+	}
+	
+	public void Reborn () {
+		gameObject.SetActive(true);
+	}
+	
+	public void Finish () {
+		// Playing an empty state name is used to leave the attack animation.
+		anim.Play(string.Empty);
+		stage = 0;
+	}
+	
+	public void Open () {
+		// The skill charge is spent only while idle, so a second Open during an attack costs
+		// nothing.
+		if (stage==0 && skill.Fire ()) {
+			this.Fire();
+		}
+	}
+	
+	public void LevelUp () {
+	}
+}
