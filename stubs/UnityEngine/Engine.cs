@@ -31,6 +31,14 @@ namespace UnityEngine
 
 		public static void NextFrame(Action a) => nextFrame.Add(a);
 
+		// Makes go a prefab: kept inactive (no messages, not found, no physics) while Instantiate gives active copies.
+		public static GameObject MakePrefab(GameObject go)
+		{
+			go.prefab = true;
+			go.SetActive(false);
+			return go;
+		}
+
 		public static void SetMouse(Vector3 screenPos) => Input.mouse = screenPos;
 		public static void MouseDown() => Input.pendDown = true;
 		public static void MouseUp() => Input.pendUp = true;

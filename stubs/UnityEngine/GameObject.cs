@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> comps = new List<Component>();
 		internal Transform _transform;
-		internal bool _active = true;
+		internal bool _active = true, prefab;
 		public string tag = "Untagged";
 		public int layer;
 

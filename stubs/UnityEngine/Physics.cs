@@ -137,15 +137,15 @@ namespace UnityEngine
 					if (cc <= 0 || disc < 0) continue;
 					t = -b - (float)Math.Sqrt(disc);
 				}
-				else
+				else if (radius <= 0)
 				{
 					Quaternion inv = Quaternion.Inverse(r);
-					Vector3 lo = inv * (o - cen), ld = inv * dir, he = h + new Vector3(radius, radius, radius);
+					Vector3 lo = inv * (o - cen), ld = inv * dir;
 					float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 					bool miss = false;
 					for (int i = 0; i < 3 && !miss; i++)
 					{
-						float oi = i == 0 ? lo.x : i == 1 ? lo.y : lo.z, di = i == 0 ? ld.x : i == 1 ? ld.y : ld.z, hi = i == 0 ? he.x : i == 1 ? he.y : he.z;
+						float oi = i == 0 ? lo.x : i == 1 ? lo.y : lo.z, di = i == 0 ? ld.x : i == 1 ? ld.y : ld.z, hi = i == 0 ? h.x : i == 1 ? h.y : h.z;
 						if (Math.Abs(di) < 1e-8f) { miss = oi < -hi || oi > hi; continue; }
 						float t1 = (-hi - oi) / di, t2 = (hi - oi) / di;
 						if (t1 > t2) (t1, t2) = (t2, t1);
@@ -155,6 +155,22 @@ namespace UnityEngine
 					}
 					if (miss || tmin < 0) continue;
 					t = tmin;
+				}
+				else
+				{
+					// distance from the moving centre to the box is convex in t: find its minimum, then the first touch
+					float Gap(float u) { Vector3 q = o + dir * u; return (c.ClosestPoint(q, cen, r, h) - q).magnitude; }
+					if (Gap(0) <= radius) continue;
+					float lo = 0, hi = Math.Min(distance, 1e6f);
+					for (int i = 0; i < 80; i++)
+					{
+						float m1 = lo + (hi - lo) / 3, m2 = hi - (hi - lo) / 3;
+						if (Gap(m1) < Gap(m2)) hi = m2; else lo = m1;
+					}
+					if (Gap(lo) > radius) continue;
+					float a = 0, b = lo;
+					for (int i = 0; i < 60; i++) { float m = (a + b) / 2; if (Gap(m) <= radius) b = m; else a = m; }
+					t = b;
 				}
 				if (t < 0 || t > distance) continue;
 				Vector3 at = o + dir * t, p = c.ClosestPoint(at, cen, r, h);

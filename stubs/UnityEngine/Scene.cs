@@ -97,7 +97,7 @@ namespace UnityEngine
 			var pairs = new List<(Component src, Component dst)>();
 			foreach (var s in nodes)
 			{
-				var d = new GameObject(s == root ? s.name + "(Clone)" : s.name, true) { tag = s.tag, layer = s.layer, _active = s._active };
+				var d = new GameObject(s == root ? s.name + "(Clone)" : s.name, true) { tag = s.tag, layer = s.layer, _active = s._active || (s == root && s.prefab) };
 				map[s] = d;
 				foreach (var c in s.comps)
 				{
@@ -211,7 +211,7 @@ namespace UnityEngine
 		static Component Existing(Type t, Component owner, Dictionary<Component, Component> createdBy)
 		{
 			foreach (var go in objects)
-				if (go._transform._parent == null)
+				if (go._transform._parent == null && !go.prefab)
 					foreach (var c in go.comps)
 						if (t.IsInstanceOfType(c)) return c;
 			for (var c = owner; c != null; c = createdBy.TryGetValue(c, out var up) ? up : null)
