@@ -24,7 +24,7 @@ public static class AdColony
 		return true;
 	}
 
-	// A rewarded video: it starts on the next frame, ends on the one after, then reports its reward.
+	// A rewarded video: it starts on the next frame, ends on the one after, then reports its reward (1 "reward").
 	public static void ShowV4VC(bool popup, string zoneId)
 	{
 		Play(zoneId, true);
@@ -43,7 +43,7 @@ public static class AdColony
 			Engine.NextFrame(() => {
 				OnVideoFinished?.Invoke(true);
 				if (rewarded)
-					OnV4VCResult?.Invoke(true, zoneId, 1);
+					OnV4VCResult?.Invoke(true, "reward", 1);
 			});
 		});
 	}
