@@ -479,7 +479,7 @@ public class GameManager : MonoBehaviour {
 
 		_product.SetProduct(new Hashtable(){
 			{"type","iapcookies"},
-			{"cookies","5"},
+			{"cookies",5},
 			{"productname","立即补满"},
 			{"price","1"},
 			{"productid",_idJson},

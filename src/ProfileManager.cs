@@ -375,12 +375,12 @@ public class ProfileManager : MonoBehaviour
 		{
 			return;
 		}
-		if (XmlSaver.hasFile(dataFileName))
+		if (XmlSaver.hasFile(GetDataPath() + "/" + dataFileName))
 		{
 			string dataStr;
 			try
 			{
-				dataStr = XmlSaver.LoadXML(dataFileName);
+				dataStr = XmlSaver.LoadXML(GetDataPath() + "/" + dataFileName);
 			}
 			catch (Exception ex)
 			{

@@ -55,7 +55,7 @@ public class StatsMenu : MonoBehaviour {
             // Only minutes and seconds are shown, so a wait of an hour or more shows without its
             // hours.
             timeToGo = Database.Instance().player.nextRechargeTime - DateTime.Now;
-            if (Database.Instance().player.stamina < StaminaManager.Instance().maxStamina)
+            if (Database.Instance().player.GetStamina() < StaminaManager.Instance().maxStamina)
                 textStats.text = "Count Down: " + string.Format("{0}:{1:D2}", timeToGo.Minutes, timeToGo.Seconds);
             else
                 textStats.text = "Max Stamina";

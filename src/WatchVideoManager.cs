@@ -240,17 +240,17 @@ public class WatchVideoManager : MonoBehaviour
 		{
 			if (self.VideoLoaded(placement) && !self.isOverLimited(placement))
 			{
-				return FreeButtonStatus.Available;
+				return FreeButtonStatus.show;
 			}
 			else
 			{
 				self.CacheVideo();
-				return FreeButtonStatus.Loading;
+				return FreeButtonStatus.gray;
 			}
 		}
 		else
 		{
-			return FreeButtonStatus.Unavailable;
+			return FreeButtonStatus.hide;
 		}
 	}
 	
