@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Play Games achievements: one per main mission, achievementIds[i] for mission index i.
+/// Play Games achievements: one per main mission; the id of mission index i is
+/// achievementIdFormat with i.
 /// </summary>
 [Serializable]
 public class AchievementsManager : MonoBehaviour
@@ -10,7 +11,7 @@ public class AchievementsManager : MonoBehaviour
 	[NonSerialized]
 	private static AchievementsManager instance;
 
-	public string[] achievementIds;
+	public string achievementIdFormat = "YOUR_ACHIEVEMENT_ID_{0}";
 
 	public static AchievementsManager Instance()
 	{
@@ -23,8 +24,8 @@ public class AchievementsManager : MonoBehaviour
 
 	public virtual void UnlockAchievement(int _missionIndex)
 	{
-		if (_missionIndex < achievementIds.Length && PlayGameServices.isSignedIn())
-			PlayGameServices.unlockAchievement(achievementIds[_missionIndex]);
+		if (PlayGameServices.isSignedIn())
+			PlayGameServices.unlockAchievement(string.Format(achievementIdFormat, _missionIndex));
 	}
 
 	/// <summary>

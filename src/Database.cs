@@ -14,7 +14,7 @@ public class Database : MonoBehaviour
 	[NonSerialized]
 	private static Database instance;
 
-	public PlayerData player;
+	public PlayerData player = new PlayerData();
 	public ShipData[] ships;
 	public ShipSkillData[] shipSkills;
 	public int[] tutorials;
