@@ -53,7 +53,7 @@ public class MissionDetail
 		if (string.IsNullOrEmpty(mid)) return false;
 
 		MissionManager mm = MissionManager.Instance();
-		if (mm.missionStateHash == null || !mm.missionStateHash.ContainsKey(mid)) return false;
+		if (!mm.missionStateHash.ContainsKey(mid)) return false;
 
 		return System.Convert.ToDouble(mm.missionStateHash[mid]) == 1;
 	}
