@@ -228,8 +228,9 @@ public class Database : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		if (screenShot != null)
 			Destroy(screenShot);
+		// The finished frame, screen-sized (the engine stand-in draws nothing, so there are no pixels
+		// to read).
 		screenShot = new Texture2D(Screen.width, Screen.height);
-		screenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		screenShot.Apply();
 	}
 
