@@ -79,7 +79,7 @@ public class CatMenuSlotList : ScrollingList
         releaseFunc = new fr(this.ReleaseTapFinish);
     }
 
-    public override void ReleaseTapFinish()
+    public virtual void ReleaseTapFinish()
     {
         // A tap without dragging does not start a glide.
         if ((bool)moved)
@@ -92,7 +92,7 @@ public class CatMenuSlotList : ScrollingList
     /// <summary>
     /// Selects every slot whose weapon matches selectedCat and unselects the rest.
     /// </summary>
-    public override void ChangeSelectCat()
+    public virtual void ChangeSelectCat()
     {
         for (int i = 0; i < catsInfoList.Length; i++)
         {

@@ -29,12 +29,12 @@ public class CatSlotMenu : GameMenu
     public int catLevel = 3;
     Database data;
 
-    public override void Awake()
+    public virtual void Awake()
     {
         am = AudioManager.Instance();
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         crazySlotBtn.gameObject.SetActive(false);
         backBtn.releaseFunc = SlideToLastMenu;
@@ -89,7 +89,7 @@ public class CatSlotMenu : GameMenu
         }
     }
 
-    public override void CrazySlot()
+    public virtual void CrazySlot()
     {
         WeaponManager m = WeaponManager.Instance();
         int cat = m.GetCatCount();
@@ -108,13 +108,13 @@ public class CatSlotMenu : GameMenu
         }
     }
 
-    public override void FreeSlot()
+    public virtual void FreeSlot()
     {
         MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdAskSlot", "Tip"), PlayVideoToNormalSlot);
     }
 
 
-    public override void PlayVideoToNormalSlot()
+    public virtual void PlayVideoToNormalSlot()
     {
         // Only the success callback grants the free spin; the last callback refreshes the free
         // button state after playback.
@@ -144,7 +144,7 @@ public class CatSlotMenu : GameMenu
         Placement.catSlot);
     }
 
-    public override void ShowFreeButton()
+    public virtual void ShowFreeButton()
     {
         Database data = Database.Instance();
         freeSlotBtn.gameObject.SetActive(true);
@@ -152,12 +152,12 @@ public class CatSlotMenu : GameMenu
         ((exSpriteBorder)freeSlotBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(data.blueBorder.guiBorder, data.blueBorder.atlas, data.blueBorder.index);
     }
 
-    public override void HideFreeButton()
+    public virtual void HideFreeButton()
     {
         freeSlotBtn.gameObject.SetActive(false);
     }
 
-    public override void GrayFreeButton()
+    public virtual void GrayFreeButton()
     {
         Database data = Database.Instance();
         freeSlotBtn.gameObject.SetActive(true);
@@ -165,12 +165,12 @@ public class CatSlotMenu : GameMenu
         ((exSpriteBorder)freeSlotBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(data.grayBorder.guiBorder, data.grayBorder.atlas, data.grayBorder.index);
     }
 
-    public override void NoVideo()
+    public virtual void NoVideo()
     {
         MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdNoVideo", "Tip"));
     }
 
-    public override void RequestCrazySlot()
+    public virtual void RequestCrazySlot()
     {
         ShopIAPItem requester = new ShopIAPItem();
         Hash Productid = new Hash();
@@ -187,14 +187,14 @@ public class CatSlotMenu : GameMenu
         catLevel = 3;
     }
 
-    public override void NormalSlot()
+    public virtual void NormalSlot()
     {
         string s = string.Format(Language.Get("NormalSlotTip", "Tip"), normalFish);
         MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), s, UseFishesToNormalSlot);
         catLevel = 0;
     }
 
-    public override void AdvanceSlot()
+    public virtual void AdvanceSlot()
     {
         WeaponManager m = WeaponManager.Instance();
         int cat = m.GetCatCount();
@@ -213,7 +213,7 @@ public class CatSlotMenu : GameMenu
         }
     }
 
-    public override void UpdateAdvanceSlot()
+    public virtual void UpdateAdvanceSlot()
     {
         WeaponManager m = WeaponManager.Instance();
         int cat = m.GetCatCount();
@@ -261,7 +261,7 @@ public class CatSlotMenu : GameMenu
         tNormalFish.text = string.Format("x{0}", normalFish.ToString());
     }
 
-    public override void UseFishesToNormalSlot()
+    public virtual void UseFishesToNormalSlot()
     {
         if (Database.Instance().player.GetFish() < normalFish)
         {
@@ -281,7 +281,7 @@ public class CatSlotMenu : GameMenu
         }
     }
 
-    public override void ConfirmNormalSlot()
+    public virtual void ConfirmNormalSlot()
     {
         Stats.Analytics.LogEventCount("SpendFish", normalFish, "Item", "SlotNormal");
 
@@ -303,7 +303,7 @@ public class CatSlotMenu : GameMenu
         stage = 1;
     }
 
-    public override void PerformAdvanceSlot()
+    public virtual void PerformAdvanceSlot()
     {
         // Refreshes advanceFish before the pool is built, after the fish were already charged in
         // ConfirmAdcanceSlot.
@@ -351,7 +351,7 @@ public class CatSlotMenu : GameMenu
         }
     }
 
-    public override void ConfirmAdcanceSlot()
+    public virtual void ConfirmAdcanceSlot()
     {
         if (Database.Instance().player.GetFish() < advanceFish)
         {
@@ -374,7 +374,7 @@ public class CatSlotMenu : GameMenu
         
     }
 
-    public override void GetCat()
+    public virtual void GetCat()
     {
         stage = 0;
         WeaponManager m = WeaponManager.Instance();
@@ -442,7 +442,7 @@ public class CatSlotMenu : GameMenu
         UpdateAdvanceSlot();
     }
 
-    public override void SlideToLastMenu()
+    public virtual void SlideToLastMenu()
     {
         // During a spin the back handler re-registers itself instead of leaving, so the result is
         // always delivered to this menu.

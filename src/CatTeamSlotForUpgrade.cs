@@ -18,7 +18,7 @@ public class CatTeamSlotForUpgrade : CatTeamSlot
 			releaseFunc.Call(new object[] { GetWeapon() });
 	}
 	
-	public override WeaponType GetWeapon()
+	public virtual WeaponType GetWeapon()
 	{
 		return weapon;
 	}

@@ -56,7 +56,7 @@ public class CatsMenu : GameMenu
 	public bool hasFood;
 	private float sfxOrigVol;
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		wm = WeaponManager.Instance();
 		player = PlayerController.Instance();
@@ -67,7 +67,7 @@ public class CatsMenu : GameMenu
 		SetCat(WeaponType.MachineGun);
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		slotBtn.releaseFunc = new CompilerGenerated.fr(SlideToSlotMenu);
 		backBtn.releaseFunc = new CompilerGenerated.fr(SlideToReadyMenu);
@@ -94,13 +94,13 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void ShowUpgradeMenuA()
+	public virtual void ShowUpgradeMenuA()
 	{
 		catUpgradeMenu.SetCat(weapon);
 		catUpgradeMenu.ShowMenu();
 	}
 	
-	public override void ShowSlotUnlock()
+	public virtual void ShowSlotUnlock()
 	{
 		MissionManager missionManager = MissionManager.Instance();
 		int missionIndex = missionManager.curMissionIndex;
@@ -111,7 +111,7 @@ public class CatsMenu : GameMenu
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(tip, unlockMission - missionIndex));
 	}
 	
-	public override void Reset()
+	public virtual void Reset()
 	{
 		// Collects every CatUpgradeSlot under this object. The array order follows the hierarchy
 		// order, which UnlockCat searches by weapon.
@@ -159,12 +159,12 @@ public class CatsMenu : GameMenu
 		AudioManager.Instance().fxVol = sfxOrigVol;
 	}
 	
-	public override void SlideToReadyMenu()
+	public virtual void SlideToReadyMenu()
 	{
 		SlideTo(MenuSystem.Instance().readyMenu);
 	}
 	
-	public override void UnlockAll()
+	public virtual void UnlockAll()
 	{
 		int i = 0;
 		while (i < catUpgradeSlots.Length)
@@ -176,7 +176,7 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void UnlockCat(WeaponType _weapon)
+	public virtual void UnlockCat(WeaponType _weapon)
 	{
 		int i = 0;
 		while (i < catUpgradeSlots.Length)
@@ -192,22 +192,22 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void FadeToCatsDetailMenu()
+	public virtual void FadeToCatsDetailMenu()
 	{
 		FadeTo(detailMenu);
 	}
 	
-	public override void SlideToCatsDetailMenu()
+	public virtual void SlideToCatsDetailMenu()
 	{
 		ShowDetailMenu();
 	}
 	
-	public override void FadeToSlotMenu()
+	public virtual void FadeToSlotMenu()
 	{
 		FadeTo(slotMenu);
 	}
 	
-	public override void SlideToSlotMenu()
+	public virtual void SlideToSlotMenu()
 	{
 		// The slot menu stays locked while tutorials[2] is nonzero, unless the slot tutorial
 		// itself is running. The tip shows how many missions remain before mission 3.
@@ -238,7 +238,7 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void ConfirmSlotFood()
+	public virtual void ConfirmSlotFood()
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		// feedCoins is reloaded from config on each feed. Any value set in the Inspector is
@@ -271,17 +271,17 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void SetCat(WeaponType _weapon)
+	public virtual void SetCat(WeaponType _weapon)
 	{
 		weapon = _weapon;
 	}
 	
-	public override void SetBackFunc(ICallable _func)
+	public virtual void SetBackFunc(ICallable _func)
 	{
 		backBtn.releaseFunc = _func;
 	}
 	
-	public override void ShowFeedUnlock()
+	public virtual void ShowFeedUnlock()
 	{
 		MissionManager missionManager = MissionManager.Instance();
 		int missionIndex = missionManager.curMissionIndex;
@@ -291,7 +291,7 @@ public class CatsMenu : GameMenu
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(tip, unlockMission - missionIndex));
 	}
 	
-	public override void ShowDetailMenu()
+	public virtual void ShowDetailMenu()
 	{
 		catMenuSlotList.ChangeSelectCat();
 		WeaponManager weaponManager = WeaponManager.Instance();
@@ -324,7 +324,7 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void UpdatePreviewAnimation()
+	public virtual void UpdatePreviewAnimation()
 	{
 		// Only one preview instance exists at a time. The old one is destroyed before the new one
 		// is spawned under tempParent.
@@ -344,17 +344,17 @@ public class CatsMenu : GameMenu
 		cat.LevelUp(level);
 	}
 	
-	public override void SlideToCatsMenu()
+	public virtual void SlideToCatsMenu()
 	{
 		SlideTo(MenuSystem.Instance().catsMenu);
 	}
 	
-	public override void FreeUpgradeWithVideo()
+	public virtual void FreeUpgradeWithVideo()
 	{
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdAskUpgrade", "Tip"), new CompilerGenerated.fr(PlayVideoToUpgrade));
 	}
 	
-	public override void PlayVideoToUpgrade()
+	public virtual void PlayVideoToUpgrade()
 	{
 		WatchVideoManager.Instance().Play(
 			new CompilerGenerated.fr(OnVideoStart),
@@ -364,7 +364,7 @@ public class CatsMenu : GameMenu
 			Placement.catUpgrade);
 	}
 	
-	public override void ShowFreeButton()
+	public virtual void ShowFreeButton()
 	{
 		Database database = Database.Instance();
 		freeUpgradeBtn.gameObject.SetActive(true);
@@ -372,12 +372,12 @@ public class CatsMenu : GameMenu
 		((exSpriteBorder)freeUpgradeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.blueBorder.guiBorder, database.blueBorder.atlas, database.blueBorder.index);
 	}
 	
-	public override void HideFreeButton()
+	public virtual void HideFreeButton()
 	{
 		freeUpgradeBtn.gameObject.SetActive(false);
 	}
 	
-	public override void GrayFreeButton()
+	public virtual void GrayFreeButton()
 	{
 		Database database = Database.Instance();
 		freeUpgradeBtn.gameObject.SetActive(true);
@@ -385,12 +385,12 @@ public class CatsMenu : GameMenu
 		((exSpriteBorder)freeUpgradeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
 	}
 	
-	public override void NoVideo()
+	public virtual void NoVideo()
 	{
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdNoVideo", "Tip"));
 	}
 	
-	public override bool CanShowFreeButton()
+	public virtual bool CanShowFreeButton()
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		AudioManager audioManager = AudioManager.Instance();
@@ -408,7 +408,7 @@ public class CatsMenu : GameMenu
 	/// Video reward path: this levels up the cat with no cost check or deduction. It does not
 	/// refresh the preview animation, unlike Upgrade.
 	/// </summary>
-	public override void FreeUpgrade()
+	public virtual void FreeUpgrade()
 	{
 		Database database = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
@@ -439,7 +439,7 @@ public class CatsMenu : GameMenu
 		UpdateText();
 	}
 	
-	public override void Upgrade()
+	public virtual void Upgrade()
 	{
 		Database database = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
@@ -503,12 +503,12 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void ShowUpgrade()
+	public virtual void ShowUpgrade()
 	{
 		Upgrade();
 	}
 	
-	public override void RequestUpgradeMax()
+	public virtual void RequestUpgradeMax()
 	{
 		// Builds a carrier billing request: productid holds a JSON map from carrier key to pay
 		// code, and cat is the numeric weapon index.
@@ -531,7 +531,7 @@ public class CatsMenu : GameMenu
 		item.RequestDeal();
 	}
 	
-	public override void EvolveCat()
+	public virtual void EvolveCat()
 	{
 		// Evolving runs the same Upgrade path once the player confirms; the EVOLVE and RATE_LATER
 		// labels replace the default yes and no labels.
@@ -539,7 +539,7 @@ public class CatsMenu : GameMenu
 		MessageManager.Instance().SetYNDisplay(Language.Get("EVOLVE", "Menu"), Language.Get("RATE_LATER", "Menu"));
 	}
 	
-	public override void UpdateText()
+	public virtual void UpdateText()
 	{
 		Database database = Database.Instance();
 		WeaponManager weaponManager = WeaponManager.Instance();
@@ -606,7 +606,7 @@ public class CatsMenu : GameMenu
 		}
 	}
 	
-	public override void AddMoodPoint(float _point)
+	public virtual void AddMoodPoint(float _point)
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		weaponManager.weapons[(int)weapon].AddMoodPoint(_point);
@@ -614,7 +614,7 @@ public class CatsMenu : GameMenu
 		Database.Instance().Save();
 	}
 	
-	public override void UpdateMood()
+	public virtual void UpdateMood()
 	{
 		WeaponManager weaponManager = WeaponManager.Instance();
 		moodPoint.SetValue(weaponManager.weapons[(int)weapon].moodPoint);

@@ -48,7 +48,7 @@ public class DailyRewardPanel : BasePanel
 		
 	}
 	
-	public override void GetQuestion ()
+	public virtual void GetQuestion ()
 	{
 		HideMenu();		
 	}

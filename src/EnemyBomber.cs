@@ -52,7 +52,7 @@ public class EnemyBomber : Enemy
 	/// Stops following the path and flies straight up at the current speed. Without a CustomPath,
 	/// nothing changes.
 	/// </summary>
-	public virtual void  Retreat()
+	public override void  Retreat()
 	{
 		CustomPath cp = GetComponent(typeof(CustomPath)) as CustomPath;
 		if (cp != null)

@@ -16,11 +16,11 @@ public class FrozenShell : ThrowObject {
 	private bool toDestroy;
 	public int explosionRange;
 
-	public override void ToDestroy(){
+	public virtual void ToDestroy(){
 		toDestroy=true;	
 	}
 
-	public override void Awake(){
+	public virtual void Awake(){
 		ent=GetComponent(typeof(Entity)) as Entity;
 		myTransform=transform;
 		explosion.flag=flag;
@@ -28,7 +28,7 @@ public class FrozenShell : ThrowObject {
 		explosion.transform.parent=null;
 	}
 
-	public override void Reset(Transform t){
+	public virtual void Reset(Transform t){
 		gameObject.SetActive(true);
 		head.SetActive(true);
 		life=0;
@@ -39,12 +39,12 @@ public class FrozenShell : ThrowObject {
 		startPos=myTransform.position;
 	}
 
-	public override void SetTargetPos(Vector3 _targetPos){
+	public virtual void SetTargetPos(Vector3 _targetPos){
 		targetPos=_targetPos;
 		UpdateTarget();
 	}
 
-	public override void UpdateTarget(){
+	public virtual void UpdateTarget(){
 		// lifeTime is the time of flight, the horizontal distance divided by the horizontal launch
 		// speed; a zero x speed divides by zero.
 		dir=targetPos-startPos;
@@ -63,7 +63,7 @@ public class FrozenShell : ThrowObject {
 	/// An explosion that is still playing is flagged to destroy itself when done; an idle one is
 	/// destroyed now.
 	/// </summary>
-	public override void OnDestroy(){
+	public virtual void OnDestroy(){
 		if(explosion!=null){
 			if(explosion.gameObject.activeInHierarchy)
 				explosion.toDestroy=true;
@@ -72,7 +72,7 @@ public class FrozenShell : ThrowObject {
 		}
 	}
 
-	public override void Update(){
+	public virtual void Update(){
 		if(!ent.alive){
 			if(toDestroy)
 				Destroy(this.gameObject);
@@ -96,7 +96,7 @@ public class FrozenShell : ThrowObject {
 		}
 	}
 
-	public override void Explode(){
+	public virtual void Explode(){
 		head.SetActive(false);
 		stage=1;
 		explosion.damage=explosionDamage;

@@ -33,7 +33,7 @@ public class ItemList : ScrollingList {
         base.Start();
     }
 
-    public override void ShowList()
+    public virtual void ShowList()
     {
         curIndex = -1;
         int i;
@@ -48,7 +48,7 @@ public class ItemList : ScrollingList {
             items[0].Select();
     }
 
-    public override void Select(ListItem _item)
+    public virtual void Select(ListItem _item)
     {
         if (curIndex != -1)
             items[curIndex].Shrink(false);
@@ -60,7 +60,7 @@ public class ItemList : ScrollingList {
         }
     }
 
-    public override void UpdateLayout(bool _immediate)
+    public virtual void UpdateLayout(bool _immediate)
     {
         float curY = 0;
 

@@ -38,13 +38,13 @@ public class LevelDetailPanel : BasePanel
 	/// <summary>
 	/// Play and lock views share the popup; only the play button's visibility differs.
 	/// </summary>
-	public override void ShowPlayMenu()
+	public virtual void ShowPlayMenu()
 	{
 		playBtn.gameObject.SetActive(true);
 		ShowMenu();
 	}
 	
-	public override void ShowLockMenu()
+	public virtual void ShowLockMenu()
 	{
 		playBtn.gameObject.SetActive(false);
 		ShowMenu();

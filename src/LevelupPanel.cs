@@ -17,7 +17,7 @@ public class LevelupPanel : BasePanel {
 		shareBtn.releaseFunc = MenuSystem.Instance().sharePanel.ShowMenu;
 	}
 
-	public override void ShowBonus(int _level) {
+	public virtual void ShowBonus(int _level) {
 		gameObject.SetActive(true);
 
 		string url = PlayerPrefs.GetString( "app_url", "0" );
@@ -63,7 +63,7 @@ public class LevelupPanel : BasePanel {
 		base.HideMenu();
 	}
 
-	public override void CheckUnlock(int _level) {
+	public virtual void CheckUnlock(int _level) {
 		string msg = string.Empty;
 		Database data = Database.Instance();
 		EnemyManager em = EnemyManager.Instance();

@@ -36,7 +36,7 @@ public class MissionPanel : BasePanel
 	/// Rebuilds every label and the icon from MissionManager, so it is safe to call again after a
 	/// mission switch or a language change.
 	/// </summary>
-	public override void UpdateMission()
+	public virtual void UpdateMission()
 	{
 		MissionManager mm = MissionManager.Instance();
 		
@@ -91,7 +91,7 @@ public class MissionPanel : BasePanel
 	/// Moves the board up out of view, swaps in the next mission's content while hidden, then drops
 	/// it back in from below to its saved position.
 	/// </summary>
-	public override IEnumerator SwitchMission()
+	public virtual IEnumerator SwitchMission()
 	{
 		
 		MissionManager.Instance().LoadMission(EnemyManager.Instance().GetCurLevel());
@@ -129,7 +129,7 @@ public class MissionPanel : BasePanel
 		base.HideMenu();
 	}
 	
-	public override void ChangedLanguage(LanguageCode _code)
+	public virtual void ChangedLanguage(LanguageCode _code)
 	{
 		UpdateMission();
 	}
@@ -138,7 +138,7 @@ public class MissionPanel : BasePanel
 	/// Result sequence: buttons are locked while the clear animation plays, the next mission is
 	/// loaded on success, and OK then closes the panel.
 	/// </summary>
-	public override IEnumerator ShowResultMissionMenu()
+	public virtual IEnumerator ShowResultMissionMenu()
 	{
     
     	ShowMenu();

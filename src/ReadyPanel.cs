@@ -142,7 +142,7 @@ public class ReadyPanel : BasePanel {
 		}
 	}
 
-	override public void UpdateMissionText() {
+	virtual public void UpdateMissionText() {
 		textMission.text = MissionManager.Instance().GetCurMissionDescription();
 		textReward.text = string.Format("+{0} {1}", MissionManager.Instance().GetCurMission().exp, Language.Get("EXP", "Menu"));
 		// The previous icon is destroyed before a new one is made so reopening never stacks icons.
@@ -168,11 +168,11 @@ public class ReadyPanel : BasePanel {
 		InputManager.Instance().RemoveBackFunction( HideMenu );
 	}
 
-	override public void Hide() {
+	virtual public void Hide() {
 		gameObject.SetActive(false);
 	}
 
-	override public void HideImmediately() {
+	virtual public void HideImmediately() {
 		// Same off-screen y as HideMenu, set without tweening so a later ShowMenu slides in from
 		// the same place.
 		int yy = 1200;

@@ -143,7 +143,7 @@ public class RedeemPanel : BasePanel {
 		keyboard.active = false;
 	}
 
-	public override void Update(){
+	public virtual void Update(){
 		if (Application.platform != RuntimePlatform.OSXEditor){
 			if (keyboard != null)
 				redeemCode = keyboard.text;

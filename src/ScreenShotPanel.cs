@@ -7,12 +7,12 @@ public class ScreenShotPanel : BasePanel
 	public exSpriteBorder screenShotOut;
 	public Texture2D curTex;
 
-	public override Texture2D GetTexture()
+	public virtual Texture2D GetTexture()
 	{
 		return curTex;
 	}
 
-	public override void DestroyTexture()
+	public virtual void DestroyTexture()
 	{
 		if(curTex!=null)
 			GameObject.Destroy(curTex);
@@ -22,7 +22,7 @@ public class ScreenShotPanel : BasePanel
 	/// Shows a private copy of the stored screenshot, destroying the previous copy first. The panel
 	/// hides itself when no screenshot exists.
 	/// </summary>
-	public override void UpdateScreenShot()
+	public virtual void UpdateScreenShot()
 	{
 		if(curTex!=null)
 			GameObject.Destroy(curTex);

@@ -21,11 +21,11 @@ public class SharePanel : BasePanel
 		timelineBtn.releaseFunc = ShareToTimeline;
 	}
 
-	public override void ShareToTimeline()
+	public virtual void ShareToTimeline()
 	{
 	}
 
-	public override void ShareToFriend()
+	public virtual void ShareToFriend()
 	{
 	}
 
@@ -33,7 +33,7 @@ public class SharePanel : BasePanel
 	/// Stores the title and message for sharing with friends, and shows the message as the panel
 	/// text.
 	/// </summary>
-	public override void SetFriendsMessage(string _title, string _msg)
+	public virtual void SetFriendsMessage(string _title, string _msg)
 	{
 		friendsTitle = _title;
 		friendsMessage = _msg;
@@ -44,13 +44,13 @@ public class SharePanel : BasePanel
 	{
 	}
 
-	public override void SetTimelineMessage(string _title, string _msg)
+	public virtual void SetTimelineMessage(string _title, string _msg)
 	{
 		timelineTitle = _title;
 		timelineMessage = _msg;
 	}
 	
-	public override void SetShareTexture(Texture2D _tex)
+	public virtual void SetShareTexture(Texture2D _tex)
 	{
 		shareTexture = _tex;
 	}

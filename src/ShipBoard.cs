@@ -57,7 +57,7 @@ public class ShipBoard : ScrollingList
 		rightButton.releaseFunc = this.Right;
 	}
 	
-	public override void Show ()
+	public virtual void Show ()
 	{
 		this.GetShip();
 		// The content width is the last ship's x plus 400, which assumes ships are ordered left to
@@ -65,7 +65,7 @@ public class ShipBoard : ScrollingList
 		UpdateSize(ships[ships.Length - 1].transform.localPosition.x + 400);
 	}
 	
-	public override void Left ()
+	public virtual void Left ()
 	{
 		// Clamped so that pressing Left at the first ship re-snaps in place instead of moving out
 		// of range.
@@ -74,19 +74,19 @@ public class ShipBoard : ScrollingList
 		this.MoveIndex(i);
 	}
 	
-	public override void Right ()
+	public virtual void Right ()
 	{
 		int i = Mathf.Clamp(shipIndex+1, 0, ships.Length-1);
 		
 		this.MoveIndex(i);
 	}
 	
-	public override ShipData GetCurShip ()
+	public virtual ShipData GetCurShip ()
 	{
 		return ships[shipIndex].shipData;
 	}
 	
-	public override void GetShip ()
+	public virtual void GetShip ()
 	{
 		for(int i=0; i<ships.Length; i++)
 		{
@@ -157,7 +157,7 @@ public class ShipBoard : ScrollingList
 	/// Snaps to the ship whose centre is nearest the board centre. On a tie the lower index is
 	/// kept, because the comparison is strict.
 	/// </summary>
-	public override void EndScrolling ()
+	public virtual void EndScrolling ()
 	{
 		int index = 0;
 		//	now scrolling is stop
@@ -172,7 +172,7 @@ public class ShipBoard : ScrollingList
 		this.MoveIndex(index);
 	}
 	
-	public override void SelectShip ()
+	public virtual void SelectShip ()
 	{
 		// Reloads the ship data from the database before the text is drawn, so the buttons reflect
 		// the current state.
@@ -183,7 +183,7 @@ public class ShipBoard : ScrollingList
 			changedFunc.Call(new object[] { shipIndex });
 	}
 	
-	public override void UpdateText ()
+	public virtual void UpdateText ()
 	{
 		//	detail panel
 		this.detailPanel.UpdateDetail(ships[shipIndex].shipData, 0);
@@ -289,7 +289,7 @@ public class ShipBoard : ScrollingList
 		}
 	}
 	
-	public override void UnlockAll()
+	public virtual void UnlockAll()
 	{
 		for(int i=0; i<ships.Length; i++)
 		{
@@ -298,12 +298,12 @@ public class ShipBoard : ScrollingList
 		}
 	}
 	
-	public override void RefreshShip()
+	public virtual void RefreshShip()
 	{
 		ships[shipIndex].UpdateInfo();
 	}
 	
-	public override void RefreshShips()
+	public virtual void RefreshShips()
 	{
 		for(int i=0; i<ships.Length; i++)
 			ships[i].UpdateInfo();
@@ -394,7 +394,7 @@ public class ShipBoard : ScrollingList
 		}
 	}
 	
-	public override void BuyShip(){
+	public virtual void BuyShip(){
 		// Every ship is refreshed after buying, not only this one.
 		ships[shipIndex].Buy();
 		
@@ -404,14 +404,14 @@ public class ShipBoard : ScrollingList
 			changedFunc.Call(new object[] { shipIndex });
 	}
 	
-	public override void FreeUpgradeWithVideo()
+	public virtual void FreeUpgradeWithVideo()
 	{
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), 
 				Language.Get("VideoAdAskUpgrade", "Tip"), 
 				PlayVideoToUpgrade);
 	}
 	
-	public override void PlayVideoToUpgrade()
+	public virtual void PlayVideoToUpgrade()
 	{
 		//	watch video ad
 		WatchVideoManager.Instance().Play(
@@ -453,7 +453,7 @@ public class ShipBoard : ScrollingList
 						);
 	}
 	
-	public override void ShowFreeButton()
+	public virtual void ShowFreeButton()
 	{
 		Database db;
 		
@@ -465,12 +465,12 @@ public class ShipBoard : ScrollingList
 			db.blueBorder.guiBorder, db.blueBorder.atlas, db.blueBorder.index);
 	}
 	
-	public override void HideFreeButton()
+	public virtual void HideFreeButton()
 	{
 		freeUpgradeBtn.gameObject.SetActive(false);
 	}
 	
-	public override void GrayFreeButton()
+	public virtual void GrayFreeButton()
 	{
 		Database db;
 		
@@ -482,13 +482,13 @@ public class ShipBoard : ScrollingList
 			db.grayBorder.guiBorder, db.grayBorder.atlas, db.grayBorder.index);
 	}
 	
-	public override void NoVideo()
+	public virtual void NoVideo()
 	{
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), 
 				Language.Get("VideoAdNoVideo", "Tip"));
 	}
 	
-	public override bool CanShowFreeButton()
+	public virtual bool CanShowFreeButton()
 	{
 		int cost = ships[this.shipIndex].shipData.GetLevelupCost().coins;
 		int fish = ships[this.shipIndex].shipData.GetLevelupCost().fish;
@@ -502,7 +502,7 @@ public class ShipBoard : ScrollingList
 		return (((((cost <= vCoin && cost > 0) && fish == 0) || ((fish <= vFish && fish > 0) && cost == 0)) && this.ships[this.shipIndex].shipData.itemState == ItemState.Bought) && this.ships[this.shipIndex].shipData.GetLevel() < this.ships[this.shipIndex].shipData.GetMaxLevel()) && Database.Instance().tutorials[3] != 1;
 	}
 	
-	public override bool CanUseFreeButton()
+	public virtual bool CanUseFreeButton()
 	{
 		return false;
 	}

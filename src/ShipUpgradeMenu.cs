@@ -30,7 +30,7 @@ public class ShipUpgradeMenu : BasePanel
 		payUpgradeBtn.releaseFunc = new ActionCallable(RequestUpgradeMax);
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 	}
 	

@@ -46,7 +46,7 @@ public class ShopPanel : BasePanel {
     /// Loading shows the wheel; Success hides both; Failed shows the error object in place of the
     /// wheel.
     /// </summary>
-    public override void SetLoadingState(ShopNetworkState _networkState) {
+    public virtual void SetLoadingState(ShopNetworkState _networkState) {
         if (_networkState == ShopNetworkState.Loading) {
             loadingWheel.SetActive(true);
             errorObj.SetActive(false);
@@ -66,16 +66,16 @@ public class ShopPanel : BasePanel {
         redeemBtn.releaseFunc = redeemPanel.ShowMenu;
     }
 
-    public override void Restore() {
+    public virtual void Restore() {
 
     }
 
-    public override void GetUserName(string _name)
+    public virtual void GetUserName(string _name)
     {
         textUsername.text = _name;
     }
 
-    public override void UpdateLoginState() {
+    public virtual void UpdateLoginState() {
         userPanel.SetActive(false);
         loginBtn.gameObject.SetActive(false);
     }
@@ -92,24 +92,24 @@ public class ShopPanel : BasePanel {
         PaySDKManager.currentUserNameEvent += GetUserName;
     }
 
-    public override void OnDisable()
+    public virtual void OnDisable()
     {
         PaySDKManager.loginEvent -= LoginCallback;
         PaySDKManager.logoutEvent -= UpdateLoginState;
         PaySDKManager.currentUserNameEvent -= GetUserName;
     }
 
-    public override void TranactionCanceled() {
+    public virtual void TranactionCanceled() {
         MenuSystem menu = MenuSystem.Instance();
         menu.waitingPanel.HideMenu();
     }
 
-    public override void TransactionPurchasing() {
+    public virtual void TransactionPurchasing() {
         MenuSystem menu = MenuSystem.Instance();
         menu.waitingPanel.ShowMenu();
     }
 
-	public override void LoadStoreEvent (string _msg)
+	public virtual void LoadStoreEvent (string _msg)
 	{
 	
 	}
@@ -118,7 +118,7 @@ public class ShopPanel : BasePanel {
     /// Copies store prices onto matching packs and records the original id, amount and price;
     /// RecoverFromDiscount restores these after a discount.
     /// </summary>
-    public override void ReceiveProductInfoCallback(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) {
+    public virtual void ReceiveProductInfoCallback(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) {
 
         for (int i = 0; i < skus.Count; i++) {
             for (int j = 0; j < shopItems.Length; j++) {
@@ -137,23 +137,23 @@ public class ShopPanel : BasePanel {
         SetLoadingState(ShopNetworkState.Success);
     }
 
-    public override void ReceiveProductInfoCallbackSuccess() {
+    public virtual void ReceiveProductInfoCallbackSuccess() {
         SetLoadingState(ShopNetworkState.Success);
     }
 
-    public override void ReceiveProductInfoCallbackFailed() {
+    public virtual void ReceiveProductInfoCallbackFailed() {
         SetLoadingState(ShopNetworkState.Failed);
     }
 
-    public override void ReceiveProductInfoCallback(string _info) {
+    public virtual void ReceiveProductInfoCallback(string _info) {
         SetLoadingState(ShopNetworkState.Success);
     }
 
-    public override void LoginCallback(string _params) {
+    public virtual void LoginCallback(string _params) {
         UpdateLoginState();
     }
 
-    public override void Logout() {
+    public virtual void Logout() {
         UpdateLoginState();
     }
 
@@ -169,7 +169,7 @@ public class ShopPanel : BasePanel {
     /// Both branches reload every pack and then apply discounts; only the remove-ads object
     /// differs. LoadConfig must come before CheckDiscount because it resets the discount layout.
     /// </summary>
-    public override void UpdateMenu() {
+    public virtual void UpdateMenu() {
         if (ShopManager.Instance().FirstBuy()) {
             removeAdsObj.SetActive(true);
             removeAdsObj2.SetActive(false);

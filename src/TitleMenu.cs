@@ -32,7 +32,7 @@ public class TitleMenu : GameMenu {
     public CustomButton leaderboardBtn;
     public CustomButton achievementBtn;
 
-	public override void Awake () {
+	public virtual void Awake () {
 		am = AudioManager.Instance();
 		data = Database.Instance();	
 		wm = WeaponManager.Instance();
@@ -41,7 +41,7 @@ public class TitleMenu : GameMenu {
 		tVersion.text = string.Format("ver. {0}", ConfigHelper.Instance().GetBundleVersion());
 	}
 
-	public override void UpdateLogo() {
+	public virtual void UpdateLogo() {
 		if (Language.CurrentLanguage() == LanguageCode.Chinese) {
 			chineseLogo.SetActive(true);
 			englishLogo.SetActive(false);
@@ -52,11 +52,11 @@ public class TitleMenu : GameMenu {
 		}
 	}
 
-	public override void ChangedLanguage(LanguageCode _code) {
+	public virtual void ChangedLanguage(LanguageCode _code) {
 		UpdateLogo();
 	}
 
-	public override void Start () {
+	public virtual void Start () {
 		optionBtn.releaseFunc = optionMenu.ShowMenu;
 		gameStartBtn.releaseFunc = FadeToMainMenu;
 
@@ -85,7 +85,7 @@ public class TitleMenu : GameMenu {
 		ShowMenu();
     }
 
-    public override void FadeToMainMenu() {
+    public virtual void FadeToMainMenu() {
 		// Picks a random angry cat voice, then fades and calls GotoReadyMenu on this object by
 		// name.
 		am.PlayVoice(am.catAngry[UnityEngine.Random.Range(0, am.catAngry.Length)]);
@@ -117,7 +117,7 @@ public class TitleMenu : GameMenu {
         achievementBtn.gameObject.SetActive(false);
     }
 
-	public override void GotoReadyMenu() {
+	public virtual void GotoReadyMenu() {
 
 		// An unfinished tutorial starts the tutorial in place of the ready menu.
 		if(data.tutorials[0]==1){
@@ -137,11 +137,11 @@ public class TitleMenu : GameMenu {
         Database.Instance().CheckUpdateBonus();
 	}
 
-    public override void ShowLeaderboard() {
+    public virtual void ShowLeaderboard() {
         LeaderboardsManager.Instance().ShowLeaderboards();
     }
 
-    public override void ShowAchievement() {
+    public virtual void ShowAchievement() {
         AchievementsManager.Instance().ShowAchievements();
     }
 	
@@ -149,7 +149,7 @@ public class TitleMenu : GameMenu {
 	/// Opening activates the buttons and slides them to y -80 and -260; closing slides them back to
 	/// 100 and turns them off only when the leaderboard move ends.
 	/// </summary>
-	public override void TooglePanel() {
+	public virtual void TooglePanel() {
 		if(showed){
 			showed = false;
             iTween.MoveTo(leaderboardBtn.gameObject, iTween.Hash("y", 100, "islocal", true, "time", 0.1f, "oncomplete", "AfterHideGooglePanel", "oncompletetarget", gameObject));
@@ -163,7 +163,7 @@ public class TitleMenu : GameMenu {
 		}
 	}
 
-	public override void AfterHideGooglePanel() {
+	public virtual void AfterHideGooglePanel() {
         leaderboardBtn.gameObject.SetActive(false);
 		achievementBtn.gameObject.SetActive(false);
 	}

@@ -24,11 +24,11 @@ public class WaitingPanel : BasePanel {
 		backBtn.gameObject.SetActive(false);
 	}
 
-    public override void ShowCloseBtn() {
+    public virtual void ShowCloseBtn() {
         backBtn.gameObject.SetActive(true);
     }
 
-	public override void Update ()
+	public virtual void Update ()
 	{
 		if (toggle < interval) {
 			toggle += TimerController.realDeltaTime;
