@@ -111,21 +111,3 @@ public class CatTeamSlot : MonoBehaviour
 		btn.releaseFunc = new CallableAction(this.Select);
 	}
 }
-
-/// <summary>
-/// Wraps a parameterless delegate so it can be passed where a Boo ICallable is expected; arguments
-/// are ignored and null is returned.
-/// </summary>
-internal sealed class CallableAction : Boo.Lang.ICallable
-{
-	private readonly System.Action action;
-
-	public CallableAction (System.Action _action){
-		action = _action;
-	}
-
-	public object Call (object[] args){
-		action();
-		return null;
-	}
-}

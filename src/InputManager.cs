@@ -2,35 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ICallable = Boo.Lang.ICallable;
 
-/// <summary>
-/// Wraps a System.Action as a Boo ICallable so C# methods can go on the back stack.
-/// </summary>
-public class CallableAction : ICallable {
-	System.Action action;
-	
-	public CallableAction(System.Action _action){
-		action = _action;
-	}
-	
-	public object Call(object[] args){
-		action();
-		return null;
-	}
-	
-	/// <summary>
-	/// Equality compares the wrapped delegates, so a fresh CallableAction(GamePause) matches one
-	/// added earlier. RemoveBackFunction relies on this.
-	/// </summary>
-	public override bool Equals(object _other){
-		CallableAction _callable = _other as CallableAction;
-		return _callable != null && Equals(action, _callable.action);
-	}
-	
-	public override int GetHashCode(){
-		return action == null ? 0 : action.GetHashCode();
-	}
-}
-
 [System.Serializable]
 public class InputManager : MonoBehaviour {
 	[System.NonSerialized]
