@@ -22,7 +22,7 @@ public class EnemyManager : MonoBehaviour {
 	public EnemyDamageTest          et;
 	public GameObject[] enemies;
 	public Transform                map;
-	public eh                       alert;
+	public AlertBoard               alert;
 	public float                    difficulty;
 	
 	public int                      blockIndex;

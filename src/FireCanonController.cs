@@ -1,7 +1,7 @@
 using UnityEngine;
 public class FireCanonController : MonoBehaviour {
 	public AudioClip fireVoice;
-	public fe fire;
+	public FireExplosion fire;
 	public WeaponFlag flag;
 	public int damage;
 	

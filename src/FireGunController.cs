@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class FireGunController : MonoBehaviour
 {
-	public fe							fire;
+	public FireExplosion							fire;
 	public WeaponFlag 					flag;
 	public int 							damage;
 	public CatController				cat;
