@@ -8,9 +8,9 @@ public class BeamWeaponController : MonoBehaviour {
 	
 	public void Awake () {
 		if (skill!=null){
-			skill.levelUpFunc = LevelUp;
-			skill.openFunc = Open;
-			skill.rebornFunc = Reborn;
+			skill.levelUpFunc = new CallableAction(LevelUp);
+			skill.openFunc = new CallableAction(Open);
+			skill.rebornFunc = new CallableAction(Reborn);
 		}
 	}
 	

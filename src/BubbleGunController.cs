@@ -35,9 +35,9 @@ public class BubbleGunController : MonoBehaviour {
 		}
 		
 		if (skill!=null){
-			skill.levelUpFunc = LevelUp;
-			skill.openFunc = Open;
-			skill.rebornFunc = Reborn;
+			skill.levelUpFunc = new CallableAction(LevelUp);
+			skill.openFunc = new CallableAction(Open);
+			skill.rebornFunc = new CallableAction(Reborn);
 		}
 	}
 	

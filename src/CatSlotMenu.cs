@@ -37,11 +37,11 @@ public class CatSlotMenu : GameMenu
     public virtual void Start()
     {
         crazySlotBtn.gameObject.SetActive(false);
-        backBtn.releaseFunc = SlideToLastMenu;
-        normalSlotBtn.releaseFunc = NormalSlot;
-        advanceSlotBtn.releaseFunc = AdvanceSlot;
-        crazySlotBtn.releaseFunc = CrazySlot;
-        freeBtn.releaseFunc = ShopManager.Instance().PresentJoy;
+        backBtn.releaseFunc = new CallableAction(SlideToLastMenu);
+        normalSlotBtn.releaseFunc = new CallableAction(NormalSlot);
+        advanceSlotBtn.releaseFunc = new CallableAction(AdvanceSlot);
+        crazySlotBtn.releaseFunc = new CallableAction(CrazySlot);
+        freeBtn.releaseFunc = new CallableAction(ShopManager.Instance().PresentJoy);
         slotWeapons = new List<Weapon>();
     }
 
@@ -68,7 +68,7 @@ public class CatSlotMenu : GameMenu
 
         freeSlotBtn.gameObject.SetActive(false);
         // Set again in ShowFreeButton; GrayFreeButton rebinds it to NoVideo.
-        freeSlotBtn.releaseFunc = FreeSlot;
+        freeSlotBtn.releaseFunc = new CallableAction(FreeSlot);
 
         // tutorials[2] == 1 hides the free video button entirely; otherwise it is shown or grayed
         // by ad availability.
@@ -148,7 +148,7 @@ public class CatSlotMenu : GameMenu
     {
         Database data = Database.Instance();
         freeSlotBtn.gameObject.SetActive(true);
-        freeSlotBtn.releaseFunc = FreeSlot;
+        freeSlotBtn.releaseFunc = new CallableAction(FreeSlot);
         ((exSpriteBorder)freeSlotBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(data.blueBorder.guiBorder, data.blueBorder.atlas, data.blueBorder.index);
     }
 
@@ -161,7 +161,7 @@ public class CatSlotMenu : GameMenu
     {
         Database data = Database.Instance();
         freeSlotBtn.gameObject.SetActive(true);
-        freeSlotBtn.releaseFunc = NoVideo;
+        freeSlotBtn.releaseFunc = new CallableAction(NoVideo);
         ((exSpriteBorder)freeSlotBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(data.grayBorder.guiBorder, data.grayBorder.atlas, data.grayBorder.index);
     }
 

@@ -29,7 +29,7 @@ public class CatUpgradeMenu : BasePanel{
 
 	public override void Start (){
 		base.Start();
-		upgradeBtn.releaseFunc = UpgradeCat;
+		upgradeBtn.releaseFunc = new CallableAction(UpgradeCat);
 	}
 
 	/// <summary>

@@ -15,7 +15,7 @@ public class CatsMenuController : CustomButton
 	{
 		touchPos = Vector3.one;
 		releaseTap = false;
-		releaseFunc = ReleaseTap;
+		releaseFunc = new CallableAction(ReleaseTap);
 		if (catsMenuSlotList == null) {
 			catsMenuSlotList = catsList.transform.parent.GetComponent(typeof(CatMenuSlotList)) as CatMenuSlotList;
 		}

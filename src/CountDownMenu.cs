@@ -25,8 +25,8 @@ public class CountDownMenu : BasePanel{
 	}
 
 	public override void Start (){
-		shipUpgradeBtn.releaseFunc = ShowShipUpgradeMenu;
-		catUpgradeBtn.releaseFunc = ShowCatUpgradeMenu;
+		shipUpgradeBtn.releaseFunc = new CallableAction(ShowShipUpgradeMenu);
+		catUpgradeBtn.releaseFunc = new CallableAction(ShowCatUpgradeMenu);
 	}
 
 	/// <summary>
@@ -66,9 +66,9 @@ public class CountDownMenu : BasePanel{
 		int _continueCost = (int) (Mathf.Pow(2, playerController.continueCount)*6);
 		_continueCost = Mathf.Clamp(_continueCost, 0, 192);
 
-		countDownFreeBtn.releaseFunc = playerController.RebornWithVideo;
-		countDownYesBtn.releaseFunc = playerController.RebornWithFish;
-		countDownNoBtn.releaseFunc = playerController.GameOver;
+		countDownFreeBtn.releaseFunc = new CallableAction(playerController.RebornWithVideo);
+		countDownYesBtn.releaseFunc = new CallableAction(playerController.RebornWithFish);
+		countDownNoBtn.releaseFunc = new CallableAction(playerController.GameOver);
 
 		countDownYesBtn.gameObject.SetActive(true);
 		countDownFreeBtn.gameObject.SetActive(true);
@@ -105,7 +105,7 @@ public class CountDownMenu : BasePanel{
 		}
 		else if(!_buyable && _enoughFish){
 			DebugMgr.Log("c");
-			countDownFreeBtn.releaseFunc = playerController.NoVideo;
+			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
 			countDownNoBtn.transform.localPosition = new Vector3((-450), countDownNoBtn.transform.localPosition.y, countDownNoBtn.transform.localPosition.z);
 			countDownFreeBtn.transform.localPosition = new Vector3((0), countDownFreeBtn.transform.localPosition.y, countDownFreeBtn.transform.localPosition.z);
 			countDownYesBtn.transform.localPosition = new Vector3(450, countDownYesBtn.transform.localPosition.y, countDownYesBtn.transform.localPosition.z);
@@ -125,7 +125,7 @@ public class CountDownMenu : BasePanel{
 			countDownNoBtn.transform.localPosition = new Vector3((-340), countDownNoBtn.transform.localPosition.y, countDownNoBtn.transform.localPosition.z);
 			countDownFreeBtn.transform.localPosition = new Vector3((340), countDownFreeBtn.transform.localPosition.y, countDownFreeBtn.transform.localPosition.z);
 			countDownYesBtn.gameObject.SetActive(false);
-			countDownFreeBtn.releaseFunc = playerController.NoVideo;
+			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
 			countDownFreeBtn.GetComponent<exSpriteBorder>().SetBorder(database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
 		}
 	}

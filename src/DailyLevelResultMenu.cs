@@ -19,8 +19,8 @@ public class DailyLevelResultMenu : MonoBehaviour {
 	public GameObject buttons;
 	
 	public virtual void Start() {
-		bOK.releaseFunc = GameManager.Instance().SlideToGotobase;
-		bBuy.releaseFunc = MenuSystem.Instance().levelPanel.PurchaseReward;
+		bOK.releaseFunc = new CallableAction(GameManager.Instance().SlideToGotobase);
+		bBuy.releaseFunc = new CallableAction(MenuSystem.Instance().levelPanel.PurchaseReward);
 	}
 
 	public virtual void Update() {

@@ -20,7 +20,7 @@ public class DailyRewardPanel : BasePanel
 			return;
 		}
 
-		okBtn.releaseFunc = GetQuestion;
+		okBtn.releaseFunc = new CallableAction(GetQuestion);
 		
 		DailyRewardManager manger=DailyRewardManager.Instance();
 		// The reward level is zero-based, so the day shown is index+1; level 0 reads as day 1.

@@ -76,7 +76,7 @@ public class EnemyManager : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		enemyDetailBtn.releaseFunc = enemyDetailPanel.ShowDetail;
+		enemyDetailBtn.releaseFunc = new CallableAction(enemyDetailPanel.ShowDetail);
 	}
 	
 	public void SetupCurLevel(Level _level) {

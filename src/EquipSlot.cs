@@ -42,10 +42,10 @@ public class EquipSlot : MonoBehaviour
 		// The DragItem callbacks are wired here, so every slot starts out empty until a cat is
 		// moved or swapped in.
 		this.drag = this.GetComponent(typeof(DragItem)) as DragItem;
-		this.drag.hoverFunc = Hover;
-		this.drag.normalFunc = Normal;
-		this.drag.tapFunc = Tap;
-		this.drag.releaseFunc = Release;
+		this.drag.hoverFunc = new CallableAction(Hover);
+		this.drag.normalFunc = new CallableAction(Normal);
+		this.drag.tapFunc = new CallableAction(Tap);
+		this.drag.releaseFunc = new CallableAction(Release);
 		this.drag.empty = true;
 	}
 
@@ -155,7 +155,7 @@ public class EquipSlot : MonoBehaviour
 							this.weaponObj.transform.parent = equipSlot.transform;
 							this.weaponObj.transform.localPosition = new Vector3(0f, 0f, -0.5f);
 							// The cat's death now empties the target slot, not this one.
-							this.cat.dieFunc = equipSlot.Sell;
+							this.cat.dieFunc = new CallableAction(equipSlot.Sell);
 							this.weapon = null;
 							this.weaponObj = null;
 							this.cat = null;
@@ -179,8 +179,8 @@ public class EquipSlot : MonoBehaviour
 							this.weaponObj.transform.localPosition = new Vector3(0f, 0f, -0.5f);
 							equipSlot.weaponObj.transform.parent = equipSlot.transform;
 							equipSlot.weaponObj.transform.localPosition = new Vector3(0f, 0f, -0.5f);
-							this.cat.dieFunc = Sell;
-							equipSlot.cat.dieFunc = equipSlot.Sell;
+							this.cat.dieFunc = new CallableAction(Sell);
+							equipSlot.cat.dieFunc = new CallableAction(equipSlot.Sell);
 							this.drag.empty = false;
 							equipSlot.drag.empty = false;
 						}

@@ -42,10 +42,10 @@ public class FireGunController : MonoBehaviour
 	{
 		if (cat != null)
 		{
-			cat.levelUpFunc			= LevelUp;
-			cat.setTargetFunc		= SetTarget;
-			cat.powerUpFunc			= PowerUp;
-			cat.powerDownFunc		= PowerDown;
+			cat.levelUpFunc			= new CallableAction(LevelUp);
+			cat.setTargetFunc		= new CallableAction(SetTarget);
+			cat.powerUpFunc			= new CallableAction(PowerUp);
+			cat.powerDownFunc		= new CallableAction(PowerDown);
 			if (cat.isCatPreview)
 				SetLevel(1);
 		}

@@ -27,9 +27,9 @@ public class FishBombController : MonoBehaviour
 
 	public virtual void Awake () {
 		if(skill != null){
-			skill.levelUpFunc = LevelUp;
-			skill.openFunc = Open;
-			skill.rebornFunc = Reborn;
+			skill.levelUpFunc = new CallableAction(LevelUp);
+			skill.openFunc = new CallableAction(Open);
+			skill.rebornFunc = new CallableAction(Reborn);
 		}
 		cc = CameraController.Instance();
 		im = InputManager.Instance();

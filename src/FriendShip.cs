@@ -42,7 +42,7 @@ public class FriendShip : MonoBehaviour {
 		CatController cc=cat.GetComponent(typeof(CatController)) as CatController;
 		equip.cat=cc;
 		cc.LifeTime=wm.catLife;
-		cc.dieFunc=equip.Sell;
+		cc.dieFunc=new CallableAction(equip.Sell);
 		cc.SetTarget(im.target);
 		// Level is read from the manager's copy of the weapon, by the weapon's own type.
 		cc.LevelUp(wm.weapons[(int)tempWeapon.type].GetLevel());

@@ -8,10 +8,10 @@ public class FunnelController : MonoBehaviour
 		
 		cat = GetComponent (typeof(CatController)) as CatController;
 		if (cat != null) {
-			cat.levelUpFunc  = LevelUp;
-			cat.setTargetFunc = SetTarget;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
+			cat.levelUpFunc  = new CallableAction(LevelUp);
+			cat.setTargetFunc = new CallableAction(SetTarget);
+			cat.powerUpFunc = new CallableAction(PowerUp);
+			cat.powerDownFunc = new CallableAction(PowerDown);
 			// A preview cat is forced to level 1 so damage and the fang prefab are set without a
 			// real upgrade.
 			if (cat.isCatPreview) SetLevel (1);

@@ -219,7 +219,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public virtual void Start(){
-		puaseBtn.releaseFunc = GamePause;
+		puaseBtn.releaseFunc = new CallableAction(GamePause);
 	}
 	/// <summary>
 	/// When the app is backgrounded, the game auto-pauses, but only if the pause button is active,

@@ -17,9 +17,9 @@ public class HealthController : MonoBehaviour
 	// Use this for initialization
 	public virtual void Awake () {
 		if(skill != null){
-			skill.levelUpFunc = LevelUp;
-			skill.openFunc = Open;
-			skill.rebornFunc = Reborn;
+			skill.levelUpFunc = new CallableAction(LevelUp);
+			skill.openFunc = new CallableAction(Open);
+			skill.rebornFunc = new CallableAction(Reborn);
 		}
 	}
 	

@@ -12,7 +12,7 @@ public class HelpButton : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.btn.releaseFunc = Action;
+		this.btn.releaseFunc = new CallableAction(Action);
 	}
 
 	/// <summary>

@@ -46,9 +46,9 @@ public class InfoMenu : MonoBehaviour
 	{
 		// Each handler binds to the panel referenced when Start runs. Assigning a different panel
 		// later does not rebind it.
-		this.coinsBtn.releaseFunc = coinsPanel.ShowMenu;
-		this.fishBtn.releaseFunc = MenuSystem.Instance().shopPanel.ShowMenu;
-		this.staminaBtn.releaseFunc = staminaPanel.ShowMenu;
+		this.coinsBtn.releaseFunc = new CallableAction(coinsPanel.ShowMenu);
+		this.fishBtn.releaseFunc = new CallableAction(MenuSystem.Instance().shopPanel.ShowMenu);
+		this.staminaBtn.releaseFunc = new CallableAction(staminaPanel.ShowMenu);
 	}
 
 	public virtual void ShowAddStamina()

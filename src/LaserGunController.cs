@@ -7,10 +7,10 @@ public class LaserGunController : MonoBehaviour
 		// cat is a serialized field here, so the callbacks are only wired when it is assigned in
 		// the inspector.
 		if (cat != null) {
-			cat.levelUpFunc  = LevelUp;
-			cat.setTargetFunc = SetTarget;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
+			cat.levelUpFunc  = new CallableAction(LevelUp);
+			cat.setTargetFunc = new CallableAction(SetTarget);
+			cat.powerUpFunc = new CallableAction(PowerUp);
+			cat.powerDownFunc = new CallableAction(PowerDown);
 			if (cat.isCatPreview) SetLevel (1);
 		}
 		

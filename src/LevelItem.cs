@@ -23,7 +23,7 @@ public class LevelItem : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.btn.releaseFunc = Select;
+		this.btn.releaseFunc = new CallableAction(Select);
 	}
 
 	/// <summary>

@@ -17,7 +17,7 @@ public class LevelList : ScrollingList
 	public virtual new void Start()
 	{
 		base.Start();
-		base.releaseFunc = EndScrolling;
+		base.releaseFunc = new CallableAction(EndScrolling);
 		ShowItems();
 	}
 

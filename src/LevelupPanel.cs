@@ -14,7 +14,7 @@ public class LevelupPanel : BasePanel {
 	override public void Start() {
 		base.Start();
 
-		shareBtn.releaseFunc = MenuSystem.Instance().sharePanel.ShowMenu;
+		shareBtn.releaseFunc = new CallableAction(MenuSystem.Instance().sharePanel.ShowMenu);
 	}
 
 	public virtual void ShowBonus(int _level) {

@@ -199,6 +199,6 @@ public class MissionPanel : BasePanel
 			resultMenu.sClear.gameObject.SetActive(false);
 		}
 		okBtn.SetEnabled(true);
-		okBtn.releaseFunc = HideMenu;
+		okBtn.releaseFunc = new CallableAction(HideMenu);
 	}  
 }

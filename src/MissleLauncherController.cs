@@ -31,10 +31,10 @@ public class MissleLauncherController : MonoBehaviour
 		myTransform = transform;
 		if(cat != null)
 		{
-			cat.levelUpFunc = LevelUp;
-			cat.setTargetFunc = SetTarget;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
+			cat.levelUpFunc = new CallableAction(LevelUp);
+			cat.setTargetFunc = new CallableAction(SetTarget);
+			cat.powerUpFunc = new CallableAction(PowerUp);
+			cat.powerDownFunc = new CallableAction(PowerDown);
 			if (cat.isCatPreview)
 				SetLevel(1);
 		}

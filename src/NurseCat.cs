@@ -21,10 +21,10 @@ public class NurseCat : MonoBehaviour {
 		im = InputManager.Instance();
 		if(cat != null)
 		{
-			cat.levelUpFunc = LevelUp;
-			cat.setTargetFunc = SetTarget;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
+			cat.levelUpFunc = new CallableAction(LevelUp);
+			cat.setTargetFunc = new CallableAction(SetTarget);
+			cat.powerUpFunc = new CallableAction(PowerUp);
+			cat.powerDownFunc = new CallableAction(PowerDown);
 		}
 		idleObj.SetActive(true);
 		actionObj.SetActive(false);

@@ -20,10 +20,10 @@ public class PandaController : MonoBehaviour {
 		cat = GetComponent("CatController") as CatController;
 		if(cat != null)
 		{
-			cat.levelUpFunc = LevelUp;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
-			cat.setTargetFunc = SetTarget0;
+			cat.levelUpFunc = new CallableAction(LevelUp);
+			cat.powerUpFunc = new CallableAction(PowerUp);
+			cat.powerDownFunc = new CallableAction(PowerDown);
+			cat.setTargetFunc = new CallableAction(SetTarget0);
 			if (cat.isCatPreview)
 				SetLevel(1);
 		}

@@ -16,8 +16,8 @@ public class PauseMenu : MonoBehaviour {
 
     public virtual void Start ()
     {
-        resumeBtn.releaseFunc = gm.GameResume;
-        homeBtn.releaseFunc = gm.SlideToGotobase;
+        resumeBtn.releaseFunc = new CallableAction(gm.GameResume);
+        homeBtn.releaseFunc = new CallableAction(gm.SlideToGotobase);
     }
 
     public virtual void ShowMenu ()

@@ -23,9 +23,9 @@ public class PositronGunController : MonoBehaviour
 	
 	public virtual void Awake () {
 		if(skill != null){
-			skill.levelUpFunc = LevelUp;
-			skill.openFunc = Open;
-			skill.rebornFunc = Reborn;
+			skill.levelUpFunc = new CallableAction(LevelUp);
+			skill.openFunc = new CallableAction(Open);
+			skill.rebornFunc = new CallableAction(Reborn);
 		}
 	}
 	// Use this for initialization

@@ -91,29 +91,29 @@ public class ReadyMenu : GameMenu
 	
 	public virtual void Start()
 	{
-		catsBtn.releaseFunc = SlideToCatMenu;
-		itemBtn.releaseFunc = itemPanel.ShowMenu;
-		catSlotBtn.releaseFunc = SlideToCatSlotMenu;
+		catsBtn.releaseFunc = new CallableAction(SlideToCatMenu);
+		itemBtn.releaseFunc = new CallableAction(itemPanel.ShowMenu);
+		catSlotBtn.releaseFunc = new CallableAction(SlideToCatSlotMenu);
 		
-		readyBtn.releaseFunc = readyPanel.ShowMenu;
-		backBtn.releaseFunc = FadeToTitleMenu;
+		readyBtn.releaseFunc = new CallableAction(readyPanel.ShowMenu);
+		backBtn.releaseFunc = new CallableAction(FadeToTitleMenu);
 		
-		synBtn.releaseFunc = ConfigHelper.Instance().SynServer;
+		synBtn.releaseFunc = new CallableAction(ConfigHelper.Instance().SynServer);
 		
-		optionBtn.releaseFunc = optionMenu.ShowMenu;
+		optionBtn.releaseFunc = new CallableAction(optionMenu.ShowMenu);
 		
-		catsEmptyBtn.releaseFunc = ShowCatsUnlock;
-		shipsEmptyBtn.releaseFunc = ShowShipsUnlock;
-		itemEmptyBtn.releaseFunc = ShowItemUnlock;
-		catSlotEmptyBtn.releaseFunc = ShowCatSlotUnlock;
+		catsEmptyBtn.releaseFunc = new CallableAction(ShowCatsUnlock);
+		shipsEmptyBtn.releaseFunc = new CallableAction(ShowShipsUnlock);
+		itemEmptyBtn.releaseFunc = new CallableAction(ShowItemUnlock);
+		catSlotEmptyBtn.releaseFunc = new CallableAction(ShowCatSlotUnlock);
 		
-		discountBtn.releaseFunc = discountPanel.ShowMenu;
+		discountBtn.releaseFunc = new CallableAction(discountPanel.ShowMenu);
 		
-		bLevel.releaseFunc = ConfigHelper.Instance().CallRequestDialyLevel;
-		subshipBtn.releaseFunc = subshipMenu.ShowMenu;
-		leaderboardBtn.releaseFunc = ShowLeaderboard;
+		bLevel.releaseFunc = new CallableAction(ConfigHelper.Instance().CallRequestDialyLevel);
+		subshipBtn.releaseFunc = new CallableAction(subshipMenu.ShowMenu);
+		leaderboardBtn.releaseFunc = new CallableAction(ShowLeaderboard);
 		
-		cheatBtn.releaseFunc = Cheat;
+		cheatBtn.releaseFunc = new CallableAction(Cheat);
 		leaderboardBtn.gameObject.SetActive(false);
 	}
 	
@@ -214,7 +214,7 @@ public class ReadyMenu : GameMenu
 	
 	void Init()
 	{
-		shipSelectBoard.changedFunc = ScrollingChanged;
+		shipSelectBoard.changedFunc = new CallableAction(ScrollingChanged);
 	}
 	
 	public override void ShowMenu()

@@ -32,9 +32,9 @@ public class ReadyPanel : BasePanel {
 		tmpPos.z = z;
 		missionBoard.transform.localPosition = tmpPos;
 
-		playBtn.releaseFunc = GoToGame;
+		playBtn.releaseFunc = new CallableAction(GoToGame);
 		// Bound once here, so the map button always opens the same mapPanel assigned at start.
-		mapBtn.releaseFunc = mapPanel.ShowMenu;
+		mapBtn.releaseFunc = new CallableAction(mapPanel.ShowMenu);
 
 		// When the cat picker closes, the subship icon is refreshed from the current ship, since
 		// the team choice may have changed it.

@@ -17,8 +17,8 @@ public class RedeemPanel : BasePanel {
 
 	public override void Start(){
 		base.Start();
-		redeemBtn.releaseFunc = RedeemAction;
-		tapArea.releaseFunc = ShowKeyboard;
+		redeemBtn.releaseFunc = new CallableAction(RedeemAction);
+		tapArea.releaseFunc = new CallableAction(ShowKeyboard);
 	}
 
 	public virtual void ShowKeyboard(){

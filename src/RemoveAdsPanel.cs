@@ -8,6 +8,6 @@ public class RemoveAdsPanel : BasePanel {
 	public override void Start() {
 		base.Start();
 		
-		bShop.releaseFunc = MenuSystem.Instance().shopPanel.ShowMenu;
+		bShop.releaseFunc = new CallableAction(MenuSystem.Instance().shopPanel.ShowMenu);
 	}
 }

@@ -97,12 +97,12 @@ public class ResultMenu : MonoBehaviour
 	// Use this for initialization
 	public virtual void Start ()
 	{
-		homeBtn.releaseFunc = SlideToGotobase;
-		restartBtn.releaseFunc = gm.SlideToRestart;
-		shareBtn.releaseFunc = MenuSystem.Instance().sharePanel.ShowMenu;
-		shipUpgradeBtn.releaseFunc = shipUpgradeMenu.ShowMenu;
-		catUpgradeBtn.releaseFunc = catUpgradeMenu.ShowMenuWithCatBar;
-		freeBtn.releaseFunc = ShopManager.Instance().PresentJoy;
+		homeBtn.releaseFunc = new CallableAction(SlideToGotobase);
+		restartBtn.releaseFunc = new CallableAction(gm.SlideToRestart);
+		shareBtn.releaseFunc = new CallableAction(MenuSystem.Instance().sharePanel.ShowMenu);
+		shipUpgradeBtn.releaseFunc = new CallableAction(shipUpgradeMenu.ShowMenu);
+		catUpgradeBtn.releaseFunc = new CallableAction(catUpgradeMenu.ShowMenuWithCatBar);
+		freeBtn.releaseFunc = new CallableAction(ShopManager.Instance().PresentJoy);
 	}
 
 	public virtual void UpdateMsg()
@@ -122,7 +122,7 @@ public class ResultMenu : MonoBehaviour
 		animator.Play("uiResult");
 		particle.SetActive(true);
 		screenShotPanel.UpdateScreenShot();
-		screenShotBtn.releaseFunc = screenShotPanel.ShowMenu;
+		screenShotBtn.releaseFunc = new CallableAction(screenShotPanel.ShowMenu);
 
 		string share = PlayerPrefs.GetString("app_url","0");
 		if(share=="0")

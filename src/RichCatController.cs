@@ -46,10 +46,10 @@ public class RichCatController : MonoBehaviour {
 		// level 1 at once so the guard head frame is set.
 		cat = GetComponent("CatController") as CatController;
 		if (cat!=null){
-			cat.levelUpFunc = LevelUp;
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
-			cat.setTargetFunc = SetTarget;
+			cat.levelUpFunc = new CallableAction(LevelUp);
+			cat.powerUpFunc = new CallableAction(PowerUp);
+			cat.powerDownFunc = new CallableAction(PowerDown);
+			cat.setTargetFunc = new CallableAction(SetTarget);
 			if (cat.isCatPreview)
 				SetLevel(1);
 		}

@@ -40,11 +40,11 @@ public class RobotController : MonoBehaviour
 	{
 		if(cat != null)
 		{
-			cat.levelUpFunc = LevelUp;
-			cat.setTargetFunc = SetTarget;
+			cat.levelUpFunc = new CallableAction(LevelUp);
+			cat.setTargetFunc = new CallableAction(SetTarget);
 			
-			cat.powerUpFunc = PowerUp;
-			cat.powerDownFunc = PowerDown;
+			cat.powerUpFunc = new CallableAction(PowerUp);
+			cat.powerDownFunc = new CallableAction(PowerDown);
 			
 			// A preview cat gets level 0 applied here, so damage and beam graphics are set without
 			// a real level-up.

@@ -68,7 +68,7 @@ public class ScreenShotPanel : BasePanel
 		iTween.ScaleTo (gameObject, iTween.Hash ("x", 3, "y", 3, "time", .5f));
 		
 		InputManager.Instance().AddBackFunction(HideMenu);
-		backBtn.releaseFunc = HideMenu;
+		backBtn.releaseFunc = new CallableAction(HideMenu);
 	}
 	
 	public override void HideMenu()
@@ -82,6 +82,6 @@ public class ScreenShotPanel : BasePanel
 		iTween.ScaleTo (gameObject, iTween.Hash ("x", 1, "y", 1, "time", .5f));
 		
 		InputManager.Instance().RemoveBackFunction(HideMenu);
-		backBtn.releaseFunc = ShowMenu;
+		backBtn.releaseFunc = new CallableAction(ShowMenu);
 	}
 }

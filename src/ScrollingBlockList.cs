@@ -13,7 +13,7 @@ public class ScrollingBlockList : ScrollingList{
 	private float blockListEnd;
 
 	public virtual void Awake (){
-		releaseFunc = EndScrolling;
+		releaseFunc = new CallableAction(EndScrolling);
 		UpdateBlockRange();
 		UpdateIndex();
 	}

@@ -17,8 +17,8 @@ public class SharePanel : BasePanel
 	public override void Start()
 	{
 		base.Start();
-		shareBtn.releaseFunc = ShareToFriend;
-		timelineBtn.releaseFunc = ShareToTimeline;
+		shareBtn.releaseFunc = new CallableAction(ShareToFriend);
+		timelineBtn.releaseFunc = new CallableAction(ShareToTimeline);
 	}
 
 	public virtual void ShareToTimeline()

@@ -17,9 +17,9 @@ public class ShieldController : MonoBehaviour
 
 	public virtual void Awake () {
 		if(skill != null){
-			skill.levelUpFunc = LevelUp;
-			skill.openFunc = Open;
-			skill.rebornFunc = Reborn;
+			skill.levelUpFunc = new CallableAction(LevelUp);
+			skill.openFunc = new CallableAction(Open);
+			skill.rebornFunc = new CallableAction(Reborn);
 		}
 	}
 	// Use this for initialization

@@ -72,7 +72,7 @@ public class Ship : MonoBehaviour {
             skill = ((GameObject)Instantiate(sk.skillObj, transform.position + new Vector3(0,0,-1), Quaternion.identity)).GetComponent(typeof(ShipSkill)) as ShipSkill;
             skill.transform.parent = transform;
             skill.button = PlayerController.Instance().skillBtn;
-            PlayerController.Instance().skillBtn.btn.releaseFunc = FireSkill;
+            PlayerController.Instance().skillBtn.btn.releaseFunc = new CallableAction(FireSkill);
             skill.LevelUp(sk.level);
             skill.button.SetIcon(skill.icon);
         }
@@ -85,7 +85,7 @@ public class Ship : MonoBehaviour {
             PlayerController.Instance().skillBtn.gameObject.SetActive(false);
 
         fire.button = PlayerController.Instance().fireBtn;
-        PlayerController.Instance().fireBtn.btn.releaseFunc = FireWeapon;
+        PlayerController.Instance().fireBtn.btn.releaseFunc = new CallableAction(FireWeapon);
         fire.LevelUp(ship.levelDamage);
 
         ent.alive = true;

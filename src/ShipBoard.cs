@@ -51,10 +51,10 @@ public class ShipBoard : ScrollingList
 	public override void Start ()
 	{
 		base.Start();
-		releaseFunc = this.EndScrolling;
+		releaseFunc = new CallableAction(this.EndScrolling);
 		
-		leftButton.releaseFunc = this.Left;
-		rightButton.releaseFunc = this.Right;
+		leftButton.releaseFunc = new CallableAction(this.Left);
+		rightButton.releaseFunc = new CallableAction(this.Right);
 	}
 	
 	public virtual void Show ()
@@ -190,7 +190,7 @@ public class ShipBoard : ScrollingList
 		
 		// The release handler is reset every refresh, because GrayFreeButton replaces it with
 		// NoVideo.
-		freeUpgradeBtn.releaseFunc = this.FreeUpgradeWithVideo;
+		freeUpgradeBtn.releaseFunc = new CallableAction(this.FreeUpgradeWithVideo);
 		if(this.CanShowFreeButton())
 		{
 			if(WatchVideoManager.Instance().GetFreeButtonStatus(Placement.shipUpgrade) == FreeButtonStatus.show)
@@ -214,7 +214,7 @@ public class ShipBoard : ScrollingList
 		
 		if(ships[shipIndex].shipData.itemState == ItemState.Bought)
 		{
-			upgradeBtn.releaseFunc = shipUpgradeMenu.ShowMenu;
+			upgradeBtn.releaseFunc = new CallableAction(shipUpgradeMenu.ShowMenu);
 			
 			buyBtn.releaseFunc = null;
 			buyBtn.gameObject.SetActive(false);
@@ -257,7 +257,7 @@ public class ShipBoard : ScrollingList
 		}
 		else if(ships[shipIndex].shipData.itemState == ItemState.OnSale)
 		{
-			buyBtn.releaseFunc = ShowBuyShip;
+			buyBtn.releaseFunc = new CallableAction(ShowBuyShip);
 			buyBtn.gameObject.SetActive(true);
 			textBuy.text = Language.Get("BUY","Menu");
 			
@@ -460,7 +460,7 @@ public class ShipBoard : ScrollingList
 		db = Database.Instance();
 		
 		freeUpgradeBtn.gameObject.SetActive(true);
-		freeUpgradeBtn.releaseFunc = this.FreeUpgradeWithVideo;
+		freeUpgradeBtn.releaseFunc = new CallableAction(this.FreeUpgradeWithVideo);
 		(freeUpgradeBtn.GetComponent(typeof(exSpriteBorder)) as exSpriteBorder).SetBorder(
 			db.blueBorder.guiBorder, db.blueBorder.atlas, db.blueBorder.index);
 	}
@@ -477,7 +477,7 @@ public class ShipBoard : ScrollingList
 		db = Database.Instance();
 		
 		freeUpgradeBtn.gameObject.SetActive(true);
-		freeUpgradeBtn.releaseFunc = this.NoVideo;
+		freeUpgradeBtn.releaseFunc = new CallableAction(this.NoVideo);
 		(freeUpgradeBtn.GetComponent(typeof(exSpriteBorder)) as exSpriteBorder).SetBorder(
 			db.grayBorder.guiBorder, db.grayBorder.atlas, db.grayBorder.index);
 	}

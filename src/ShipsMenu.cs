@@ -10,7 +10,7 @@ public class ShipsMenu : GameMenu
 	
 	public virtual void Start()
 	{
-		backBtn.releaseFunc = SlideToReadyMenu;
+		backBtn.releaseFunc = new CallableAction(SlideToReadyMenu);
 	}
 	
 	public override void ShowMenu()

@@ -179,9 +179,9 @@ public class ShopManager : MonoBehaviour
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 			StartCoroutine(ReCheckPoint(3));
 		
-		staminaFreeBtn.releaseFunc = PresentJoy;
-		coinsFreeBtn.releaseFunc = PresentJoy;
-		fishFreeBtn.releaseFunc = PresentJoy;
+		staminaFreeBtn.releaseFunc = new CallableAction(PresentJoy);
+		coinsFreeBtn.releaseFunc = new CallableAction(PresentJoy);
+		fishFreeBtn.releaseFunc = new CallableAction(PresentJoy);
 		
 		shop.UpdateMenu();
 		ProfileManager.Instance().setDiscountCheckDoneCalback(RefreshDiscountUI);

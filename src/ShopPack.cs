@@ -52,7 +52,7 @@ public class ShopPack : MonoBehaviour {
     /// </summary>
     public virtual void Start() {
         if (btn != null)
-            btn.releaseFunc = Buy;
+            btn.releaseFunc = new CallableAction(Buy);
     }
 
     public virtual void SetCoins(int _coins) {

@@ -61,9 +61,9 @@ public class ShopPanel : BasePanel {
 
     public override void Start() {
         titleObj.SetActive(false);
-        backBtn.releaseFunc = HideMenu;
+        backBtn.releaseFunc = new CallableAction(HideMenu);
 
-        redeemBtn.releaseFunc = redeemPanel.ShowMenu;
+        redeemBtn.releaseFunc = new CallableAction(redeemPanel.ShowMenu);
     }
 
     public virtual void Restore() {

@@ -44,7 +44,7 @@ public class SkillButton : MonoBehaviour {
 	}
 	
 	public virtual void Awake(){
-		btn.disableFunc = DisableButton;
-		btn.enableFunc = EnableButton;
+		btn.disableFunc = new CallableAction(DisableButton);
+		btn.enableFunc = new CallableAction(EnableButton);
 	}
 }

@@ -15,8 +15,8 @@ public class StatsMenu : MonoBehaviour {
     public TimeSpan timeToGo;
 
 	public virtual void Start() {
-        statsBtn.tapFunc = ShowText;
-        statsBtn.releaseFunc = HideText;
+        statsBtn.tapFunc = new CallableAction(ShowText);
+        statsBtn.releaseFunc = new CallableAction(HideText);
 	}
 
 	public virtual void ShowText() {

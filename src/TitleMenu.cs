@@ -57,8 +57,8 @@ public class TitleMenu : GameMenu {
 	}
 
 	public virtual void Start () {
-		optionBtn.releaseFunc = optionMenu.ShowMenu;
-		gameStartBtn.releaseFunc = FadeToMainMenu;
+		optionBtn.releaseFunc = new CallableAction(optionMenu.ShowMenu);
+		gameStartBtn.releaseFunc = new CallableAction(FadeToMainMenu);
 
 		//open level when tutorial is finished
 		if (Database.Instance().tutorials[0] == 1) {
@@ -68,15 +68,15 @@ public class TitleMenu : GameMenu {
 			bLevel.gameObject.SetActive(true);
 		}
 
-		bLevel.releaseFunc = ConfigHelper.Instance().CallRequestDialyLevel;
+		bLevel.releaseFunc = new CallableAction(ConfigHelper.Instance().CallRequestDialyLevel);
 
         am.bgm.volume = am.bgmVol;
 
 		showed = false;
 
-        googlePlayButton.releaseFunc = TooglePanel;
-        leaderboardBtn.releaseFunc = ShowLeaderboard;
-        achievementBtn.releaseFunc = ShowAchievement;
+        googlePlayButton.releaseFunc = new CallableAction(TooglePanel);
+        leaderboardBtn.releaseFunc = new CallableAction(ShowLeaderboard);
+        achievementBtn.releaseFunc = new CallableAction(ShowAchievement);
 
 	    googlePlayButton.gameObject.SetActive(true);
         leaderboardBtn.gameObject.SetActive(false);

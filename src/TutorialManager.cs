@@ -374,7 +374,7 @@ public class TutorialManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		skipBtn.releaseFunc = AddSkipCount;
+		skipBtn.releaseFunc = new CallableAction(AddSkipCount);
 	}
 
 	/// <summary>
