@@ -53,7 +53,7 @@ public class CatSlotMenu : GameMenu
         
         // Clearing first keeps a single back handler for this menu.
         InputManager.Instance().ClearBackFunction();
-        InputManager.Instance().AddBackFunction(SlideToLastMenu);
+        InputManager.Instance().AddBackFunction(new CallableAction(SlideToLastMenu));
 
         if (Language.CurrentLanguage() == LanguageCode.ZHCN)
         {
@@ -118,11 +118,11 @@ public class CatSlotMenu : GameMenu
     {
         // Only the success callback grants the free spin; the last callback refreshes the free
         // button state after playback.
-        WatchVideoManager.Instance().Play(() => { }, () => {
+        WatchVideoManager.Instance().Play(new CallableAction(() => { }), new CallableAction(() => {
             // A video spin skips the fish charge but still goes through ConfirmNormalSlot, so it
             // logs normalFish as spent.
             MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdSlotSuccess", "Tip"), () => ConfirmNormalSlot());
-        }, () => { }, () => {
+        }), new CallableAction(() => { }), new CallableAction(() => {
 
             if (Database.Instance().tutorials[2] != 1)
             {
@@ -140,7 +140,7 @@ public class CatSlotMenu : GameMenu
                 HideFreeButton();
             }
         
-        },
+        }),
         Placement.catSlot);
     }
 
@@ -453,7 +453,7 @@ public class CatSlotMenu : GameMenu
         else
         {
             InputManager.Instance().ClearBackFunction();
-            InputManager.Instance().AddBackFunction(SlideToLastMenu);
+            InputManager.Instance().AddBackFunction(new CallableAction(SlideToLastMenu));
         }
     }
 }

@@ -57,7 +57,7 @@ public class CatUpgradeMenu : BasePanel{
 		base.ShowMenu();
 		catTeamBar.gameObject.SetActive(true);
 		catTeamBar.UpdateTeam(Database.Instance().GetCurTeam());
-		catTeamBar.SetReleaseFunction(CatSlotReleaseFunc);
+		catTeamBar.SetReleaseFunction(new CompilerGenerated.fu(CatSlotReleaseFunc));
 		RefreshMenu();
 		TutorialManager.Instance().ShowMenu();
 		sfxOrigVol = AudioManager.Instance().fxVol;

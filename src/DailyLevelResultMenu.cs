@@ -94,7 +94,7 @@ public class DailyLevelResultMenu : MonoBehaviour {
 		if( Stats.Analytics.ShowAds(Stats.ECBLocation.OnMainMenu) ) {
 		}
 		
-		InputManager.Instance().AddBackFunction( GameManager.Instance().SlideToGotobase );
+		InputManager.Instance().AddBackFunction( new CallableAction(GameManager.Instance().SlideToGotobase) );
 	}
 
 	public virtual IEnumerator AddFish(int _fish) {

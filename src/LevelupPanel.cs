@@ -36,7 +36,7 @@ public class LevelupPanel : BasePanel {
 		bgFade = cc.ShowFade( transform.position.z+5 );
 			
 		am.PlaySound( am.menuPull );
-		InputManager.Instance().AddBackFunction( HideMenu );
+		InputManager.Instance().AddBackFunction( new CallableAction(HideMenu) );
 
 		LevelBonus lv = Database.Instance().GetLevelBonus( _level );
 

@@ -258,7 +258,7 @@ public class ReadyMenu : GameMenu
 		}
 		// Clears the back stack so the back key only fades to the title from this menu.
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(FadeToTitleMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(FadeToTitleMenu));
 		
 		// Each locked feature hides its real button and enables the collider on its empty
 		// placeholder, which then shows the unlock tip.

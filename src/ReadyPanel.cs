@@ -38,10 +38,10 @@ public class ReadyPanel : BasePanel {
 
 		// When the cat picker closes, the subship icon is refreshed from the current ship, since
 		// the team choice may have changed it.
-		catSelectBar.afterHideFunc = () => {
+		catSelectBar.afterHideFunc = new CallableAction(() => {
 			subshipIcon.ShowSubship(Database.Instance().GetCurShip());
 			Debug.Log("a");
-		};
+		});
 	}
 
 	override public void ShowMenu() {
@@ -124,7 +124,7 @@ public class ReadyPanel : BasePanel {
 
 		// Registered on every open and removed in HideMenu and HideImmediately, so the back key
 		// closes this panel.
-		InputManager.Instance().AddBackFunction( HideMenu );
+		InputManager.Instance().AddBackFunction( new CallableAction(HideMenu) );
 		UpdateMissionText();
 		
 		float z = -0.01f;
@@ -165,7 +165,7 @@ public class ReadyPanel : BasePanel {
 
 		if( bgFade != null ) bgFade.Hide();
 		
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 	}
 
 	virtual public void Hide() {
@@ -187,7 +187,7 @@ public class ReadyPanel : BasePanel {
 
 		if( bgFade != null ) bgFade.Hide();
 		gameObject.SetActive(false);
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 	}
 
 	void GoToGame() {

@@ -340,7 +340,7 @@ public class ResultMenu : MonoBehaviour
 
 		// Clears any earlier back handlers so the back key only returns to base.
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(SlideToGotobase);
+		InputManager.Instance().AddBackFunction(new CallableAction(SlideToGotobase));
 	}
 
 	public virtual void UpdateLevelUpTimes()

@@ -67,7 +67,7 @@ public class ScreenShotPanel : BasePanel
 		iTween.RotateTo (gameObject, iTween.Hash ("z", 0, "time", .5f));
 		iTween.ScaleTo (gameObject, iTween.Hash ("x", 3, "y", 3, "time", .5f));
 		
-		InputManager.Instance().AddBackFunction(HideMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
 		backBtn.releaseFunc = new CallableAction(HideMenu);
 	}
 	
@@ -81,7 +81,7 @@ public class ScreenShotPanel : BasePanel
 		iTween.RotateTo (gameObject, iTween.Hash ("z", 10, "time", .5f));
 		iTween.ScaleTo (gameObject, iTween.Hash ("x", 1, "y", 1, "time", .5f));
 		
-		InputManager.Instance().RemoveBackFunction(HideMenu);
+		InputManager.Instance().RemoveBackFunction(new CallableAction(HideMenu));
 		backBtn.releaseFunc = new CallableAction(ShowMenu);
 	}
 }

@@ -415,8 +415,8 @@ public class ShipBoard : ScrollingList
 	{
 		//	watch video ad
 		WatchVideoManager.Instance().Play(
-						delegate {}, 
-						delegate 
+						new CallableAction(delegate {}), 
+						new CallableAction(delegate 
 						{
 							MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), 
 									Language.Get("VideoAdShipUpgradeSuccess", "Tip"), 
@@ -425,9 +425,9 @@ public class ShipBoard : ScrollingList
 								// success message.
 								ships[shipIndex].FreeUpgrade();
 							});
-						}, 
-						delegate{}, 
-						delegate { 
+						}), 
+						new CallableAction(delegate{}), 
+						new CallableAction(delegate { 
 							//	config free button
 							if(this.CanShowFreeButton())
 							{
@@ -448,7 +448,7 @@ public class ShipBoard : ScrollingList
 							{
 								this.HideFreeButton();
 							}
-						}
+						})
 						, Placement.shipUpgrade
 						);
 	}

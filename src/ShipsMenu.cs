@@ -18,7 +18,7 @@ public class ShipsMenu : GameMenu
 		base.ShowMenu();
 		shipBoard.Show();
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(SlideToReadyMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(SlideToReadyMenu));
 	}
 	
 	public virtual void SlideToReadyMenu()

@@ -184,7 +184,7 @@ public class ShopManager : MonoBehaviour
 		fishFreeBtn.releaseFunc = new CallableAction(PresentJoy);
 		
 		shop.UpdateMenu();
-		ProfileManager.Instance().setDiscountCheckDoneCalback(RefreshDiscountUI);
+		ProfileManager.Instance().setDiscountCheckDoneCalback(new CallableAction(RefreshDiscountUI));
 		
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{

@@ -99,7 +99,7 @@ public class TitleMenu : GameMenu {
 
         // On the title screen, Back quits the app.
         InputManager.Instance().ClearBackFunction();
-        InputManager.Instance().AddBackFunction(InputManager.Instance().QuitApp);
+        InputManager.Instance().AddBackFunction(new CallableAction(InputManager.Instance().QuitApp));
 
         UpdateLogo();
 
