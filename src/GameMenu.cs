@@ -69,6 +69,13 @@ public class GameMenu : MonoBehaviour
 		}
 	}
 	
+	// End of ShowNav's rise: the bar stays only while this menu is still the current one.
+	public virtual void HideNav()
+	{
+		if(navigate != null && MenuSystem.Instance().curMenu != this)
+			navigate.SetActive(false);
+	}
+	
 	/// <summary>
 	/// Switches after a 0.1s camera fade; CameraFade calls SwitchTo on this object when the fade
 	/// completes.

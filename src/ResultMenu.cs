@@ -388,9 +388,9 @@ public class ResultMenu : MonoBehaviour
 	public virtual void GotoUpgradeCats()
 	{
 		MenuSystem mgr = MenuSystem.Instance();
-		mgr.actionList = new Queue<System.Delegate>();
-		mgr.actionList.Enqueue(new System.Action(gm.GotoBase));
-		mgr.actionList.Enqueue(new System.Action(mgr.readyMenu.SlideToCatMenu));
+		mgr.actionList = new Queue<Boo.Lang.ICallable>();
+		mgr.actionList.Enqueue(new CallableAction(gm.GotoBase));
+		mgr.actionList.Enqueue(new CallableAction(mgr.readyMenu.SlideToCatMenu));
 		
 		StartCoroutine(mgr.PerformActions());
 	}
@@ -398,8 +398,8 @@ public class ResultMenu : MonoBehaviour
 	public virtual void GotoUpgradeShip()
 	{
 		MenuSystem mgr = MenuSystem.Instance();
-		mgr.actionList = new Queue<System.Delegate>();
-		mgr.actionList.Enqueue(new System.Action(gm.GotoBase));
+		mgr.actionList = new Queue<Boo.Lang.ICallable>();
+		mgr.actionList.Enqueue(new CallableAction(gm.GotoBase));
 		StartCoroutine(mgr.PerformActions());
 	}
 
