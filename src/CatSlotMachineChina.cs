@@ -1,0 +1,5 @@
+// The cat slot machine with Chinese artwork, shown instead of CatSlotMachine for Chinese.
+[System.Serializable]
+public class CatSlotMachineChina : CatSlotMachine
+{
+}

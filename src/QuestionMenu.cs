@@ -1,0 +1,5 @@
+// The question popup held by DailyRewardPanel.
+[System.Serializable]
+public class QuestionMenu : BasePanel
+{
+}

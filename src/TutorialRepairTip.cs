@@ -1,0 +1,5 @@
+// A page of the gameplay tutorial: BasePanel opens it and its backBtn closes it (deactivating it).
+[System.Serializable]
+public class TutorialRepairTip : BasePanel
+{
+}
