@@ -143,8 +143,8 @@ public class CameraController : MonoBehaviour {
 		// Real seconds wait lets the 0.8 s zoom finish before time slows.
 		yield return new WaitForSeconds(1.5f);
 		tc.SetSlowTime(0.5f, _duration);
-		// The timer calls ReturnToPlayer on this object after _duration.
-		tc.AddTimer(_duration, base.gameObject, "ReturnToPlayer", true);
+		// The timer calls FollowPlayer on this object after _duration.
+		tc.AddTimer(_duration, base.gameObject, "FollowPlayer", true);
 	}
 	
 	public void ShakeCamera (float _strength, float _duration){

@@ -36,7 +36,7 @@ public class EnemyBomber : Enemy
 		float growHP= data.growHP;
 		float growHitHurt= data.growHitHurt;
 		float growSpeed= data.growSpeed;
-		float growDamage= data.growSpeed;
+		float growDamage= data.growDamage;
 		
 		coins= data.coins;
 		score = data.score;

@@ -61,7 +61,7 @@ public class EnemyBoss01 : Enemy
 		float growHP= data.growHP;
 		float growHitHurt= data.growHitHurt;
 		float growSpeed= data.growSpeed;
-		float growDamage= data.growSpeed;
+		float growDamage= data.growDamage;
 		
 		coins= data.coins;
 		score = data.score;

@@ -47,7 +47,7 @@ public class EnemyBoss03 : Enemy{
     	float growHp = enemyConfig.growHP;
     	float growHitHurt = enemyConfig.growHitHurt;
     	float growSpeed = enemyConfig.growSpeed;
-    	float growDamage = enemyConfig.growSpeed;
+    	float growDamage = enemyConfig.growDamage;
     	
     	coins = enemyConfig.coins;
     	score = enemyConfig.score;

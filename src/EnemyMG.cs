@@ -37,7 +37,7 @@ public class EnemyMG : Enemy{
     	float growHp = enemyConfig.growHP;
     	float growHitHurt = enemyConfig.growHitHurt;
     	float growSpeed = enemyConfig.growSpeed;
-    	float growDamage = enemyConfig.growSpeed;
+    	float growDamage = enemyConfig.growDamage;
     	
     	coins = enemyConfig.coins;
     	score = enemyConfig.score;
