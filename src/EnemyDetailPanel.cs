@@ -23,8 +23,8 @@ public class EnemyDetailPanel : BasePanel
 		lastTimeScale = Time.timeScale;
 		Time.timeScale = 0;
 		ShowMenu();
-		// Any status past NEW: the detail button is not offered for this enemy again.
-		em.enemyStatusDict[enemyType].status = TypeStatus.NEW + 1;
+		// No longer new: the detail button is not offered for this enemy again.
+		em.enemyStatusDict[enemyType].status = TypeStatus.OLD;
 		ProfileManager.Instance().SaveEnemyStatus();
 		em.HideNewEnemy();
 	}
