@@ -214,7 +214,7 @@ public class ReadyMenu : GameMenu
 	
 	void Init()
 	{
-		shipSelectBoard.changedFunc = new CallableAction(ScrollingChanged);
+		shipSelectBoard.changedFunc = new CallableAction(() => ScrollingChanged(shipSelectBoard.shipIndex));
 	}
 	
 	public override void ShowMenu()

@@ -12,7 +12,7 @@ public class ScrollingBlockList : ScrollingList{
 	private float blockListStart;
 	private float blockListEnd;
 
-	public virtual void Awake (){
+	public override void Awake (){
 		releaseFunc = new CallableAction(EndScrolling);
 		UpdateBlockRange();
 		UpdateIndex();
