@@ -14,10 +14,10 @@ public class LevelupPanel : BasePanel {
 	override public void Start() {
 		base.Start();
 
-		shareBtn.releaseFunc = MenuSystem.Instance().sharePanel.ShowMenu;
+		shareBtn.releaseFunc = new CallableAction(MenuSystem.Instance().sharePanel.ShowMenu);
 	}
 
-	public override void ShowBonus(int _level) {
+	public virtual void ShowBonus(int _level) {
 		gameObject.SetActive(true);
 
 		string url = PlayerPrefs.GetString( "app_url", "0" );
@@ -36,7 +36,7 @@ public class LevelupPanel : BasePanel {
 		bgFade = cc.ShowFade( transform.position.z+5 );
 			
 		am.PlaySound( am.menuPull );
-		InputManager.Instance().AddBackFunction( HideMenu );
+		InputManager.Instance().AddBackFunction( new CallableAction(HideMenu) );
 
 		LevelBonus lv = Database.Instance().GetLevelBonus( _level );
 
@@ -63,7 +63,7 @@ public class LevelupPanel : BasePanel {
 		base.HideMenu();
 	}
 
-	public override void CheckUnlock(int _level) {
+	public virtual void CheckUnlock(int _level) {
 		string msg = string.Empty;
 		Database data = Database.Instance();
 		EnemyManager em = EnemyManager.Instance();

@@ -32,16 +32,16 @@ public class ReadyPanel : BasePanel {
 		tmpPos.z = z;
 		missionBoard.transform.localPosition = tmpPos;
 
-		playBtn.releaseFunc = GoToGame;
+		playBtn.releaseFunc = new CallableAction(GoToGame);
 		// Bound once here, so the map button always opens the same mapPanel assigned at start.
-		mapBtn.releaseFunc = mapPanel.ShowMenu;
+		mapBtn.releaseFunc = new CallableAction(mapPanel.ShowMenu);
 
 		// When the cat picker closes, the subship icon is refreshed from the current ship, since
 		// the team choice may have changed it.
-		catSelectBar.afterHideFunc = () => {
+		catSelectBar.afterHideFunc = new CallableAction(() => {
 			subshipIcon.ShowSubship(Database.Instance().GetCurShip());
 			Debug.Log("a");
-		};
+		});
 	}
 
 	override public void ShowMenu() {
@@ -124,7 +124,7 @@ public class ReadyPanel : BasePanel {
 
 		// Registered on every open and removed in HideMenu and HideImmediately, so the back key
 		// closes this panel.
-		InputManager.Instance().AddBackFunction( HideMenu );
+		InputManager.Instance().AddBackFunction( new CallableAction(HideMenu) );
 		UpdateMissionText();
 		
 		float z = -0.01f;
@@ -142,7 +142,7 @@ public class ReadyPanel : BasePanel {
 		}
 	}
 
-	override public void UpdateMissionText() {
+	virtual public void UpdateMissionText() {
 		textMission.text = MissionManager.Instance().GetCurMissionDescription();
 		textReward.text = string.Format("+{0} {1}", MissionManager.Instance().GetCurMission().exp, Language.Get("EXP", "Menu"));
 		// The previous icon is destroyed before a new one is made so reopening never stacks icons.
@@ -165,14 +165,14 @@ public class ReadyPanel : BasePanel {
 
 		if( bgFade != null ) bgFade.Hide();
 		
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 	}
 
-	override public void Hide() {
+	virtual public void Hide() {
 		gameObject.SetActive(false);
 	}
 
-	override public void HideImmediately() {
+	virtual public void HideImmediately() {
 		// Same off-screen y as HideMenu, set without tweening so a later ShowMenu slides in from
 		// the same place.
 		int yy = 1200;
@@ -187,7 +187,7 @@ public class ReadyPanel : BasePanel {
 
 		if( bgFade != null ) bgFade.Hide();
 		gameObject.SetActive(false);
-		InputManager.Instance().RemoveBackFunction( HideMenu );
+		InputManager.Instance().RemoveBackFunction( new CallableAction(HideMenu) );
 	}
 
 	void GoToGame() {

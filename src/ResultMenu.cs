@@ -97,12 +97,12 @@ public class ResultMenu : MonoBehaviour
 	// Use this for initialization
 	public virtual void Start ()
 	{
-		homeBtn.releaseFunc = SlideToGotobase;
-		restartBtn.releaseFunc = gm.SlideToRestart;
-		shareBtn.releaseFunc = MenuSystem.Instance().sharePanel.ShowMenu;
-		shipUpgradeBtn.releaseFunc = shipUpgradeMenu.ShowMenu;
-		catUpgradeBtn.releaseFunc = catUpgradeMenu.ShowMenuWithCatBar;
-		freeBtn.releaseFunc = ShopManager.Instance().PresentJoy;
+		homeBtn.releaseFunc = new CallableAction(SlideToGotobase);
+		restartBtn.releaseFunc = new CallableAction(gm.SlideToRestart);
+		shareBtn.releaseFunc = new CallableAction(MenuSystem.Instance().sharePanel.ShowMenu);
+		shipUpgradeBtn.releaseFunc = new CallableAction(shipUpgradeMenu.ShowMenu);
+		catUpgradeBtn.releaseFunc = new CallableAction(catUpgradeMenu.ShowMenuWithCatBar);
+		freeBtn.releaseFunc = new CallableAction(ShopManager.Instance().PresentJoy);
 	}
 
 	public virtual void UpdateMsg()
@@ -122,7 +122,7 @@ public class ResultMenu : MonoBehaviour
 		animator.Play("uiResult");
 		particle.SetActive(true);
 		screenShotPanel.UpdateScreenShot();
-		screenShotBtn.releaseFunc = screenShotPanel.ShowMenu;
+		screenShotBtn.releaseFunc = new CallableAction(screenShotPanel.ShowMenu);
 
 		string share = PlayerPrefs.GetString("app_url","0");
 		if(share=="0")
@@ -340,7 +340,7 @@ public class ResultMenu : MonoBehaviour
 
 		// Clears any earlier back handlers so the back key only returns to base.
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(SlideToGotobase);
+		InputManager.Instance().AddBackFunction(new CallableAction(SlideToGotobase));
 	}
 
 	public virtual void UpdateLevelUpTimes()
@@ -388,9 +388,9 @@ public class ResultMenu : MonoBehaviour
 	public virtual void GotoUpgradeCats()
 	{
 		MenuSystem mgr = MenuSystem.Instance();
-		mgr.actionList = new Queue<System.Delegate>();
-		mgr.actionList.Enqueue(new System.Action(gm.GotoBase));
-		mgr.actionList.Enqueue(new System.Action(mgr.readyMenu.SlideToCatMenu));
+		mgr.actionList = new Queue<Boo.Lang.ICallable>();
+		mgr.actionList.Enqueue(new CallableAction(gm.GotoBase));
+		mgr.actionList.Enqueue(new CallableAction(mgr.readyMenu.SlideToCatMenu));
 		
 		StartCoroutine(mgr.PerformActions());
 	}
@@ -398,8 +398,8 @@ public class ResultMenu : MonoBehaviour
 	public virtual void GotoUpgradeShip()
 	{
 		MenuSystem mgr = MenuSystem.Instance();
-		mgr.actionList = new Queue<System.Delegate>();
-		mgr.actionList.Enqueue(new System.Action(gm.GotoBase));
+		mgr.actionList = new Queue<Boo.Lang.ICallable>();
+		mgr.actionList.Enqueue(new CallableAction(gm.GotoBase));
 		StartCoroutine(mgr.PerformActions());
 	}
 

@@ -12,8 +12,8 @@ public class ScrollingBlockList : ScrollingList{
 	private float blockListStart;
 	private float blockListEnd;
 
-	public virtual void Awake (){
-		releaseFunc = EndScrolling;
+	public override void Awake (){
+		releaseFunc = new CallableAction(EndScrolling);
 		UpdateBlockRange();
 		UpdateIndex();
 	}

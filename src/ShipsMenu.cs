@@ -10,7 +10,7 @@ public class ShipsMenu : GameMenu
 	
 	public virtual void Start()
 	{
-		backBtn.releaseFunc = SlideToReadyMenu;
+		backBtn.releaseFunc = new CallableAction(SlideToReadyMenu);
 	}
 	
 	public override void ShowMenu()
@@ -18,7 +18,7 @@ public class ShipsMenu : GameMenu
 		base.ShowMenu();
 		shipBoard.Show();
 		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(SlideToReadyMenu);
+		InputManager.Instance().AddBackFunction(new CallableAction(SlideToReadyMenu));
 	}
 	
 	public virtual void SlideToReadyMenu()
