@@ -7,9 +7,30 @@ public static class PlayGameServices
 	// The player's best submitted score per leaderboard id.
 	public static Dictionary<string, long> bestScores = new Dictionary<string, long>();
 
+	public static List<string> unlockedAchievements = new List<string>();
+
+	public static bool signedIn = true;
+
 	public static bool isSignedIn()
 	{
-		return true;
+		return signedIn;
+	}
+
+	public static void authenticate()
+	{
+		signedIn = true;
+		Debug.Log("PlayGameServices: signed in");
+	}
+
+	public static void unlockAchievement(string achievementId)
+	{
+		if (!unlockedAchievements.Contains(achievementId))
+			unlockedAchievements.Add(achievementId);
+	}
+
+	public static void showAchievements()
+	{
+		Debug.Log("PlayGameServices: achievements shown (" + unlockedAchievements.Count + " unlocked)");
 	}
 
 	public static List<GPGLeaderboardMetadata> getAllLeaderboardMetadata()
