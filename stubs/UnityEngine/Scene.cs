@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Instantiate's deep copy and the filling of a built scene.
+// Stand-in for Unity's engine (UnityEngine): Instantiate's deep copy and the filling of a built scene (woken by the first Step).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -196,7 +196,6 @@ namespace UnityEngine
 					if (value != null) f.SetValue(owner, value);
 				}
 			}
-			EndLoading();
 		}
 
 		static GameObject Child(Component owner, string name, Queue<Component> queue)
