@@ -219,7 +219,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public virtual void Start(){
-		puaseBtn.releaseFunc = GamePause;
+		puaseBtn.releaseFunc = new CallableAction(GamePause);
 	}
 	/// <summary>
 	/// When the app is backgrounded, the game auto-pauses, but only if the pause button is active,
@@ -479,7 +479,7 @@ public class GameManager : MonoBehaviour {
 
 		_product.SetProduct(new Hashtable(){
 			{"type","iapcookies"},
-			{"cookies","5"},
+			{"cookies",5},
 			{"productname","立即补满"},
 			{"price","1"},
 			{"productid",_idJson},
