@@ -19,7 +19,7 @@ public class iTween : MonoBehaviour
 	float time, delay, elapsed, lastRealTime;
 	EaseType ease;
 	LoopType loop;
-	bool realTime, isLocal, started, done, reverse;
+	bool realTime, isLocal, begun, done, reverse;
 	Vector3 from, to;
 	object valueFrom, valueTo;
 
@@ -53,7 +53,7 @@ public class iTween : MonoBehaviour
 		tween.to = target.transform.localScale;
 		tween.from = tween.Target(tween.to, "scale");
 		target.transform.localScale = tween.from;
-		tween.started = true;
+		tween.begun = true;
 	}
 
 	public static void ValueTo(GameObject target, Hashtable args)
@@ -168,10 +168,10 @@ public class iTween : MonoBehaviour
 			dt = -delay;
 			delay = 0;
 		}
-		if (!started)
+		if (!begun)
 		{
 			Begin();
-			started = true;
+			begun = true;
 		}
 		elapsed += dt;
 		if (elapsed >= time)
