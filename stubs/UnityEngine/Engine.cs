@@ -39,6 +39,23 @@ namespace UnityEngine
 			return go;
 		}
 
+		// Every component of that type on any object, inactive ones included, prefabs too unless left out.
+		public static List<Component> AllComponents(Type type, bool prefabs = true)
+		{
+			var list = new List<Component>();
+			foreach (var go in objects.ToArray())
+				foreach (var c in go.comps)
+					if (type.IsInstanceOfType(c) && !c.destroyed && (prefabs || !InPrefab(go))) list.Add(c);
+			return list;
+		}
+
+		static bool InPrefab(GameObject go)
+		{
+			for (var t = go._transform; t != null; t = t._parent)
+				if (t.go.prefab) return true;
+			return false;
+		}
+
 		public static void SetMouse(Vector3 screenPos) => Input.mouse = screenPos;
 		public static void MouseDown() => Input.pendDown = true;
 		public static void MouseUp() => Input.pendUp = true;

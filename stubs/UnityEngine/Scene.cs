@@ -156,7 +156,29 @@ namespace UnityEngine
 			return map;
 		}
 
-		// Fills every null serialized reference field (see DESIGN.md), breadth first, then wakes the scene.
+		// As Unity's serializer leaves them: no null string, array, list or serializable plain object.
+		static void Defaults(object owner, int depth)
+		{
+			foreach (var f in SerializedFields(owner.GetType()))
+			{
+				var ft = f.FieldType;
+				if (typeof(Object).IsAssignableFrom(ft) || !ReferenceEquals(f.GetValue(owner), null)) continue;
+				if (ft == typeof(string)) f.SetValue(owner, "");
+				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(owner, Activator.CreateInstance(ft));
+				else if (depth < 7 && IsGameType(ft) && ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+				{
+					var value = Activator.CreateInstance(ft);
+					Defaults(value, depth + 1);
+					f.SetValue(owner, value);
+				}
+			}
+		}
+
+		// Fields ("Type.field") the scene leaves empty: state the game assigns itself at run time.
+		public static HashSet<string> leaveEmpty = new HashSet<string>();
+
+		// Fills every null serialized reference field (see DESIGN.md), breadth first; the scene wakes at the first Step.
 		public static void FillScene()
 		{
 			loading = true;
@@ -168,10 +190,11 @@ namespace UnityEngine
 			{
 				var owner = queue.Dequeue();
 				if (owner.destroyed) continue;
+				Defaults(owner, 0);
 				foreach (var f in SerializedFields(owner.GetType()))
 				{
 					var ft = f.FieldType;
-					if (!typeof(Object).IsAssignableFrom(ft) || !ReferenceEquals(f.GetValue(owner), null)) continue;
+					if (!typeof(Object).IsAssignableFrom(ft) || !ReferenceEquals(f.GetValue(owner), null) || leaveEmpty.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
 					Object value = null;
 					if (ft == typeof(GameObject))
 						value = Child(owner, f.Name, queue);
