@@ -56,10 +56,14 @@ public static partial class Scene
 
 	// Each part of the game adds what its jobs need to the scene: before the stand-in fills it, then after.
 	static partial void BuildMenus();
+	static partial void BuildCats();
 	static partial void BuildRun();
+	static partial void BuildEconomy();
 	static partial void BuildServices();
 	static partial void ArrangeMenus();
+	static partial void ArrangeCats();
 	static partial void ArrangeRun();
+	static partial void ArrangeEconomy();
 	static partial void ArrangeServices();
 
 	public static T Find<T>() where T : UnityEngine.Object
@@ -192,7 +196,9 @@ public static partial class Scene
 		}
 
 		BuildMenus();
+		BuildCats();
 		BuildRun();
+		BuildEconomy();
 		BuildServices();
 
 		Engine.leaveEmpty = new System.Collections.Generic.HashSet<string>(runtime);
@@ -212,7 +218,9 @@ public static partial class Scene
 			if (board is ShipSelectBoard select) select.allShips = board.ships;
 		}
 		ArrangeMenus();
+		ArrangeCats();
 		ArrangeRun();
+		ArrangeEconomy();
 		ArrangeServices();
 		Engine.FillScene();
 		// Buttons and drag handles are found by InputManager's ray cast: a collider on layer 8 with their tag.
