@@ -1,0 +1,79 @@
+using System;
+using UnityEngine;
+
+// The cats part of the scene: the cats menu's list, the cats' attack previews, the video ad adapters.
+public static partial class Scene
+{
+	static partial void BuildCats()
+	{
+		WeaponManager wm = Find<WeaponManager>();
+		foreach (Weapon w in wm.weapons)
+		{
+			CatController cat = w.prefab.GetComponent(typeof(CatController)) as CatController;
+			cat.attackPreview = Prefab(w.name + "Preview", typeof(CatController));
+			(cat.attackPreview.GetComponent(typeof(CatController)) as CatController).isCatPreview = true;
+		}
+
+		// Every popup panel fades the screen behind it with a copy of this prefab.
+		CameraController cc = Find<CameraController>();
+		if (cc.bgfade == null)
+		{
+			cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(exSprite), typeof(BoxCollider));
+			(cc.bgfade.GetComponent(typeof(BGFade)) as BGFade).fade = cc.bgfade.GetComponent(typeof(exSprite)) as exSprite;
+		}
+
+		// Short of coins, the game opens the coins pack panel.
+		InfoMenu info = Find<InfoMenu>();
+		if (info.coinsPanel == null) info.coinsPanel = Child(info.transform, "CoinsPanel").AddComponent(typeof(ShopPackPanel)) as ShopPackPanel;
+
+		WatchVideoManager wvm = Find<WatchVideoManager>();
+		wvm.ADCVideo = Child(wvm.transform, "ADCVideo").AddComponent(typeof(ADCVideoAdapter)) as VideoAdapter;
+		wvm.CBVideo = Child(wvm.transform, "CBVideo").AddComponent(typeof(CBVideoAdapter)) as VideoAdapter;
+
+		// The cats menu's strip: controller > list > slots, one slot per cat the list scrolls through (0..14).
+		CatsMenu menu = Find<CatsMenu>();
+		menu.catsMenuController = Child(menu.transform, "CatsMenuController").AddComponent(typeof(CatsMenuController)) as CatsMenuController;
+		menu.catMenuSlotList = Child(menu.catsMenuController.transform, "CatMenuSlotList").AddComponent(typeof(CatMenuSlotList)) as CatMenuSlotList;
+		menu.catMenuSlotList.direction = ScrollingDirection.Horizontal;
+		menu.catMenuSlotList.catsMenuController = menu.catsMenuController;
+		menu.catMenuSlotList.target = Child(menu.catMenuSlotList.transform, "CatsList").transform;
+		menu.catsMenuController.catsList = menu.catMenuSlotList.target.gameObject;
+		menu.catsMenuController.catsMenuSlotList = menu.catMenuSlotList;
+		menu.catUpgradeSlots = new CatUpgradeSlot[15];
+		for (int i = 0; i < menu.catUpgradeSlots.Length; i++)
+		{
+			CatUpgradeSlot slot = Child(menu.catMenuSlotList.target, wm.weapons[i].name).AddComponent(typeof(CatUpgradeSlot)) as CatUpgradeSlot;
+			slot.transform.localPosition = new Vector3(220 * i, 0, 0);
+			slot.weapon = wm.weapons[i].type;
+			slot.catIndex = i;
+			slot.catMenuSlotList = menu.catMenuSlotList;
+			menu.catUpgradeSlots[i] = slot;
+		}
+		menu.catMenuSlotList.catsInfoList = menu.catUpgradeSlots;
+	}
+
+	static partial void ArrangeCats()
+	{
+		// A selection frame is four corner sprites.
+		foreach (SelectUI ui in Engine.AllComponents(typeof(SelectUI)))
+			if (ui.parts.Length == 0)
+			{
+				ui.parts = new exSprite[4];
+				for (int i = 0; i < 4; i++) ui.parts[i] = Child(ui.transform, "Corner" + i).AddComponent(typeof(exSprite)) as exSprite;
+			}
+		// The daily level's mission counts sit in badges on the title's and ready menu's level buttons
+		// (the sync hides the badges, not ConfigHelper).
+		ConfigHelper ch = Find<ConfigHelper>();
+		if (ch.tMissionCount.transform.parent == ch.transform)
+		{
+			ch.tMissionCount.transform.parent = Child(Find<TitleMenu>().bLevel.transform, "MissionBadge").transform;
+			ch.tMissionCount2.transform.parent = Child(Find<ReadyMenu>().bLevel.transform, "MissionBadge").transform;
+		}
+		CatsMenu menu = Find<CatsMenu>();
+		menu.tDescription.gameObject.AddComponent(typeof(WrapText));
+		menu.face.gameObject.AddComponent(typeof(Animation));
+		// The free (video) buttons are framed: blue when a video is there, gray when not.
+		menu.freeUpgradeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
+		Find<CatSlotMenu>().freeSlotBtn.gameObject.AddComponent(typeof(exSpriteBorder));
+	}
+}
