@@ -16,11 +16,7 @@ public static partial class Scene
 
 		// Every popup panel fades the screen behind it with a copy of this prefab.
 		CameraController cc = Find<CameraController>();
-		if (cc.bgfade == null)
-		{
-			cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(exSprite), typeof(BoxCollider));
-			(cc.bgfade.GetComponent(typeof(BGFade)) as BGFade).fade = cc.bgfade.GetComponent(typeof(exSprite)) as exSprite;
-		}
+		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
 
 		// Short of coins, the game opens the coins pack panel.
 		InfoMenu info = Find<InfoMenu>();
@@ -75,5 +71,42 @@ public static partial class Scene
 		// The free (video) buttons are framed: blue when a video is there, gray when not.
 		menu.freeUpgradeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
 		Find<CatSlotMenu>().freeSlotBtn.gameObject.AddComponent(typeof(exSpriteBorder));
+
+		// A team bar makes its slots from a team slot prefab.
+		foreach (CatTeamBar bar in Engine.AllComponents(typeof(CatTeamBar)))
+			if (bar.teamSlotObj.GetComponent(typeof(CatTeamSlot)) == null)
+			{
+				bar.teamSlotObj = Prefab("CatTeamSlot", typeof(CatTeamSlot));
+				(bar.teamSlotObj.GetComponent(typeof(CatTeamSlot)) as CatTeamSlot).catTeamBar = bar;
+			}
+
+		// The ready panel shows the current goal: its text by mission type, its icon by type, enemy or item.
+		MissionManager mm = Find<MissionManager>();
+		if (mm.missionTypeString.Length == 0)
+		{
+			mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
+			mm.missionTypeIcon = Icons("MissionIcon", mm.missionTypeString.Length);
+			mm.enemyIcon = Icons("EnemyIcon", (int)EnemyType.EnemyBoss0_NoGun + 3);
+			mm.itemIcon = Icons("ItemIcon", Find<Database>().shipSkills.Length);
+		}
+
+		// The run item picker makes a row per ship item.
+		ItemList items = Find<ReadyMenu>().itemPanel.list;
+		items.direction = ScrollingDirection.Vertical;
+		items.itemObject = Prefab("ListItem", typeof(ListItem));
+		(items.itemObject.GetComponent(typeof(ListItem)) as ListItem).list = items;
+
+		// The map holds the level list, which makes an item per daily level.
+		LevelList levels = Child(Find<ReadyPanel>().mapPanel.transform, "LevelList").AddComponent(typeof(LevelList)) as LevelList;
+		levels.direction = ScrollingDirection.Horizontal;
+		levels.itemObj = Prefab("LevelItem", typeof(LevelItem));
+		(levels.itemObj.GetComponent(typeof(LevelItem)) as LevelItem).list = levels;
+	}
+
+	static GameObject[] Icons(string name, int count)
+	{
+		GameObject[] icons = new GameObject[count];
+		for (int i = 0; i < count; i++) icons[i] = Prefab(name + i);
+		return icons;
 	}
 }
