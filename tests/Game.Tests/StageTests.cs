@@ -1,0 +1,60 @@
+using UnityEngine;
+using Xunit;
+
+public class StageTests
+{
+	[Fact]
+	public void RunItemAndStagePickedAndSaved()
+	{
+		CatTests.EnterBase(1000);
+		MenuSystem ui = MenuSystem.Instance();
+		Play.Press(ui.readyMenu.itemBtn);
+		ItemList items = ui.readyMenu.itemPanel.list;
+		Assert.Equal(5, items.items.Count);
+		Play.Press(items.items[(int)ShipSkillType.Health].btn);
+		Assert.Equal(ShipSkillType.Health, Database.Instance().player.item);
+		Play.Press(ui.readyMenu.itemPanel.backBtn);
+
+		Play.Press(ui.readyMenu.readyBtn);
+		Play.Press(ui.readyPanel.mapBtn);
+		LevelItem stage2 = Scene.Find<LevelList>().items[0];
+		Play.Press(stage2.btn);
+		Play.Press(stage2.btn);
+		Assert.Equal(1, Database.Instance().GetCurStageIndex());
+		Assert.Equal("Stage2", ui.readyPanel.curLevel.name);
+		Assert.False(ui.readyPanel.mapPanel.gameObject.activeSelf);
+		Assert.True(ui.readyPanel.gameObject.activeSelf);
+
+		CatTests.Reload();
+		Assert.Equal(ShipSkillType.Health, Database.Instance().player.item);
+		Assert.Equal(1, Database.Instance().GetCurStageIndex());
+	}
+
+	[Fact]
+	public void ItemLockedUntilItsTutorial()
+	{
+		CatTests.EnterBase(1000, 5);
+		ReadyMenu ready = MenuSystem.Instance().readyMenu;
+		Assert.False(ready.itemBtn.gameObject.activeSelf);
+		Play.Press(ready.itemEmptyBtn);
+		Assert.Equal("Complete 4 more missions to unlock this.", MessageManager.Instance().text.text);
+	}
+
+	[Fact]
+	public void MapListsDailyLevelsOnlyAndOffCentreTapOnlyScrolls()
+	{
+		CatTests.EnterBase(1000);
+		MenuSystem ui = MenuSystem.Instance();
+		Play.Press(ui.readyMenu.readyBtn);
+		Play.Press(ui.readyPanel.mapBtn);
+		LevelList list = Scene.Find<LevelList>();
+		Assert.Equal(2, list.items.Count);
+		Assert.Equal(1, list.items[0].levelIndex);
+		Assert.Equal(2, list.items[1].levelIndex);
+		Play.Press(list.items[1].btn);
+		Engine.Step(10);
+		Assert.Equal(2, list.curIndex);
+		Assert.Equal(0, Database.Instance().GetCurStageIndex());
+		Assert.True(ui.readyPanel.mapPanel.gameObject.activeSelf);
+	}
+}
