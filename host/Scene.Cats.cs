@@ -46,6 +46,11 @@ public static partial class Scene
 			menu.catUpgradeSlots[i] = slot;
 		}
 		menu.catMenuSlotList.catsInfoList = menu.catUpgradeSlots;
+		// The strip lies across the lower screen; a swipe over it steps to the next owned cat.
+		menu.catsMenuController.transform.localPosition = new Vector3(0, -300, -1);
+		menu.catMenuSlotList.transform.localPosition = new Vector3(0, 0, 1);
+		(menu.catsMenuController.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(640, 200, 10);
+		(menu.catMenuSlotList.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(640, 200, 10);
 	}
 
 	static partial void ArrangeCats()

@@ -36,6 +36,18 @@ public class CatTests
 		return mm.box.activeSelf ? mm.text.text : null;
 	}
 
+	// A swipe along the cats menu's strip.
+	static void Swipe(float dx)
+	{
+		Engine.SetMouse(new Vector3(320, 180, 0));
+		Engine.MouseDown();
+		Engine.Step(3);
+		Engine.SetMouse(new Vector3(320 + dx, 180, 0));
+		Engine.Step(3);
+		Engine.MouseUp();
+		Engine.Step(5);
+	}
+
 	static void OpenCats()
 	{
 		Play.Press(MenuSystem.Instance().readyMenu.catsBtn);
@@ -79,7 +91,7 @@ public class CatTests
 	}
 
 	[Fact]
-	public void CatsLockedUntilTheirTutorialAndUnownedCatOnlyTold()
+	public void CatsLockedUntilTheirTutorialBrowsedBySwipeOrTapUnownedOnlyTold()
 	{
 		EnterBase(1000, 1);
 		ReadyMenu ready = MenuSystem.Instance().readyMenu;
@@ -90,6 +102,11 @@ public class CatTests
 		EnterBase(1000);
 		OpenCats();
 		CatsMenu menu = MenuSystem.Instance().catsMenu;
+		Swipe(-220);
+		Swipe(-220);
+		Assert.Equal("RepairRobot_Name", menu.textName.text);
+		Swipe(220);
+		Assert.Equal("MachineGun_Name", menu.textName.text);
 		Play.Press(menu.catUpgradeSlots[(int)WeaponType.RepairRobot].btn);
 		Assert.Equal("RepairRobot_Name", menu.textName.text);
 		Play.Press(menu.catUpgradeSlots[(int)WeaponType.BeamGun].btn);
