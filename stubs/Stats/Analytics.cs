@@ -79,12 +79,13 @@ namespace Stats
 			Debug.Log("Analytics: user level " + level);
 		}
 
-		// Asks for an interstitial at this location while ads are on; true when one is asked for.
+		// Asks for an interstitial at this location while ads are on; true when one is asked for. The ad
+		// managers name two locations: "GameOver" (the run's result) and "BaseMenu".
 		public static bool ShowAds(ECBLocation location)
 		{
 			if (!adsOn)
 				return false;
-			AdMobShowInterstialEvent?.Invoke(location.ToString());
+			AdMobShowInterstialEvent?.Invoke(location == ECBLocation.ERec_OnNormalAd ? "GameOver" : "BaseMenu");
 			return true;
 		}
 

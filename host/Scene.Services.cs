@@ -1,0 +1,21 @@
+using UnityEngine;
+
+// Services: server sync, prompts, ads, cloud save, Play Games, error box and bug report.
+public static partial class Scene
+{
+	static partial void BuildServices()
+	{
+		Find<ConfigHelper>().curGameVersion = 5;
+		// The dimmed backdrop every panel shows (the waiting panel of the cloud save among them).
+		CameraController cc = Find<CameraController>();
+		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+	}
+
+	static partial void ArrangeServices()
+	{
+		// The daily level's mission counts are badges on the two daily level buttons.
+		ConfigHelper ch = Find<ConfigHelper>();
+		ch.tMissionCount.transform.parent = Child(Find<TitleMenu>().bLevel.transform, "MissionBadge").transform;
+		ch.tMissionCount2.transform.parent = Child(Find<ReadyMenu>().bLevel.transform, "MissionBadge").transform;
+	}
+}
