@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 // Services: server sync, prompts, ads, cloud save, Play Games, error box and bug report.
@@ -9,6 +10,9 @@ public static partial class Scene
 		// The dimmed backdrop every panel shows (the waiting panel of the cloud save among them).
 		CameraController cc = Find<CameraController>();
 		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+		// A cleared mission's notice (and its achievement) names the mission by its type's text.
+		MissionManager mm = Find<MissionManager>();
+		if (mm.missionTypeString == null) mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
 	}
 
 	static partial void ArrangeServices()
@@ -17,5 +21,9 @@ public static partial class Scene
 		ConfigHelper ch = Find<ConfigHelper>();
 		ch.tMissionCount.transform.parent = Child(Find<TitleMenu>().bLevel.transform, "MissionBadge").transform;
 		ch.tMissionCount2.transform.parent = Child(Find<ReadyMenu>().bLevel.transform, "MissionBadge").transform;
+		// Logged exceptions read as "Class: message". The log callback is one (the last registered wins):
+		// BugReportManager, woken after ConfigHelper, keeps it; `set BugReportManager.enabled false` leaves
+		// it to ConfigHelper's error box.
+		Find<BugReportManager>().regexString = @"^(?<errorClass>[\w.]+): (?<message>.*)";
 	}
 }

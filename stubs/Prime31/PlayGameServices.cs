@@ -43,7 +43,10 @@ public static class PlayGameServices
 
 	public static void showLeaderboards()
 	{
-		Debug.Log("PlayGameServices: leaderboards shown (" + bestScores.Count + " boards)");
+		List<string> boards = new List<string>();
+		foreach (KeyValuePair<string, long> board in bestScores)
+			boards.Add(board.Key + ": " + board.Value);
+		Debug.Log("PlayGameServices: leaderboards shown (" + string.Join(", ", boards) + ")");
 	}
 
 	public static void submitScore(string leaderboardId, long score)
