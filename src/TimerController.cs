@@ -42,7 +42,8 @@ public class TimerController : MonoBehaviour
 			if (Time.frameCount != realFrame)
 			{
 				realFrame = Time.frameCount;
-				realDelta = Time.realtimeSinceStartup - lastRealtime;
+				// Never negative, should the engine clock restart.
+				realDelta = Mathf.Max(0, Time.realtimeSinceStartup - lastRealtime);
 				lastRealtime = Time.realtimeSinceStartup;
 			}
 			return realDelta;
