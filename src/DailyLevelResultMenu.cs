@@ -19,8 +19,8 @@ public class DailyLevelResultMenu : MonoBehaviour {
 	public GameObject buttons;
 	
 	public virtual void Start() {
-		bOK.releaseFunc = GameManager.Instance().SlideToGotobase;
-		bBuy.releaseFunc = MenuSystem.Instance().levelPanel.PurchaseReward;
+		bOK.releaseFunc = new CallableAction(GameManager.Instance().SlideToGotobase);
+		bBuy.releaseFunc = new CallableAction(MenuSystem.Instance().levelPanel.PurchaseReward);
 	}
 
 	public virtual void Update() {
@@ -94,7 +94,7 @@ public class DailyLevelResultMenu : MonoBehaviour {
 		if( Stats.Analytics.ShowAds(Stats.ECBLocation.OnMainMenu) ) {
 		}
 		
-		InputManager.Instance().AddBackFunction( GameManager.Instance().SlideToGotobase );
+		InputManager.Instance().AddBackFunction( new CallableAction(GameManager.Instance().SlideToGotobase) );
 	}
 
 	public virtual IEnumerator AddFish(int _fish) {

@@ -22,7 +22,7 @@ public class EnemyManager : MonoBehaviour {
 	public EnemyDamageTest          et;
 	public GameObject[] enemies;
 	public Transform                map;
-	public eh                       alert;
+	public AlertBoard               alert;
 	public float                    difficulty;
 	
 	public int                      blockIndex;
@@ -76,7 +76,7 @@ public class EnemyManager : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		enemyDetailBtn.releaseFunc = enemyDetailPanel.ShowDetail;
+		enemyDetailBtn.releaseFunc = new CallableAction(enemyDetailPanel.ShowDetail);
 	}
 	
 	public void SetupCurLevel(Level _level) {

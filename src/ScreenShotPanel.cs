@@ -7,12 +7,12 @@ public class ScreenShotPanel : BasePanel
 	public exSpriteBorder screenShotOut;
 	public Texture2D curTex;
 
-	public override Texture2D GetTexture()
+	public virtual Texture2D GetTexture()
 	{
 		return curTex;
 	}
 
-	public override void DestroyTexture()
+	public virtual void DestroyTexture()
 	{
 		if(curTex!=null)
 			GameObject.Destroy(curTex);
@@ -22,7 +22,7 @@ public class ScreenShotPanel : BasePanel
 	/// Shows a private copy of the stored screenshot, destroying the previous copy first. The panel
 	/// hides itself when no screenshot exists.
 	/// </summary>
-	public override void UpdateScreenShot()
+	public virtual void UpdateScreenShot()
 	{
 		if(curTex!=null)
 			GameObject.Destroy(curTex);
@@ -67,8 +67,8 @@ public class ScreenShotPanel : BasePanel
 		iTween.RotateTo (gameObject, iTween.Hash ("z", 0, "time", .5f));
 		iTween.ScaleTo (gameObject, iTween.Hash ("x", 3, "y", 3, "time", .5f));
 		
-		InputManager.Instance().AddBackFunction(HideMenu);
-		backBtn.releaseFunc = HideMenu;
+		InputManager.Instance().AddBackFunction(new CallableAction(HideMenu));
+		backBtn.releaseFunc = new CallableAction(HideMenu);
 	}
 	
 	public override void HideMenu()
@@ -81,7 +81,7 @@ public class ScreenShotPanel : BasePanel
 		iTween.RotateTo (gameObject, iTween.Hash ("z", 10, "time", .5f));
 		iTween.ScaleTo (gameObject, iTween.Hash ("x", 1, "y", 1, "time", .5f));
 		
-		InputManager.Instance().RemoveBackFunction(HideMenu);
-		backBtn.releaseFunc = ShowMenu;
+		InputManager.Instance().RemoveBackFunction(new CallableAction(HideMenu));
+		backBtn.releaseFunc = new CallableAction(ShowMenu);
 	}
 }

@@ -179,12 +179,12 @@ public class ShopManager : MonoBehaviour
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 			StartCoroutine(ReCheckPoint(3));
 		
-		staminaFreeBtn.releaseFunc = PresentJoy;
-		coinsFreeBtn.releaseFunc = PresentJoy;
-		fishFreeBtn.releaseFunc = PresentJoy;
+		staminaFreeBtn.releaseFunc = new CallableAction(PresentJoy);
+		coinsFreeBtn.releaseFunc = new CallableAction(PresentJoy);
+		fishFreeBtn.releaseFunc = new CallableAction(PresentJoy);
 		
 		shop.UpdateMenu();
-		ProfileManager.Instance().setDiscountCheckDoneCalback(RefreshDiscountUI);
+		ProfileManager.Instance().setDiscountCheckDoneCalback(new CallableAction(RefreshDiscountUI));
 		
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
