@@ -856,7 +856,7 @@ public class ProfileManager : MonoBehaviour
 				{
 					yield return null;
 				}
-				CheckBindAccount(Account.Instance().GetFBId(), "account1");
+				CheckBindAccount(Account.Instance().GetFBId(), "account2");
 			}
 			yield break;
 		}
