@@ -7,10 +7,47 @@ public static partial class Scene
 	static partial void BuildMenus()
 	{
 		// Popups spawn their background fade from this prefab.
-		Find<CameraController>().bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+		CameraController cc = Find<CameraController>();
+		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+		// The ready panel shows the current mission: its text by type (strings sheet "Missions") and its icon.
+		MissionManager mm = Find<MissionManager>();
+		if (mm.missionTypeString == null)
+		{
+			mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
+			mm.missionTypeIcon = Icons(Enum.GetNames(typeof(EMissionType)));
+			string[] enemies = Enum.GetNames(typeof(EnemyType));
+			mm.enemyIcon = Icons(enemies[..^1]);
+			mm.itemIcon = Icons(Enum.GetNames(typeof(ShipSkillType))[..^1]);
+		}
+	}
+
+	static GameObject[] Icons(string[] names)
+	{
+		return Array.ConvertAll(names, name => Prefab(name + "Icon"));
 	}
 
 	static partial void ArrangeMenus()
 	{
+		// Team bars and cat pickers build their slots from prefabs; each slot is handed its bar.
+		Engine.leaveEmpty.Add("CatTeamSlot.catTeamBar");
+		Engine.leaveEmpty.Add("CatSelectSlot.catSelectBar");
+		GameObject teamSlot = Prefab("CatTeamSlot", typeof(CatTeamSlot));
+		foreach (CatTeamBar bar in Engine.AllComponents(typeof(CatTeamBar)))
+		{
+			UnityEngine.Object.DestroyImmediate(bar.teamSlotObj);
+			bar.teamSlotObj = teamSlot;
+		}
+		CatSelectSlot selectSlot = Prefab("CatSelectSlot", typeof(CatSelectSlot)).GetComponent(typeof(CatSelectSlot)) as CatSelectSlot;
+		foreach (CatSelectBar bar in Engine.AllComponents(typeof(CatSelectBar)))
+		{
+			UnityEngine.Object.DestroyImmediate(bar.selectSlotObj.gameObject);
+			bar.selectSlotObj = selectSlot;
+		}
+		// The ready panel's team bar and its cat picker work together.
+		ReadyPanel panel = Find<ReadyPanel>();
+		UnityEngine.Object.DestroyImmediate(panel.catTeamBar.catSelectBar.gameObject);
+		UnityEngine.Object.DestroyImmediate(panel.catSelectBar.catTeamBar.gameObject);
+		panel.catTeamBar.catSelectBar = panel.catSelectBar;
+		panel.catSelectBar.catTeamBar = panel.catTeamBar;
 	}
 }
