@@ -21,6 +21,13 @@ public static partial class Scene
 		}
 	}
 
+	static T[] Children<T>(Transform parent, string name, int count) where T : Component
+	{
+		T[] list = new T[count];
+		for (int i = 0; i < count; i++) list[i] = Child(parent, name + i).AddComponent(typeof(T)) as T;
+		return list;
+	}
+
 	static GameObject[] Icons(string[] names)
 	{
 		return Array.ConvertAll(names, name => Prefab(name + "Icon"));
@@ -49,5 +56,13 @@ public static partial class Scene
 		UnityEngine.Object.DestroyImmediate(panel.catSelectBar.catTeamBar.gameObject);
 		panel.catTeamBar.catSelectBar = panel.catSelectBar;
 		panel.catSelectBar.catTeamBar = panel.catTeamBar;
+		// Subship rows and icons: five places, the most a ship has.
+		foreach (UISubshipIcon icon in Engine.AllComponents(typeof(UISubshipIcon)))
+			icon.sprites = Children<exSprite>(icon.transform, "Subship", 5);
+		foreach (SubshipMenu menu in Engine.AllComponents(typeof(SubshipMenu)))
+		{
+			menu.subshipInfos = Children<UISubshipInfo>(menu.panel.transform, "SubshipInfo", menu.SUBSHIP_MAX_COUNT);
+			menu.subshipSprites = Children<exSprite>(menu.transform, "SubshipSprite", 3);
+		}
 	}
 }
