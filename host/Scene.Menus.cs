@@ -56,6 +56,21 @@ public static partial class Scene
 		UnityEngine.Object.DestroyImmediate(panel.catSelectBar.catTeamBar.gameObject);
 		panel.catTeamBar.catSelectBar = panel.catSelectBar;
 		panel.catSelectBar.catTeamBar = panel.catTeamBar;
+		// A ship board is itself a button (it scrolls), so the fill handed it, for their buttons, to the
+		// board and to the parts made under it (detail panel, upgrade menu): each gets its own button.
+		foreach (Component c in Engine.AllComponents(typeof(MonoBehaviour)))
+			foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+				if (f.FieldType == typeof(CustomButton) && f.GetValue(c) is ShipBoard)
+					f.SetValue(c, Child(c.transform, f.Name).AddComponent(typeof(CustomButton)));
+		foreach (ShipBoard board in Engine.AllComponents(typeof(ShipBoard)))
+			board.freeUpgradeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
+		// The tutorial and the subship menu work on the ready menu's ship board.
+		ReadyMenu ready = Find<ReadyMenu>();
+		TutorialManager tm = Find<TutorialManager>();
+		UnityEngine.Object.DestroyImmediate(tm.shipBoard.gameObject);
+		tm.shipBoard = ready.shipSelectBoard;
+		UnityEngine.Object.DestroyImmediate(ready.subshipMenu.shipBoard.gameObject);
+		ready.subshipMenu.shipBoard = ready.shipSelectBoard;
 		// Subship rows and icons: five places, the most a ship has.
 		foreach (UISubshipIcon icon in Engine.AllComponents(typeof(UISubshipIcon)))
 			icon.sprites = Children<exSprite>(icon.transform, "Subship", 5);

@@ -71,10 +71,11 @@ public class ShipInfo : MonoBehaviour
 		MissionManager.Instance().ReportNewShip();
 		db.Save();
 		UpdateInfo();
+		RedrawBoard();
 	}
 
 	/// <summary>
-	/// One free level (after a video ad), then the board that holds this card redraws its text.
+	/// One free level (after a video ad).
 	/// </summary>
 	public virtual void FreeUpgrade()
 	{
@@ -86,7 +87,12 @@ public class ShipInfo : MonoBehaviour
 			am.PlaySound(am.upgradeClip);
 		Database.Instance().Save();
 		UpdateInfo();
+		RedrawBoard();
+	}
 
+	// The board holding this card redraws its buttons (buy, upgrade, free upgrade) and texts.
+	private void RedrawBoard()
+	{
 		Transform t = transform.parent;
 		while (t != null && t.GetComponent(typeof(ShipBoard)) == null)
 			t = t.parent;
