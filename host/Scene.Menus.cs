@@ -71,6 +71,18 @@ public static partial class Scene
 		tm.shipBoard = ready.shipSelectBoard;
 		UnityEngine.Object.DestroyImmediate(ready.subshipMenu.shipBoard.gameObject);
 		ready.subshipMenu.shipBoard = ready.shipSelectBoard;
+		// Free upgrades play a video through the ad networks' adapters.
+		WatchVideoManager wvm = Find<WatchVideoManager>();
+		if (!(wvm.ADCVideo is ADCVideoAdapter))
+		{
+			UnityEngine.Object.DestroyImmediate(wvm.ADCVideo.gameObject);
+			wvm.ADCVideo = Child(wvm.transform, "ADCVideo").AddComponent(typeof(ADCVideoAdapter)) as VideoAdapter;
+		}
+		if (!(wvm.CBVideo is CBVideoAdapter))
+		{
+			UnityEngine.Object.DestroyImmediate(wvm.CBVideo.gameObject);
+			wvm.CBVideo = Child(wvm.transform, "CBVideo").AddComponent(typeof(CBVideoAdapter)) as VideoAdapter;
+		}
 		// Subship rows and icons: five places, the most a ship has.
 		foreach (UISubshipIcon icon in Engine.AllComponents(typeof(UISubshipIcon)))
 			icon.sprites = Children<exSprite>(icon.transform, "Subship", 5);
