@@ -9,6 +9,13 @@ public static partial class Scene
 		// Popups spawn their background fade from this prefab.
 		CameraController cc = Find<CameraController>();
 		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+		// Each ship's places pair a cat with a subship; the first ship's are the starter cats.
+		Database db = Find<Database>();
+		WeaponType[] cats = { WeaponType.MachineGun, WeaponType.RepairRobot, WeaponType.BeamGun, WeaponType.MissleLauncher,
+			WeaponType.FrozenGun, WeaponType.LaserGun, WeaponType.FireGun, WeaponType.Nurse, WeaponType.BarrageLauncher };
+		for (int i = 0; i < db.ships.Length; i++)
+			for (int j = 0; j < db.ships[i].catsAndSubShips.Length; j++)
+				db.ships[i].catsAndSubShips[j].cat = cats[(i + j) % cats.Length];
 		// The ready panel shows the current mission: its text by type (strings sheet "Missions") and its icon.
 		MissionManager mm = Find<MissionManager>();
 		if (mm.missionTypeString == null)
