@@ -47,22 +47,27 @@ public static partial class Scene
 		Engine.leaveEmpty.Add("CatSelectSlot.catSelectBar");
 		GameObject teamSlot = Prefab("CatTeamSlot", typeof(CatTeamSlot));
 		foreach (CatTeamBar bar in Engine.AllComponents(typeof(CatTeamBar)))
-		{
-			UnityEngine.Object.DestroyImmediate(bar.teamSlotObj);
-			bar.teamSlotObj = teamSlot;
-		}
+			if (bar.teamSlotObj.GetComponent(typeof(CatTeamSlot)) == null)
+			{
+				UnityEngine.Object.DestroyImmediate(bar.teamSlotObj);
+				bar.teamSlotObj = teamSlot;
+			}
 		CatSelectSlot selectSlot = Prefab("CatSelectSlot", typeof(CatSelectSlot)).GetComponent(typeof(CatSelectSlot)) as CatSelectSlot;
 		foreach (CatSelectBar bar in Engine.AllComponents(typeof(CatSelectBar)))
-		{
-			UnityEngine.Object.DestroyImmediate(bar.selectSlotObj.gameObject);
-			bar.selectSlotObj = selectSlot;
-		}
+			if (bar.selectSlotObj.transform.parent == bar.transform)
+			{
+				UnityEngine.Object.DestroyImmediate(bar.selectSlotObj.gameObject);
+				bar.selectSlotObj = selectSlot;
+			}
 		// The ready panel's team bar and its cat picker work together.
 		ReadyPanel panel = Find<ReadyPanel>();
-		UnityEngine.Object.DestroyImmediate(panel.catTeamBar.catSelectBar.gameObject);
-		UnityEngine.Object.DestroyImmediate(panel.catSelectBar.catTeamBar.gameObject);
-		panel.catTeamBar.catSelectBar = panel.catSelectBar;
-		panel.catSelectBar.catTeamBar = panel.catTeamBar;
+		if (panel.catTeamBar.catSelectBar != panel.catSelectBar)
+		{
+			UnityEngine.Object.DestroyImmediate(panel.catTeamBar.catSelectBar.gameObject);
+			UnityEngine.Object.DestroyImmediate(panel.catSelectBar.catTeamBar.gameObject);
+			panel.catTeamBar.catSelectBar = panel.catSelectBar;
+			panel.catSelectBar.catTeamBar = panel.catTeamBar;
+		}
 		// A ship board is itself a button (it scrolls), so the fill handed it, for their buttons, to the
 		// board and to the parts made under it (detail panel, upgrade menu): each gets its own button.
 		foreach (Component c in Engine.AllComponents(typeof(MonoBehaviour)))
@@ -70,14 +75,21 @@ public static partial class Scene
 				if (f.FieldType == typeof(CustomButton) && f.GetValue(c) is ShipBoard)
 					f.SetValue(c, Child(c.transform, f.Name).AddComponent(typeof(CustomButton)));
 		foreach (ShipBoard board in Engine.AllComponents(typeof(ShipBoard)))
-			board.freeUpgradeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
+			if (board.freeUpgradeBtn.GetComponent(typeof(exSpriteBorder)) == null)
+				board.freeUpgradeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
 		// The tutorial and the subship menu work on the ready menu's ship board.
 		ReadyMenu ready = Find<ReadyMenu>();
 		TutorialManager tm = Find<TutorialManager>();
-		UnityEngine.Object.DestroyImmediate(tm.shipBoard.gameObject);
-		tm.shipBoard = ready.shipSelectBoard;
-		UnityEngine.Object.DestroyImmediate(ready.subshipMenu.shipBoard.gameObject);
-		ready.subshipMenu.shipBoard = ready.shipSelectBoard;
+		if (tm.shipBoard != ready.shipSelectBoard)
+		{
+			UnityEngine.Object.DestroyImmediate(tm.shipBoard.gameObject);
+			tm.shipBoard = ready.shipSelectBoard;
+		}
+		if (ready.subshipMenu.shipBoard != ready.shipSelectBoard)
+		{
+			UnityEngine.Object.DestroyImmediate(ready.subshipMenu.shipBoard.gameObject);
+			ready.subshipMenu.shipBoard = ready.shipSelectBoard;
+		}
 		// Free upgrades play a video through the ad networks' adapters.
 		WatchVideoManager wvm = Find<WatchVideoManager>();
 		if (!(wvm.ADCVideo is ADCVideoAdapter))
@@ -92,11 +104,13 @@ public static partial class Scene
 		}
 		// Subship rows and icons: five places, the most a ship has.
 		foreach (UISubshipIcon icon in Engine.AllComponents(typeof(UISubshipIcon)))
-			icon.sprites = Children<exSprite>(icon.transform, "Subship", 5);
+			if (icon.sprites.Length == 0)
+				icon.sprites = Children<exSprite>(icon.transform, "Subship", 5);
 		foreach (SubshipMenu menu in Engine.AllComponents(typeof(SubshipMenu)))
-		{
-			menu.subshipInfos = Children<UISubshipInfo>(menu.panel.transform, "SubshipInfo", menu.SUBSHIP_MAX_COUNT);
-			menu.subshipSprites = Children<exSprite>(menu.transform, "SubshipSprite", 3);
-		}
+			if (menu.subshipInfos[0] == null)
+			{
+				menu.subshipInfos = Children<UISubshipInfo>(menu.panel.transform, "SubshipInfo", menu.SUBSHIP_MAX_COUNT);
+				menu.subshipSprites = Children<exSprite>(menu.transform, "SubshipSprite", 3);
+			}
 	}
 }

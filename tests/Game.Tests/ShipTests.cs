@@ -50,6 +50,7 @@ public class ShipTests
 		Assert.Equal(coins - 8000, db.player.GetCoins());
 		Assert.True(ready.readyBtn.gameObject.activeSelf);
 		Assert.False(board.buyBtn.gameObject.activeSelf);
+		Assert.False(ready.subshipBtn.gameObject.activeSelf);
 
 		Restart();
 		Assert.Equal(ItemState.Bought, Database.Instance().ships[1].itemState);
