@@ -21,21 +21,21 @@ public static partial class Scene
 		if (mm.missionTypeString == null)
 		{
 			mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
-			mm.missionTypeIcon = Icons(Enum.GetNames(typeof(EMissionType)));
+			mm.missionTypeIcon = MenuIcons(Enum.GetNames(typeof(EMissionType)));
 			string[] enemies = Enum.GetNames(typeof(EnemyType));
-			mm.enemyIcon = Icons(enemies[..^1]);
-			mm.itemIcon = Icons(Enum.GetNames(typeof(ShipSkillType))[..^1]);
+			mm.enemyIcon = MenuIcons(enemies[..^1]);
+			mm.itemIcon = MenuIcons(Enum.GetNames(typeof(ShipSkillType))[..^1]);
 		}
 	}
 
-	static T[] Children<T>(Transform parent, string name, int count) where T : Component
+	static T[] MenuChildren<T>(Transform parent, string name, int count) where T : Component
 	{
 		T[] list = new T[count];
 		for (int i = 0; i < count; i++) list[i] = Child(parent, name + i).AddComponent(typeof(T)) as T;
 		return list;
 	}
 
-	static GameObject[] Icons(string[] names)
+	static GameObject[] MenuIcons(string[] names)
 	{
 		return Array.ConvertAll(names, name => Prefab(name + "Icon"));
 	}
@@ -105,12 +105,12 @@ public static partial class Scene
 		// Subship rows and icons: five places, the most a ship has.
 		foreach (UISubshipIcon icon in Engine.AllComponents(typeof(UISubshipIcon)))
 			if (icon.sprites.Length == 0)
-				icon.sprites = Children<exSprite>(icon.transform, "Subship", 5);
+				icon.sprites = MenuChildren<exSprite>(icon.transform, "Subship", 5);
 		foreach (SubshipMenu menu in Engine.AllComponents(typeof(SubshipMenu)))
 			if (menu.subshipInfos[0] == null)
 			{
-				menu.subshipInfos = Children<UISubshipInfo>(menu.panel.transform, "SubshipInfo", menu.SUBSHIP_MAX_COUNT);
-				menu.subshipSprites = Children<exSprite>(menu.transform, "SubshipSprite", 3);
+				menu.subshipInfos = MenuChildren<UISubshipInfo>(menu.panel.transform, "SubshipInfo", menu.SUBSHIP_MAX_COUNT);
+				menu.subshipSprites = MenuChildren<exSprite>(menu.transform, "SubshipSprite", 3);
 			}
 	}
 }
