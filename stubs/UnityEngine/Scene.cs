@@ -229,15 +229,17 @@ namespace UnityEngine
 			return g;
 		}
 
-		// A root object carrying that game type, or the nearest filler up the chain that made this owner.
+		// A root object carrying that game type, or the nearest filler of exactly that type up the chain that made this owner.
+		static Component Up(Component c, Dictionary<Component, Component> createdBy) => createdBy.TryGetValue(c, out var up) ? up : null;
+
 		static Component Existing(Type t, Component owner, Dictionary<Component, Component> createdBy)
 		{
 			foreach (var go in objects)
 				if (go._transform._parent == null && !go.prefab)
 					foreach (var c in go.comps)
 						if (t.IsInstanceOfType(c)) return c;
-			for (var c = owner; c != null; c = createdBy.TryGetValue(c, out var up) ? up : null)
-				if (t.IsInstanceOfType(c)) return c;
+			for (var c = Up(owner, createdBy); c != null; c = Up(c, createdBy))
+				if (c.GetType() == t) return c;
 			return null;
 		}
 	}
