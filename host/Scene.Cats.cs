@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The cats part of the scene: the cats menu's list, the cats' attack previews, the video ad adapters.
+// The cats part of the scene: the cats menu's strip, the cats' attack previews, the run item and level lists.
 public static partial class Scene
 {
 	static partial void BuildCats()
@@ -14,17 +14,9 @@ public static partial class Scene
 			(cat.attackPreview.GetComponent(typeof(CatController)) as CatController).isCatPreview = true;
 		}
 
-		// Every popup panel fades the screen behind it with a copy of this prefab.
-		CameraController cc = Find<CameraController>();
-		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
-
 		// Short of coins, the game opens the coins pack panel.
 		InfoMenu info = Find<InfoMenu>();
 		if (info.coinsPanel == null) info.coinsPanel = Child(info.transform, "CoinsPanel").AddComponent(typeof(ShopPackPanel)) as ShopPackPanel;
-
-		WatchVideoManager wvm = Find<WatchVideoManager>();
-		wvm.ADCVideo = Child(wvm.transform, "ADCVideo").AddComponent(typeof(ADCVideoAdapter)) as VideoAdapter;
-		wvm.CBVideo = Child(wvm.transform, "CBVideo").AddComponent(typeof(CBVideoAdapter)) as VideoAdapter;
 
 		// The cats menu's strip: controller > list > slots, one slot per cat the list scrolls through (0..14).
 		CatsMenu menu = Find<CatsMenu>();
@@ -62,38 +54,12 @@ public static partial class Scene
 				ui.parts = new exSprite[4];
 				for (int i = 0; i < 4; i++) ui.parts[i] = Child(ui.transform, "Corner" + i).AddComponent(typeof(exSprite)) as exSprite;
 			}
-		// The daily level's mission counts sit in badges on the title's and ready menu's level buttons
-		// (the sync hides the badges, not ConfigHelper).
-		ConfigHelper ch = Find<ConfigHelper>();
-		if (ch.tMissionCount.transform.parent == ch.transform)
-		{
-			ch.tMissionCount.transform.parent = Child(Find<TitleMenu>().bLevel.transform, "MissionBadge").transform;
-			ch.tMissionCount2.transform.parent = Child(Find<ReadyMenu>().bLevel.transform, "MissionBadge").transform;
-		}
 		CatsMenu menu = Find<CatsMenu>();
 		menu.tDescription.gameObject.AddComponent(typeof(WrapText));
 		menu.face.gameObject.AddComponent(typeof(Animation));
 		// The free (video) buttons are framed: blue when a video is there, gray when not.
 		menu.freeUpgradeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
 		Find<CatSlotMenu>().freeSlotBtn.gameObject.AddComponent(typeof(exSpriteBorder));
-
-		// A team bar makes its slots from a team slot prefab.
-		foreach (CatTeamBar bar in Engine.AllComponents(typeof(CatTeamBar)))
-			if (bar.teamSlotObj.GetComponent(typeof(CatTeamSlot)) == null)
-			{
-				bar.teamSlotObj = Prefab("CatTeamSlot", typeof(CatTeamSlot));
-				(bar.teamSlotObj.GetComponent(typeof(CatTeamSlot)) as CatTeamSlot).catTeamBar = bar;
-			}
-
-		// The ready panel shows the current goal: its text by mission type, its icon by type, enemy or item.
-		MissionManager mm = Find<MissionManager>();
-		if (mm.missionTypeString.Length == 0)
-		{
-			mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
-			mm.missionTypeIcon = Icons("MissionIcon", mm.missionTypeString.Length);
-			mm.enemyIcon = Icons("EnemyIcon", (int)EnemyType.EnemyBoss0_NoGun + 3);
-			mm.itemIcon = Icons("ItemIcon", Find<Database>().shipSkills.Length);
-		}
 
 		// The run item picker makes a row per ship item.
 		ItemList items = Find<ReadyMenu>().itemPanel.list;
@@ -106,12 +72,5 @@ public static partial class Scene
 		levels.direction = ScrollingDirection.Horizontal;
 		levels.itemObj = Prefab("LevelItem", typeof(LevelItem));
 		(levels.itemObj.GetComponent(typeof(LevelItem)) as LevelItem).list = levels;
-	}
-
-	static GameObject[] Icons(string name, int count)
-	{
-		GameObject[] icons = new GameObject[count];
-		for (int i = 0; i < count; i++) icons[i] = Prefab(name + i);
-		return icons;
 	}
 }

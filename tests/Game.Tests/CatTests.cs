@@ -2,12 +2,25 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class CatTests
+public class CatTests : System.IDisposable
 {
+	public void Dispose()
+	{
+		LeaveAds();
+	}
+
+	// The ad SDKs' events are static and Engine.Clear sends no OnDisable: a scene's video adapters
+	// leave them before the next scene is built, or its videos would reach this scene.
+	internal static void LeaveAds()
+	{
+		if (WatchVideoManager.Instance() != null) WatchVideoManager.Instance().gameObject.SetActive(false);
+	}
+
 	// A new save whose tutorials are done (but those named), entered from the title into the base,
 	// the first day's login reward taken, with the coins given.
 	internal static void EnterBase(int coins, params int[] pending)
 	{
+		LeaveAds();
 		Play.Start();
 		Database db = Scene.Find<Database>();
 		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = System.Array.IndexOf(pending, i) >= 0 ? 1 : 0;
@@ -21,6 +34,7 @@ public class CatTests
 	// The same save loaded again, as a new start of the program.
 	internal static void Reload()
 	{
+		LeaveAds();
 		Scene.Build(Play.save);
 		Engine.Step(1);
 	}

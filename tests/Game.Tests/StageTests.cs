@@ -1,8 +1,13 @@
 using UnityEngine;
 using Xunit;
 
-public class StageTests
+public class StageTests : System.IDisposable
 {
+	public void Dispose()
+	{
+		CatTests.LeaveAds();
+	}
+
 	[Fact]
 	public void RunItemAndStagePickedAndSaved()
 	{
