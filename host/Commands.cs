@@ -94,7 +94,7 @@ public static class Commands
 		}
 		int dot = path.LastIndexOf('.');
 		object target = Resolve(path.Substring(0, dot));
-		MemberInfo member = Member(target.GetType(), path.Substring(dot + 1));
+		MemberInfo member = Member(target?.GetType() ?? Scene.GameType(path.Substring(0, dot)), path.Substring(dot + 1));
 		if (member is FieldInfo field) field.SetValue(target, Convert(value, field.FieldType));
 		else ((PropertyInfo)member).SetValue(target, Convert(value, ((PropertyInfo)member).PropertyType));
 	}
@@ -124,9 +124,10 @@ public static class Commands
 	{
 		string[] parts = path.Split('.');
 		Type type = Scene.GameType(parts[0]);
-		System.Collections.Generic.List<Component> found = Engine.AllComponents(type, false);
-		if (found.Count == 0) throw new Exception("no " + parts[0] + " in the scene");
-		object value = found.Find(c => c.gameObject.activeInHierarchy) ?? found[0];
+		// A static class (a stand-in's setting) starts at its static members.
+		System.Collections.Generic.List<Component> found = type.IsAbstract && type.IsSealed ? null : Engine.AllComponents(type, false);
+		if (found != null && found.Count == 0) throw new Exception("no " + parts[0] + " in the scene");
+		object value = found == null ? null : found.Find(c => c.gameObject.activeInHierarchy) ?? found[0];
 		for (int i = 1; i < parts.Length; i++)
 		{
 			string name = parts[i];
@@ -142,7 +143,7 @@ public static class Commands
 				value = value.GetType().GetMethod(name.Substring(0, name.Length - 2), Type.EmptyTypes).Invoke(value, null);
 				continue;
 			}
-			MemberInfo member = Member(value.GetType(), name);
+			MemberInfo member = Member(value?.GetType() ?? type, name);
 			value = member is FieldInfo field ? field.GetValue(value) : ((PropertyInfo)member).GetValue(value);
 			if (index >= 0) value = ((IList)value)[index];
 		}

@@ -86,7 +86,7 @@ public class ShopIAPItem
 	private void GooglePurchaseFailed(string _error)
 	{
 		StopListening();
-		ShopManager.Instance().PurchaseItemCancel();
+		ShopManager.Instance().PurchaseItemFailed();
 	}
 
 	private void CarrierPaySucceeded(string _productId)

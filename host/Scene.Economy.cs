@@ -1,0 +1,58 @@
+using UnityEngine;
+
+// The economy's part of the scene: the shop's packs (one per ShopConfig product) in the shop and the
+// info bar's coins and stamina panels, the offerwall's free buttons, the fade behind popups, and the
+// daily level's mission-count badges on the level buttons.
+public static partial class Scene
+{
+	static partial void BuildEconomy()
+	{
+		CameraController cc = Find<CameraController>();
+		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+
+		InfoMenu info = Find<InfoMenu>();
+		ShopPanel shop = Find<ShopPanel>();
+		ShopManager sm = Find<ShopManager>();
+		if (info.coinsPanel == null) info.coinsPanel = Child(info.transform, "coinsPanel").AddComponent<ShopCoinsPackPanel>();
+		if (info.staminaPanel == null) info.staminaPanel = Child(info.transform, "staminaPanel").AddComponent<ShopPackPanel>();
+		sm.fishFreeBtn = Child(shop.transform, "fishFreeBtn").AddComponent<CustomButton>();
+		sm.coinsFreeBtn = Child(info.coinsPanel.transform, "coinsFreeBtn").AddComponent<CustomButton>();
+		sm.staminaFreeBtn = Child(info.staminaPanel.transform, "staminaFreeBtn").AddComponent<CustomButton>();
+
+		ShopConfigData[] products = Find<ConfigHelper>().shopConfig.configData;
+		shop.shopItems = new ShopPack[products.Length];
+		for (int i = 0; i < products.Length; i++)
+		{
+			string type = (string)products[i].detail.GetProduct()["type"];
+			Transform panel = type == "iapfish" ? shop.transform : type == "fishbuycoins" ? info.coinsPanel.transform : info.staminaPanel.transform;
+			ShopPack pack = Child(panel, products[i].product).AddComponent<ShopPack>();
+			pack.product = products[i].product;
+			pack.iap = type == "iapfish";
+			pack.transform.localPosition = new Vector3(0, -150 * panel.childCount, 0);
+			// The save badge is shown and hidden as tSave's parent.
+			pack.tSave = Child(Child(pack.transform, "saveBadge").transform, "tSave").AddComponent<exSpriteFont>();
+			shop.shopItems[i] = pack;
+		}
+	}
+
+	static partial void ArrangeEconomy()
+	{
+		// The daily level's unplayed-mission counts sit on badges of the title's and the ready menu's
+		// level buttons, shown and hidden as their parents.
+		ConfigHelper ch = Find<ConfigHelper>();
+		if (ch.tMissionCount.transform.parent == ch.transform)
+		{
+			ch.tMissionCount.transform.parent = Child(Find<TitleMenu>().bLevel.transform, "missionBadge").transform;
+			ch.tMissionCount2.transform.parent = Child(Find<ReadyMenu>().bLevel.transform, "missionBadge").transform;
+		}
+		// Mission boards copy their row template (kept hidden); a row tints its grade badge's sprite.
+		foreach (MissionBoard board in Engine.AllComponents(typeof(MissionBoard)))
+		{
+			if (board.itemObj.grade.GetComponent(typeof(exSprite)) == null) board.itemObj.grade.gameObject.AddComponent(typeof(exSprite));
+			board.itemObj.gameObject.SetActive(false);
+		}
+		// TEMP until main has the menus' mission texts
+		MissionManager mm = Find<MissionManager>();
+		if (mm.missionTypeString.Length == 0) mm.missionTypeString = System.Enum.GetNames(typeof(EMissionType));
+	}
+}
