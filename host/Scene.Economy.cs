@@ -45,6 +45,8 @@ public static partial class Scene
 			ch.tMissionCount.transform.parent = Child(Find<TitleMenu>().bLevel.transform, "missionBadge").transform;
 			ch.tMissionCount2.transform.parent = Child(Find<ReadyMenu>().bLevel.transform, "missionBadge").transform;
 		}
+		// The ready menu's discount button comes out with the first offer shown.
+		Find<ReadyMenu>().discountBtn.gameObject.SetActive(false);
 		// Mission boards copy their row template (kept hidden); a row tints its grade badge's sprite.
 		foreach (MissionBoard board in Engine.AllComponents(typeof(MissionBoard)))
 		{

@@ -69,6 +69,8 @@ namespace UnityEngine
 
 		public static void Clear()
 		{
+			// As a scene unloading: the live behaviours are disabled first (they let go of outside events).
+			foreach (var mb in behaviours.ToArray()) if (mb.awoken && Runs(mb)) Message(mb, "OnDisable");
 			foreach (var go in objects)
 			{
 				go.destroyed = true;
