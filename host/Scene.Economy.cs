@@ -47,7 +47,9 @@ public static partial class Scene
 		}
 		// The ready menu's discount button comes out with the first offer shown.
 		Find<ReadyMenu>().discountBtn.gameObject.SetActive(false);
-		// Mission boards copy their row template (kept hidden); a row tints its grade badge's sprite.
+		// Mission boards and the login reward list copy their row templates (kept hidden); a mission
+		// row tints its grade badge's sprite.
+		foreach (RewardList list in Engine.AllComponents(typeof(RewardList))) list.itemObj.gameObject.SetActive(false);
 		foreach (MissionBoard board in Engine.AllComponents(typeof(MissionBoard)))
 		{
 			if (board.itemObj.grade.GetComponent(typeof(exSprite)) == null) board.itemObj.grade.gameObject.AddComponent(typeof(exSprite));

@@ -5,7 +5,7 @@ using Xunit;
 public class ShopTests
 {
 	[Fact]
-	public void FishPackUnpaidGrantsNothingAndShowsTheFailure()
+	public void FishPackUnpaidShowsTheFailureAndPaidByTheTestGrants()
 	{
 		Database db = EconomyTests.EnterBase();
 		MenuSystem ui = MenuSystem.Instance();
@@ -20,6 +20,17 @@ public class ShopTests
 		Assert.Equal("PayFailedTip", EconomyTests.Message());
 		Assert.Equal(10, db.player.GetFish());
 		Assert.Equal(TransactionState.NotDeal, ShopManager.Instance().curTransaction.state);
+		Play.Press(MessageManager.Instance().okBtn);
+
+		// Paid by the test's own call: the fish, and 30 stamina for the first purchase.
+		GoogleIAB.testPayNext("com.nk.fishpack2");
+		Play.Press(pack.btn);
+		Engine.Step(1);
+		Assert.Equal("You got 130 fish!", EconomyTests.Message());
+		Assert.False(ShopManager.Instance().FirstBuy());
+		db = EconomyTests.Restart();
+		Assert.Equal(140, db.player.GetFish());
+		Assert.Equal(40, db.player.GetStamina());
 	}
 
 	[Fact]
