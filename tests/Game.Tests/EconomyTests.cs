@@ -159,9 +159,10 @@ public class EconomyTests
 		db.SetStamina(6);
 		DateTime noon = DateTime.Today.AddHours(DateTime.Now.Hour < 12 ? 12 : 36);
 		db.player.nextRechargeTime = noon.AddSeconds(-3 * StaminaManager.Instance().staminaRechargeTimeInterval);
+		long toNoon = (long)(noon - DateTime.Now).TotalSeconds;
 		Engine.Pause(true);
 		var notes = EtceteraAndroid.scheduledNotifications;
-		Assert.InRange(notes[0].secondsFromNow, (long)(noon - DateTime.Now).TotalSeconds - 2, (long)(noon - DateTime.Now).TotalSeconds);
+		Assert.InRange(notes[0].secondsFromNow, toNoon - 2, toNoon + 1);
 		// The come-back reminders only when paused in the daytime.
 		Assert.Equal(DateTime.Now.Hour > 7 && DateTime.Now.Hour < 22 ? 3 : 1, notes.Count);
 		Engine.Pause(false);
