@@ -1,15 +1,12 @@
 using UnityEngine;
 
 // The economy's part of the scene: the shop's packs (one per ShopConfig product) in the shop and the
-// info bar's coins and stamina panels, the offerwall's free buttons, the fade behind popups, and the
-// daily level's mission-count badges on the level buttons.
+// info bar's coins and stamina panels, the offerwall's free buttons, the discount button, the rows of
+// the mission boards and the login reward list.
 public static partial class Scene
 {
 	static partial void BuildEconomy()
 	{
-		CameraController cc = Find<CameraController>();
-		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
-
 		InfoMenu info = Find<InfoMenu>();
 		ShopPanel shop = Find<ShopPanel>();
 		ShopManager sm = Find<ShopManager>();
@@ -37,14 +34,6 @@ public static partial class Scene
 
 	static partial void ArrangeEconomy()
 	{
-		// The daily level's unplayed-mission counts sit on badges of the title's and the ready menu's
-		// level buttons, shown and hidden as their parents.
-		ConfigHelper ch = Find<ConfigHelper>();
-		if (ch.tMissionCount.transform.parent == ch.transform)
-		{
-			ch.tMissionCount.transform.parent = Child(Find<TitleMenu>().bLevel.transform, "missionBadge").transform;
-			ch.tMissionCount2.transform.parent = Child(Find<ReadyMenu>().bLevel.transform, "missionBadge").transform;
-		}
 		// The ready menu's discount button comes out with the first offer shown.
 		Find<ReadyMenu>().discountBtn.gameObject.SetActive(false);
 		// Mission boards and the login reward list copy their row templates (kept hidden); a mission
@@ -55,8 +44,5 @@ public static partial class Scene
 			if (board.itemObj.grade.GetComponent(typeof(exSprite)) == null) board.itemObj.grade.gameObject.AddComponent(typeof(exSprite));
 			board.itemObj.gameObject.SetActive(false);
 		}
-		// TEMP until main has the menus' mission texts
-		MissionManager mm = Find<MissionManager>();
-		if (mm.missionTypeString.Length == 0) mm.missionTypeString = System.Enum.GetNames(typeof(EMissionType));
 	}
 }
