@@ -72,17 +72,18 @@ public class ShopTests
 	public void CarrierPackUnpaidFailsAndPaidByTheTestGrants()
 	{
 		Database db = EconomyTests.EnterBase();
-		GameManager.Instance().RequestStamina();
-		Engine.Step(1);
+		ShipBoard board = MenuSystem.Instance().readyMenu.shipSelectBoard;
+		Play.Press(board.upgradeBtn);
+		Play.Press(board.shipUpgradeMenu.payUpgradeBtn);
 		Assert.Equal("PayFailedTip", EconomyTests.Message());
-		Assert.Equal(10, db.player.GetStamina());
+		Assert.Equal(0, db.ships[0].GetLevel());
+		Assert.Equal(TransactionState.NotDeal, ShopManager.Instance().curTransaction.state);
 		Play.Press(MessageManager.Instance().okBtn);
 
 		PaySDKManager.testPayNext();
-		GameManager.Instance().RequestStamina();
-		Engine.Step(1);
-		Assert.Equal("You got 5 cookies!", EconomyTests.Message());
-		Assert.Equal(15, EconomyTests.Restart().player.GetStamina());
+		Play.Press(board.shipUpgradeMenu.payUpgradeBtn);
+		int max = db.ships[0].GetMaxLevel();
+		Assert.Equal(max, EconomyTests.Restart().ships[0].GetLevel());
 	}
 
 	[Fact]
