@@ -1,0 +1,300 @@
+using System;
+using UnityEngine;
+
+// The run's part of the scene: the camera rig and the in-game HUD, the player, the ships' parts, the weapon
+// slots, the enemies, the cats' weapons, the end-of-run panels.
+public static partial class Scene
+{
+	// The enemy class each EnemyType's prefab carries (Enemy where the type has none of its own).
+	static readonly Type[] enemyClasses = {
+		typeof(EnemyBomb), typeof(EnemyBoss01), typeof(Enemy), typeof(EnemyMG), typeof(EnemyJetpack), typeof(EnemyBomber),
+		typeof(Enemy), typeof(Enemy), typeof(EnemyBoss05), typeof(Enemy), typeof(Enemy), typeof(Enemy), typeof(EnemyMG), typeof(Enemy),
+		typeof(EnemyBoss02), typeof(EnemyBoss03), typeof(EnemyBoss04), typeof(Enemy), typeof(Enemy), typeof(Enemy), typeof(Enemy),
+	};
+
+	// World layout (the camera shows 640 x 960 around its centre): the camera looks 200 ahead of the
+	// player; enemies come from 1200 ahead and can be hit within 1000.
+	const float cameraLead = 200, enemyStart = 1200, enemyReach = 1000;
+
+	static partial void BuildRun()
+	{
+		CameraController cc = Find<CameraController>();
+		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+
+		// The camera controller sits on the main camera (found through it), which shakes through its
+		// parent; the in-game HUD moves with it.
+		UnityEngine.Object.DestroyImmediate(Camera.main.gameObject);
+		cc.gameObject.AddComponent(typeof(Camera));
+		cc.gameObject.tag = "MainCamera";
+		cc.transform.parent = new GameObject("CameraRig").transform;
+		cc.myTransform = cc.transform;
+		MenuSystem ms = Find<MenuSystem>();
+		ms.inGameMenu = Child(cc.transform, "InGameMenu");
+		Transform hud = ms.inGameMenu.transform;
+
+		// The end-of-run panels, one each for all who show them.
+		foreach (Type type in new[] { typeof(ResultMenu), typeof(MissionPanel), typeof(CountDownMenu) }) new GameObject(type.Name).AddComponent(type);
+		Find<ResultMenu>().gameObject.SetActive(false);
+		GameManager gm = Find<GameManager>();
+		gm.countDownMenu = Find<CountDownMenu>().gameObject;
+		gm.puaseBtn = Button(hud, "PauseButton", 260, 420);
+
+		// The player: its body moves it, the camera follows a point ahead of it, the enemies come from ahead.
+		PlayerController pc = Find<PlayerController>();
+		pc.myTransform = pc.transform;
+		pc.ent = pc.gameObject.AddComponent(typeof(Entity)) as Entity;
+		pc.cameraTarget = Child(pc.transform, "CameraTarget").transform;
+		pc.cameraTarget.localPosition = new Vector3(cameraLead, 0, 0);
+		cc.playerTarget = pc.cameraTarget;
+		pc.countDownInterval = 5;
+		pc.fireBtn = Child(hud, "FireButton").AddComponent(typeof(SkillButton)) as SkillButton;
+		pc.fireBtn.transform.localPosition = new Vector3(240, -220, 0);
+		pc.skillBtn = Child(hud, "SkillButton").AddComponent(typeof(SkillButton)) as SkillButton;
+		pc.skillBtn.transform.localPosition = new Vector3(240, -100, 0);
+		pc.rechargeBtn = Button(hud, "RechargeButton", 120, -100);
+		pc.rechargeBtn.gameObject.SetActive(false);
+		EnemyManager em = Find<EnemyManager>();
+		em.transform.parent = pc.transform;
+		em.transform.localPosition = new Vector3(enemyStart, 0, 0);
+		em.startDist = enemyReach;
+
+		// Four cat dispensers along the bottom of the screen.
+		WeaponManager wm = Find<WeaponManager>();
+		wm.slots = new WeaponSlot[4];
+		for (int i = 0; i < wm.slots.Length; i++)
+		{
+			GameObject go = Child(hud, "WeaponSlot" + i);
+			go.transform.localPosition = new Vector3(-240 + 160 * i, -380, 0);
+			wm.slots[i] = go.AddComponent(typeof(WeaponSlot)) as WeaponSlot;
+			wm.slots[i].drag = go.AddComponent(typeof(DragItem)) as DragItem;
+		}
+		Find<InputManager>().weaponCount = new int[wm.weapons.Length];
+		TutorialManager tm = Find<TutorialManager>();
+		tm.slots = wm.slots;
+		tm.skillButton = pc.fireBtn.gameObject;
+		tm.pauseButton = gm.puaseBtn;
+		tm.skipBtn = Button(hud, "SkipButton", 260, 300);
+
+		for (int i = 0; i < Find<Database>().ships.Length; i++) BuildShip(Find<Database>().ships[i]);
+		foreach (Weapon w in wm.weapons) BuildCat(w, wm.catMaxLevel);
+
+		// Enemies by type: a body, a collider tagged "Enemy" on the tap layer.
+		em.enemies = new GameObject[enemyClasses.Length];
+		for (int i = 0; i < em.enemies.Length; i++) em.enemies[i] = EnemyPrefab((EnemyType)i, enemyClasses[i]);
+		em.customPath = new CollisionLine[9];
+		for (int i = 0; i < em.customPath.Length; i++)
+		{
+			em.customPath[i] = Child(em.transform, "Path" + i).AddComponent(typeof(CollisionLine)) as CollisionLine;
+			em.customPath[i].nodes = new System.Collections.Generic.List<Vector3> { Vector3.zero, new Vector3(-300, 100 * (i % 3 - 1), 0), new Vector3(-600, 0, 0), new Vector3(-900, -100 * (i % 3 - 1), 0) };
+		}
+		BuildBoss01(em.enemies[(int)EnemyType.EnemyBoss01], em);
+		ScoreManager sm = Find<ScoreManager>();
+		sm.flagMan = Own(Prefab("FlagMan", typeof(FlagMan), typeof(Entity)));
+		sm.bunesShip = EnemyPrefab(EnemyType.BunesShip, typeof(Enemy));
+	}
+
+	// Fields naming a part the object itself carries (an enemy's body, a weapon's cat) point at it.
+	static GameObject Own(GameObject go)
+	{
+		foreach (Component c in go.GetComponents(typeof(MonoBehaviour)))
+			foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+				if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Transform) && f.GetValue(c) == null && !Array.Exists(runtime, r => r == f.DeclaringType.Name + "." + f.Name)
+					&& go.GetComponent(f.FieldType) != null)
+					f.SetValue(c, go.GetComponent(f.FieldType));
+		return go;
+	}
+
+	static CustomButton Button(Transform parent, string name, float x, float y)
+	{
+		GameObject go = Child(parent, name);
+		go.transform.localPosition = new Vector3(x, y, 0);
+		return go.AddComponent(typeof(CustomButton)) as CustomButton;
+	}
+
+	static GameObject EnemyPrefab(EnemyType type, Type enemyClass)
+	{
+		GameObject go = Prefab(type.ToString(), enemyClass, typeof(Entity), typeof(BoxCollider));
+		go.tag = "Enemy";
+		go.layer = 8;
+		BoxCollider box = go.GetComponent(typeof(BoxCollider)) as BoxCollider;
+		box.isTrigger = true;
+		box.size = new Vector3(80, 80, 10);
+		(go.GetComponent(typeof(Enemy)) as Enemy).type = type;
+		return Own(go);
+	}
+
+	// A ship: its body and collider (tagged "Player", found by the enemies' guns), the wreck's explosions,
+	// the cannon, the gun seats (one more than its team; the first row of seats opens late in the
+	// tutorial), the subship and combo ship places.
+	static void BuildShip(ShipData data)
+	{
+		GameObject go = data.prefab;
+		go.tag = "Player";
+		go.AddComponent(typeof(Entity));
+		BoxCollider box = go.AddComponent(typeof(BoxCollider)) as BoxCollider;
+		box.isTrigger = true;
+		box.size = new Vector3(120, 80, 10);
+		Ship ship = go.GetComponent(typeof(Ship)) as Ship;
+		ship.explosion = Child(go.transform, "Explosion").AddComponent(typeof(ExplosionGenerator)) as ExplosionGenerator;
+		ship.explosion.gameObject.SetActive(false);
+
+		GameObject cannon = Child(go.transform, "Cannon");
+		ship.fire = cannon.AddComponent(typeof(ShipSkill)) as ShipSkill;
+		FireCanonController canon = cannon.AddComponent(typeof(FireCanonController)) as FireCanonController;
+		canon.skill = ship.fire;
+		canon.ship = go;
+		canon.baseInterval = 20;
+		canon.baseDamage = 300;
+		canon.baseFireInterval = 2;
+		canon.baseRangeWidth = 10;
+		canon.baseRangeLength = 50;
+		canon.fire = Child(cannon.transform, "Fire").AddComponent(typeof(FireExplosion)) as FireExplosion;
+		canon.fire.flag = WeaponFlag.Player;
+		BoxCollider flame = canon.fire.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
+		flame.isTrigger = true;
+		flame.center = new Vector3(500, 0, 0);
+		flame.size = new Vector3(1000, 300, 10);
+
+		Transform row = Child(go.transform, "SeatRow").transform;
+		Transform front = Child(go.transform, "FrontSeat").transform;
+		int seats = data.catsAndSubShips.Length + 1;
+		for (int i = 0; i < seats; i++)
+		{
+			GameObject seat = Child(i == 0 ? front : row, "Seat" + i);
+			seat.transform.localPosition = new Vector3(0, 130 * ((i + 1) / 2) * (i % 2 == 0 ? -1 : 1), 0);
+			EquipSlot slot = seat.AddComponent(typeof(EquipSlot)) as EquipSlot;
+			slot.drag = seat.AddComponent(typeof(DragItem)) as DragItem;
+		}
+
+		ship.subshipInfos = new SubshipInfo[data.catsAndSubShips.Length];
+		for (int i = 0; i < ship.subshipInfos.Length; i++)
+		{
+			SecondaryShipPos pos = Child(go.transform, "SubshipPos" + i).AddComponent(typeof(SecondaryShipPos)) as SecondaryShipPos;
+			pos.transform.localPosition = new Vector3(-150, 120 * (i - 1), 0);
+			ship.subshipInfos[i] = new SubshipInfo { type = data.catsAndSubShips[i].subShip, posInfo = pos };
+		}
+		ship.comboshipPos = Child(go.transform, "ComboShipPos").AddComponent(typeof(SecondaryShipPos)) as SecondaryShipPos;
+		ship.comboshipPos.transform.localPosition = new Vector3(-100, -250, 0);
+		ship.comboShip = Child(go.transform, "ComboShip").AddComponent(typeof(ComboShip)) as ComboShip;
+		ship.comboShip.gameObject.SetActive(false);
+		Own(go);
+	}
+
+	// A cat: its weapon finds enemies through a trigger sphere; the body shown while it is dragged.
+	static void BuildCat(Weapon w, int maxLevel)
+	{
+		GameObject go = w.prefab;
+		CatController cat = go.GetComponent(typeof(CatController)) as CatController;
+		Range(go, 900);
+		cat.deadBody = Prefab(w.name + "Body", typeof(DragCat));
+		Own(go);
+		if (go.GetComponent(typeof(MachineGunController)) is MachineGunController mg)
+		{
+			mg.flag = WeaponFlag.Player;
+			mg.baseInterval = 0.2f;
+			mg.bulletSpeed = 1500;
+			mg.bulletObjs = new GameObject[maxLevel + 1];
+			GameObject bullet = BulletPrefab();
+			for (int i = 0; i < mg.bulletObjs.Length; i++) mg.bulletObjs[i] = bullet;
+			mg.bullet = bullet;
+			mg.gun = Child(go.transform, "Gun").transform;
+			mg.bulletTransform = Child(mg.gun, "Muzzle").transform;
+			mg.bulletTransform.localPosition = new Vector3(0, 30, 0);
+		}
+	}
+
+	// The first boss: a machine gun and a missile launcher until half its HP, then a positron beam
+	// and a door letting out the small enemies.
+	static void BuildBoss01(GameObject go, EnemyManager em)
+	{
+		EnemyBoss01 boss = go.GetComponent(typeof(EnemyBoss01)) as EnemyBoss01;
+		(go.GetComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(240, 240, 10);
+		boss.enemies = new[] { em.enemies[(int)EnemyType.EnemyBomb], em.enemies[(int)EnemyType.EnemyMissile], em.enemies[(int)EnemyType.EnemyBomb2] };
+		GameObject mgObj = Child(go.transform, "MachineGun");
+		boss.machineGun = mgObj.AddComponent(typeof(MachineGunController)) as MachineGunController;
+		boss.machineGun.flag = WeaponFlag.Enemy;
+		boss.machineGun.MGshootInterval = 0.5f;
+		boss.machineGun.bulletSpeed = 800;
+		boss.machineGun.bullet = BulletPrefab();
+		boss.machineGun.bulletTransform = boss.machineGun.gun = mgObj.transform;
+		Range(mgObj, 1000);
+		GameObject mlObj = Child(go.transform, "MissileLauncher");
+		boss.missileLauncher = mlObj.AddComponent(typeof(MissleLauncherController)) as MissleLauncherController;
+		boss.missileLauncher.flag = WeaponFlag.Enemy;
+		boss.missileLauncher.shootInterval = 3;
+		boss.missileLauncher.missleTransform = mlObj.transform;
+		Range(mlObj, 1000);
+		GameObject missle = Prefab("Missle", typeof(Missle), typeof(Entity), typeof(BoxCollider));
+		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).isTrigger = true;
+		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(30, 30, 10);
+		(missle.GetComponent(typeof(Missle)) as Missle).boom = Prefab("MissleBoom");
+		boss.missileLauncher.missle = Own(missle);
+		GameObject gunObj = Child(go.transform, "PositronGun");
+		boss.positronGun = gunObj.AddComponent(typeof(EnemyPositronGunController)) as EnemyPositronGunController;
+		boss.positronGun.baseDamage = 1;
+		boss.positronGun.baseDuration = 2;
+		GameObject beam = Child(gunObj.transform, "Positron");
+		boss.positronGun.positron = beam.AddComponent(typeof(Positron)) as Positron;
+		boss.positronGun.positron.flag = WeaponFlag.Enemy;
+		boss.positronGun.positron.ship = go;
+		beam.AddComponent(typeof(exSprite));
+		BoxCollider ray = beam.AddComponent(typeof(BoxCollider)) as BoxCollider;
+		ray.isTrigger = true;
+		ray.center = new Vector3(-600, 0, 0);
+		ray.size = new Vector3(1200, 60, 10);
+	}
+
+	static GameObject[] Icons(string name, int count)
+	{
+		GameObject[] icons = new GameObject[count];
+		for (int i = 0; i < count; i++) icons[i] = Prefab(name + i);
+		return icons;
+	}
+
+	static GameObject BulletPrefab()
+	{
+		GameObject bullet = Prefab("Bullet", typeof(Bullet));
+		Range(bullet, 10);
+		return bullet;
+	}
+
+	static void Range(GameObject go, float radius)
+	{
+		SphereCollider sphere = go.AddComponent(typeof(SphereCollider)) as SphereCollider;
+		sphere.isTrigger = true;
+		sphere.radius = radius;
+	}
+
+	static partial void ArrangeRun()
+	{
+		// A selection frame is four corner sprites.
+		foreach (SelectUI ui in Engine.AllComponents(typeof(SelectUI)))
+			if (ui.parts.Length == 0)
+			{
+				ui.parts = new exSprite[4];
+				for (int i = 0; i < 4; i++) ui.parts[i] = Child(ui.transform, "Corner" + i).AddComponent(typeof(exSprite)) as exSprite;
+			}
+		// Sprites drawn with a cut-off shader (cooldown rings, the screenshot) carry their renderer.
+		foreach (SkillButton button in Engine.AllComponents(typeof(SkillButton))) button.HPCircle.gameObject.AddComponent(typeof(Renderer));
+		foreach (ScreenShotPanel panel in Engine.AllComponents(typeof(ScreenShotPanel))) panel.screenShotSprite.AddComponent(typeof(Renderer));
+		// The mission panels show the goal: its text by mission type, its icon by type, enemy or item.
+		MissionManager mm = Find<MissionManager>();
+		if (mm.missionTypeString.Length == 0)
+		{
+			mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
+			mm.missionTypeIcon = Icons("MissionIcon", mm.missionTypeString.Length);
+			mm.enemyIcon = Icons("EnemyIcon", (int)EnemyType.EnemyBoss0_NoGun + 3);
+			mm.itemIcon = Icons("ItemIcon", Find<Database>().shipSkills.Length);
+		}
+		// The mission panel's clear mark plays its animation.
+		Find<MissionPanel>().clearObj.AddComponent(typeof(Animator));
+		// The continue's free (video) button is framed: blue when a video is there, gray when not.
+		Find<CountDownMenu>().countDownFreeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
+		// The boss's guns have no cat.
+		EnemyBoss01 boss = Find<EnemyManager>().enemies[(int)EnemyType.EnemyBoss01].GetComponent(typeof(EnemyBoss01)) as EnemyBoss01;
+		UnityEngine.Object.DestroyImmediate(boss.machineGun.cat.gameObject);
+		UnityEngine.Object.DestroyImmediate(boss.missileLauncher.cat.gameObject);
+		Engine.leaveEmpty.Add("MachineGunController.cat");
+		Engine.leaveEmpty.Add("MissleLauncherController.cat");
+	}
+}
