@@ -21,12 +21,10 @@ public static partial class Scene
 		CameraController cc = Find<CameraController>();
 		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
 
-		// The camera controller sits on the main camera (found through it), which shakes through its
-		// parent; the in-game HUD moves with it.
+		// The camera controller sits on the main camera (found through it); the in-game HUD moves with it.
 		UnityEngine.Object.DestroyImmediate(Camera.main.gameObject);
 		cc.gameObject.AddComponent(typeof(Camera));
 		cc.gameObject.tag = "MainCamera";
-		cc.transform.parent = new GameObject("CameraRig").transform;
 		cc.myTransform = cc.transform;
 		MenuSystem ms = Find<MenuSystem>();
 		ms.inGameMenu = Child(cc.transform, "InGameMenu");
@@ -54,8 +52,6 @@ public static partial class Scene
 		pc.rechargeBtn = Button(hud, "RechargeButton", 120, -100);
 		pc.rechargeBtn.gameObject.SetActive(false);
 		EnemyManager em = Find<EnemyManager>();
-		em.transform.parent = pc.transform;
-		em.transform.localPosition = new Vector3(enemyStart, 0, 0);
 		em.startDist = enemyReach;
 
 		// Four cat dispensers along the bottom of the screen.
@@ -88,6 +84,24 @@ public static partial class Scene
 			em.customPath[i].nodes = new System.Collections.Generic.List<Vector3> { Vector3.zero, new Vector3(-300, 100 * (i % 3 - 1), 0), new Vector3(-600, 0, 0), new Vector3(-900, -100 * (i % 3 - 1), 0) };
 		}
 		BuildBoss01(em.enemies[(int)EnemyType.EnemyBoss01], em);
+		foreach (GameObject e in em.enemies)
+			if (e.GetComponent(typeof(EnemyMG)) is EnemyMG gunner) gunner.machineGun = EnemyGun(e.transform, "MachineGun", 1);
+
+		// The run items: each uses its ship skill's count; the shield stops enemy shots.
+		foreach (ShipSkillData data in Find<Database>().shipSkills)
+		{
+			ShipSkill skill = data.skillObj.GetComponent(typeof(ShipSkill)) as ShipSkill;
+			skill.consume = true;
+			skill.shipSkill = data.type;
+			Own(data.skillObj);
+		}
+		ShieldController shield = Find<Database>().shipSkills[(int)ShipSkillType.Shield].skillObj.GetComponent(typeof(ShieldController)) as ShieldController;
+		shield.shield = Child(shield.transform, "Shield").AddComponent(typeof(exSprite)) as exSprite;
+		shield.shield.tag = "Shield";
+		BoxCollider field = shield.shield.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
+		field.isTrigger = true;
+		field.size = new Vector3(300, 300, 10);
+		(Find<Database>().shipSkills[(int)ShipSkillType.Energy].skillObj.GetComponent(typeof(EnergyController)) as EnergyController).heartPrefab = Prefab("Heart");
 		ScoreManager sm = Find<ScoreManager>();
 		sm.flagMan = Own(Prefab("FlagMan", typeof(FlagMan), typeof(Entity)));
 		sm.bunesShip = EnemyPrefab(EnemyType.BunesShip, typeof(Enemy));
@@ -210,14 +224,7 @@ public static partial class Scene
 		EnemyBoss01 boss = go.GetComponent(typeof(EnemyBoss01)) as EnemyBoss01;
 		(go.GetComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(240, 240, 10);
 		boss.enemies = new[] { em.enemies[(int)EnemyType.EnemyBomb], em.enemies[(int)EnemyType.EnemyMissile], em.enemies[(int)EnemyType.EnemyBomb2] };
-		GameObject mgObj = Child(go.transform, "MachineGun");
-		boss.machineGun = mgObj.AddComponent(typeof(MachineGunController)) as MachineGunController;
-		boss.machineGun.flag = WeaponFlag.Enemy;
-		boss.machineGun.MGshootInterval = 0.5f;
-		boss.machineGun.bulletSpeed = 800;
-		boss.machineGun.bullet = BulletPrefab();
-		boss.machineGun.bulletTransform = boss.machineGun.gun = mgObj.transform;
-		Range(mgObj, 1000);
+		boss.machineGun = EnemyGun(go.transform, "MachineGun", 0.5f);
 		GameObject mlObj = Child(go.transform, "MissileLauncher");
 		boss.missileLauncher = mlObj.AddComponent(typeof(MissleLauncherController)) as MissleLauncherController;
 		boss.missileLauncher.flag = WeaponFlag.Enemy;
@@ -251,6 +258,20 @@ public static partial class Scene
 		return icons;
 	}
 
+	// An enemy's machine gun, shooting at the ship in range.
+	static MachineGunController EnemyGun(Transform parent, string name, float interval)
+	{
+		GameObject go = Child(parent, name);
+		MachineGunController gun = go.AddComponent(typeof(MachineGunController)) as MachineGunController;
+		gun.flag = WeaponFlag.Enemy;
+		gun.MGshootInterval = interval;
+		gun.bulletSpeed = 800;
+		gun.bullet = BulletPrefab();
+		gun.bulletTransform = gun.gun = go.transform;
+		Range(go, 1000);
+		return gun;
+	}
+
 	static GameObject BulletPrefab()
 	{
 		GameObject bullet = Prefab("Bullet", typeof(Bullet));
@@ -267,6 +288,13 @@ public static partial class Scene
 
 	static partial void ArrangeRun()
 	{
+		// Once the scene's references are filled: the camera shakes through its parent; the enemies
+		// come from ahead of the player, moving with it.
+		CameraController cc = Find<CameraController>();
+		cc.transform.parent = new GameObject("CameraRig").transform;
+		EnemyManager em = Find<EnemyManager>();
+		em.transform.parent = Find<PlayerController>().transform;
+		em.transform.localPosition = new Vector3(enemyStart, 0, 0);
 		// A selection frame is four corner sprites.
 		foreach (SelectUI ui in Engine.AllComponents(typeof(SelectUI)))
 			if (ui.parts.Length == 0)
@@ -291,10 +319,9 @@ public static partial class Scene
 		// The continue's free (video) button is framed: blue when a video is there, gray when not.
 		Find<CountDownMenu>().countDownFreeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
 		// The boss's guns have no cat.
-		EnemyBoss01 boss = Find<EnemyManager>().enemies[(int)EnemyType.EnemyBoss01].GetComponent(typeof(EnemyBoss01)) as EnemyBoss01;
-		UnityEngine.Object.DestroyImmediate(boss.machineGun.cat.gameObject);
-		UnityEngine.Object.DestroyImmediate(boss.missileLauncher.cat.gameObject);
-		Engine.leaveEmpty.Add("MachineGunController.cat");
-		Engine.leaveEmpty.Add("MissleLauncherController.cat");
+		foreach (Component gun in Engine.AllComponents(typeof(MachineGunController)))
+			if (gun is MachineGunController mg && mg.cat.transform.parent == mg.transform) UnityEngine.Object.DestroyImmediate(mg.cat.gameObject);
+		foreach (Component gun in Engine.AllComponents(typeof(MissleLauncherController)))
+			if (gun is MissleLauncherController ml && ml.cat.transform.parent == ml.transform) UnityEngine.Object.DestroyImmediate(ml.cat.gameObject);
 	}
 }

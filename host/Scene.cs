@@ -40,7 +40,7 @@ public static partial class Scene
 		"RichCatController.target", "RobotController.target", "InputManager.target", "PlayerController.target", "PlayerController.ship",
 		"EnemyManager.mouthTarget", "EquipSlot.weaponObj", "EquipSlot.cat", "MenuSystem.curMenu", "MenuSystem.lastMenu",
 		"TutorialManager.curTutorial", "TutorialManager.tSlot", "TutorialManager.wSlot", "TutorialManager.eSlot", "ScreenShotPanel.curTex",
-		"SharePanel.shareTexture", "Fang.home",
+		"SharePanel.shareTexture", "Fang.home", "ShipSkill.button", "DragItem.dragGraphics", "Ship.skill",
 	};
 
 	// The weapon controller each cat carries, by WeaponType.
