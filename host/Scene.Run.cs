@@ -36,6 +36,10 @@ public static partial class Scene
 		GameManager gm = Find<GameManager>();
 		gm.countDownMenu = Find<CountDownMenu>().gameObject;
 		gm.puaseBtn = Button(hud, "PauseButton", 260, 420);
+		// The pause menu shows the current mission on a board of its own.
+		gm.pauseMenu = Child(hud, "PauseMenu").AddComponent(typeof(PauseMenu)) as PauseMenu;
+		gm.pauseMenu.missionPanel = Child(gm.pauseMenu.transform, "MissionPanel").AddComponent(typeof(MissionPanel)) as MissionPanel;
+		gm.pauseMenu.gameObject.SetActive(false);
 
 		// The player: its body moves it, the camera follows a point ahead of it, the enemies come from ahead.
 		PlayerController pc = Find<PlayerController>();
@@ -316,6 +320,18 @@ public static partial class Scene
 		}
 		// The mission panel's clear mark plays its animation.
 		Find<MissionPanel>().clearObj.AddComponent(typeof(Animator));
+		// Revives for a video play it through the ad networks' adapters.
+		WatchVideoManager wvm = Find<WatchVideoManager>();
+		if (!(wvm.ADCVideo is ADCVideoAdapter))
+		{
+			UnityEngine.Object.DestroyImmediate(wvm.ADCVideo.gameObject);
+			wvm.ADCVideo = Child(wvm.transform, "ADCVideo").AddComponent(typeof(ADCVideoAdapter)) as VideoAdapter;
+		}
+		if (!(wvm.CBVideo is CBVideoAdapter))
+		{
+			UnityEngine.Object.DestroyImmediate(wvm.CBVideo.gameObject);
+			wvm.CBVideo = Child(wvm.transform, "CBVideo").AddComponent(typeof(CBVideoAdapter)) as VideoAdapter;
+		}
 		// The continue's free (video) button is framed: blue when a video is there, gray when not.
 		Find<CountDownMenu>().countDownFreeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
 		// The boss's guns have no cat.
