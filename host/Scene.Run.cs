@@ -74,6 +74,9 @@ public static partial class Scene
 		tm.skillButton = pc.fireBtn.gameObject;
 		tm.pauseButton = gm.puaseBtn;
 		tm.skipBtn = Button(hud, "SkipButton", 260, 300);
+		// The pointing finger shows only while the tutorial points at something.
+		tm.finger = Child(hud, "Finger").AddComponent(typeof(exSprite)) as exSprite;
+		tm.finger.gameObject.SetActive(false);
 
 		for (int i = 0; i < Find<Database>().ships.Length; i++) BuildShip(Find<Database>().ships[i]);
 		foreach (Weapon w in wm.weapons) BuildCat(w, wm.catMaxLevel);
