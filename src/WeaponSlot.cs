@@ -63,6 +63,8 @@ public class WeaponSlot : MonoBehaviour
 		exSprite avatar = weapon.GetAvatar();
 		graphics.SetSprite(avatar.atlas, avatar.index, true);
 		graphics.gameObject.SetActive(true);
+		if (im.AIOn)
+			AIManager.Instance().UpdateWeapons(0.1f);
 	}
 
 	/// <summary>
