@@ -19,7 +19,6 @@ public static partial class Scene
 	static partial void BuildRun()
 	{
 		CameraController cc = Find<CameraController>();
-		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
 
 		// The camera controller sits on the main camera (found through it); the in-game HUD moves with it.
 		UnityEngine.Object.DestroyImmediate(Camera.main.gameObject);
@@ -35,7 +34,7 @@ public static partial class Scene
 		Find<ResultMenu>().gameObject.SetActive(false);
 		GameManager gm = Find<GameManager>();
 		gm.countDownMenu = Find<CountDownMenu>().gameObject;
-		gm.puaseBtn = Button(hud, "PauseButton", 260, 420);
+		gm.puaseBtn = HudButton(hud, "PauseButton", 260, 420);
 		// The pause menu shows the current mission on a board of its own.
 		gm.pauseMenu = Child(hud, "PauseMenu").AddComponent(typeof(PauseMenu)) as PauseMenu;
 		gm.pauseMenu.missionPanel = Child(gm.pauseMenu.transform, "MissionPanel").AddComponent(typeof(MissionPanel)) as MissionPanel;
@@ -53,7 +52,7 @@ public static partial class Scene
 		pc.fireBtn.transform.localPosition = new Vector3(240, -220, 0);
 		pc.skillBtn = Child(hud, "SkillButton").AddComponent(typeof(SkillButton)) as SkillButton;
 		pc.skillBtn.transform.localPosition = new Vector3(240, -100, 0);
-		pc.rechargeBtn = Button(hud, "RechargeButton", 120, -100);
+		pc.rechargeBtn = HudButton(hud, "RechargeButton", 120, -100);
 		pc.rechargeBtn.gameObject.SetActive(false);
 		EnemyManager em = Find<EnemyManager>();
 		em.startDist = enemyReach;
@@ -73,13 +72,13 @@ public static partial class Scene
 		tm.slots = wm.slots;
 		tm.skillButton = pc.fireBtn.gameObject;
 		tm.pauseButton = gm.puaseBtn;
-		tm.skipBtn = Button(hud, "SkipButton", 260, 300);
+		tm.skipBtn = HudButton(hud, "SkipButton", 260, 300);
 		// The pointing finger shows only while the tutorial points at something.
 		tm.finger = Child(hud, "Finger").AddComponent(typeof(exSprite)) as exSprite;
 		tm.finger.gameObject.SetActive(false);
 
-		for (int i = 0; i < Find<Database>().ships.Length; i++) BuildShip(Find<Database>().ships[i]);
-		foreach (Weapon w in wm.weapons) BuildCat(w, wm.catMaxLevel);
+		for (int i = 0; i < Find<Database>().ships.Length; i++) BuildRunShip(Find<Database>().ships[i]);
+		foreach (Weapon w in wm.weapons) BuildRunCat(w, wm.catMaxLevel);
 
 		// Enemies by type: a body, a collider tagged "Enemy" on the tap layer.
 		em.enemies = new GameObject[enemyClasses.Length];
@@ -100,7 +99,7 @@ public static partial class Scene
 			ShipSkill skill = data.skillObj.GetComponent(typeof(ShipSkill)) as ShipSkill;
 			skill.consume = true;
 			skill.shipSkill = data.type;
-			Own(data.skillObj);
+			OwnParts(data.skillObj);
 		}
 		ShieldController shield = Find<Database>().shipSkills[(int)ShipSkillType.Shield].skillObj.GetComponent(typeof(ShieldController)) as ShieldController;
 		shield.shield = Child(shield.transform, "Shield").AddComponent(typeof(exSprite)) as exSprite;
@@ -110,12 +109,12 @@ public static partial class Scene
 		field.size = new Vector3(300, 300, 10);
 		(Find<Database>().shipSkills[(int)ShipSkillType.Energy].skillObj.GetComponent(typeof(EnergyController)) as EnergyController).heartPrefab = Prefab("Heart");
 		ScoreManager sm = Find<ScoreManager>();
-		sm.flagMan = Own(Prefab("FlagMan", typeof(FlagMan), typeof(Entity)));
+		sm.flagMan = OwnParts(Prefab("FlagMan", typeof(FlagMan), typeof(Entity)));
 		sm.bunesShip = EnemyPrefab(EnemyType.BunesShip, typeof(Enemy));
 	}
 
 	// Fields naming a part the object itself carries (an enemy's body, a weapon's cat) point at it.
-	static GameObject Own(GameObject go)
+	static GameObject OwnParts(GameObject go)
 	{
 		foreach (Component c in go.GetComponents(typeof(MonoBehaviour)))
 			foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
@@ -125,7 +124,7 @@ public static partial class Scene
 		return go;
 	}
 
-	static CustomButton Button(Transform parent, string name, float x, float y)
+	static CustomButton HudButton(Transform parent, string name, float x, float y)
 	{
 		GameObject go = Child(parent, name);
 		go.transform.localPosition = new Vector3(x, y, 0);
@@ -141,13 +140,13 @@ public static partial class Scene
 		box.isTrigger = true;
 		box.size = new Vector3(80, 80, 10);
 		(go.GetComponent(typeof(Enemy)) as Enemy).type = type;
-		return Own(go);
+		return OwnParts(go);
 	}
 
 	// A ship: its body and collider (tagged "Player", found by the enemies' guns), the wreck's explosions,
 	// the cannon, the gun seats (one more than its team; the first row of seats opens late in the
 	// tutorial), the subship and combo ship places.
-	static void BuildShip(ShipData data)
+	static void BuildRunShip(ShipData data)
 	{
 		GameObject go = data.prefab;
 		go.tag = "Player";
@@ -198,17 +197,17 @@ public static partial class Scene
 		ship.comboshipPos.transform.localPosition = new Vector3(-100, -250, 0);
 		ship.comboShip = Child(go.transform, "ComboShip").AddComponent(typeof(ComboShip)) as ComboShip;
 		ship.comboShip.gameObject.SetActive(false);
-		Own(go);
+		OwnParts(go);
 	}
 
 	// A cat: its weapon finds enemies through a trigger sphere; the body shown while it is dragged.
-	static void BuildCat(Weapon w, int maxLevel)
+	static void BuildRunCat(Weapon w, int maxLevel)
 	{
 		GameObject go = w.prefab;
 		CatController cat = go.GetComponent(typeof(CatController)) as CatController;
-		Range(go, 900);
+		TriggerRange(go, 900);
 		cat.deadBody = Prefab(w.name + "Body", typeof(DragCat));
-		Own(go);
+		OwnParts(go);
 		if (go.GetComponent(typeof(MachineGunController)) is MachineGunController mg)
 		{
 			mg.flag = WeaponFlag.Player;
@@ -237,12 +236,12 @@ public static partial class Scene
 		boss.missileLauncher.flag = WeaponFlag.Enemy;
 		boss.missileLauncher.shootInterval = 3;
 		boss.missileLauncher.missleTransform = mlObj.transform;
-		Range(mlObj, 1000);
+		TriggerRange(mlObj, 1000);
 		GameObject missle = Prefab("Missle", typeof(Missle), typeof(Entity), typeof(BoxCollider));
 		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).isTrigger = true;
 		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(30, 30, 10);
 		(missle.GetComponent(typeof(Missle)) as Missle).boom = Prefab("MissleBoom");
-		boss.missileLauncher.missle = Own(missle);
+		boss.missileLauncher.missle = OwnParts(missle);
 		GameObject gunObj = Child(go.transform, "PositronGun");
 		boss.positronGun = gunObj.AddComponent(typeof(EnemyPositronGunController)) as EnemyPositronGunController;
 		boss.positronGun.baseDamage = 1;
@@ -258,13 +257,6 @@ public static partial class Scene
 		ray.size = new Vector3(1200, 60, 10);
 	}
 
-	static GameObject[] Icons(string name, int count)
-	{
-		GameObject[] icons = new GameObject[count];
-		for (int i = 0; i < count; i++) icons[i] = Prefab(name + i);
-		return icons;
-	}
-
 	// An enemy's machine gun, shooting at the ship in range.
 	static MachineGunController EnemyGun(Transform parent, string name, float interval)
 	{
@@ -275,18 +267,18 @@ public static partial class Scene
 		gun.bulletSpeed = 800;
 		gun.bullet = BulletPrefab();
 		gun.bulletTransform = gun.gun = go.transform;
-		Range(go, 1000);
+		TriggerRange(go, 1000);
 		return gun;
 	}
 
 	static GameObject BulletPrefab()
 	{
 		GameObject bullet = Prefab("Bullet", typeof(Bullet));
-		Range(bullet, 10);
+		TriggerRange(bullet, 10);
 		return bullet;
 	}
 
-	static void Range(GameObject go, float radius)
+	static void TriggerRange(GameObject go, float radius)
 	{
 		SphereCollider sphere = go.AddComponent(typeof(SphereCollider)) as SphereCollider;
 		sphere.isTrigger = true;
@@ -312,29 +304,8 @@ public static partial class Scene
 		// Sprites drawn with a cut-off shader (cooldown rings, the screenshot) carry their renderer.
 		foreach (SkillButton button in Engine.AllComponents(typeof(SkillButton))) button.HPCircle.gameObject.AddComponent(typeof(Renderer));
 		foreach (ScreenShotPanel panel in Engine.AllComponents(typeof(ScreenShotPanel))) panel.screenShotSprite.AddComponent(typeof(Renderer));
-		// The mission panels show the goal: its text by mission type, its icon by type, enemy or item.
-		MissionManager mm = Find<MissionManager>();
-		if (mm.missionTypeString.Length == 0)
-		{
-			mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
-			mm.missionTypeIcon = Icons("MissionIcon", mm.missionTypeString.Length);
-			mm.enemyIcon = Icons("EnemyIcon", (int)EnemyType.EnemyBoss0_NoGun + 3);
-			mm.itemIcon = Icons("ItemIcon", Find<Database>().shipSkills.Length);
-		}
 		// The mission panel's clear mark plays its animation.
 		Find<MissionPanel>().clearObj.AddComponent(typeof(Animator));
-		// Revives for a video play it through the ad networks' adapters.
-		WatchVideoManager wvm = Find<WatchVideoManager>();
-		if (!(wvm.ADCVideo is ADCVideoAdapter))
-		{
-			UnityEngine.Object.DestroyImmediate(wvm.ADCVideo.gameObject);
-			wvm.ADCVideo = Child(wvm.transform, "ADCVideo").AddComponent(typeof(ADCVideoAdapter)) as VideoAdapter;
-		}
-		if (!(wvm.CBVideo is CBVideoAdapter))
-		{
-			UnityEngine.Object.DestroyImmediate(wvm.CBVideo.gameObject);
-			wvm.CBVideo = Child(wvm.transform, "CBVideo").AddComponent(typeof(CBVideoAdapter)) as VideoAdapter;
-		}
 		// The continue's free (video) button is framed: blue when a video is there, gray when not.
 		Find<CountDownMenu>().countDownFreeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
 		// The boss's guns have no cat.
