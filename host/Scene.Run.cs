@@ -206,20 +206,85 @@ public static partial class Scene
 		GameObject go = w.prefab;
 		CatController cat = go.GetComponent(typeof(CatController)) as CatController;
 		TriggerRange(go, 900);
+		// A cat has a body: shots fly home to it, a tap finds it.
+		go.AddComponent(typeof(Entity));
 		cat.deadBody = Prefab(w.name + "Body", typeof(DragCat));
 		OwnParts(go);
-		if (go.GetComponent(typeof(MachineGunController)) is MachineGunController mg)
+		// Shots come from a muzzle; the prefab of each level's shot.
+		Transform muzzle = Child(go.transform, "Muzzle").transform;
+		muzzle.localPosition = new Vector3(30, 0, 0);
+		Component[] parts = go.GetComponents(typeof(MonoBehaviour));
+		switch (parts.Length > 1 ? parts[1] : null)
 		{
-			mg.flag = WeaponFlag.Player;
-			mg.baseInterval = 0.2f;
-			mg.bulletSpeed = 1500;
-			mg.bulletObjs = new GameObject[maxLevel + 1];
-			GameObject bullet = BulletPrefab();
-			for (int i = 0; i < mg.bulletObjs.Length; i++) mg.bulletObjs[i] = bullet;
-			mg.bullet = bullet;
-			mg.gun = Child(go.transform, "Gun").transform;
-			mg.bulletTransform = Child(mg.gun, "Muzzle").transform;
-			mg.bulletTransform.localPosition = new Vector3(0, 30, 0);
+			case MachineGunController mg:
+				mg.baseInterval = 0.2f;
+				mg.bulletSpeed = 1500;
+				mg.bullet = BulletPrefab();
+				mg.bulletObjs = Levels(mg.bullet, maxLevel);
+				mg.gun = Child(go.transform, "Gun").transform;
+				mg.bulletTransform = Child(mg.gun, "Muzzle").transform;
+				mg.bulletTransform.localPosition = new Vector3(0, 30, 0);
+				break;
+			case BarrageLauncherController bl:
+				bl.baseInterval = 3;
+				bl.barrageSpeed = 800;
+				bl.barrage = Shot("Barrage", typeof(Barrage));
+				bl.barrageObjs = Levels(bl.barrage, maxLevel);
+				break;
+			case BeamGunController bg:
+				bg.baseInterval = 1.5f;
+				bg.beam = Child(go.transform, "Beam").AddComponent(typeof(Beam)) as Beam;
+				BoxCollider ray = bg.beam.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
+				ray.isTrigger = true;
+				ray.center = new Vector3(450, 0, 0);
+				ray.size = new Vector3(900, 40, 10);
+				bg.beam.gameObject.SetActive(false);
+				break;
+			case FunnelController fc:
+				fc.fang = Shot("Fang", typeof(Fang));
+				fc.fangObjs = Levels(fc.fang, maxLevel);
+				break;
+			case MissleLauncherController ml:
+				ml.baseInterval = 1;
+				ml.missleTransform = muzzle;
+				ml.missle = MisslePrefab();
+				ml.missleObjs = Levels(ml.missle, maxLevel);
+				break;
+			case FrozenGunController fg:
+				fg.baseInterval = 6;
+				fg.baseRange = 150;
+				fg.missleTransform = muzzle;
+				fg.forzenShell = Shot("FrozenShell", typeof(FrozenShell));
+				fg.frozenShellObj = Levels(fg.forzenShell, maxLevel);
+				break;
+			case LaserGunController lg:
+				lg.laserRainbow = Laser(go.transform, "LaserRainbow");
+				lg.laserRed = Laser(go.transform, "LaserRed");
+				lg.laserBlue = Laser(go.transform, "LaserBlue");
+				break;
+			case FireGunController fire:
+				fire.fire = Child(go.transform, "Fire").AddComponent(typeof(FireExplosion)) as FireExplosion;
+				BoxCollider flame = fire.fire.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
+				flame.isTrigger = true;
+				flame.center = new Vector3(250, 0, 0);
+				flame.size = new Vector3(500, 150, 10);
+				break;
+			case RobotController robot:
+				robot.boom = Prefab("RobotBoom");
+				break;
+			case DragonBallController db:
+				db.gun = muzzle;
+				db.ballPrefab = new GameObject[3];
+				for (int i = 0; i < 3; i++) db.ballPrefab[i] = Shot("DragonBall" + i, typeof(DragonBall));
+				break;
+			case PandaController panda:
+				panda.ballTransform = muzzle;
+				panda.ballPrefab = Levels(Shot("QigongBall", typeof(QigongBall)), maxLevel);
+				break;
+			case RichCatController rich:
+				rich.missileTransform = muzzle;
+				rich.shell = Shot("CoinsBullet", typeof(CoinsBullet));
+				break;
 		}
 	}
 
@@ -237,11 +302,7 @@ public static partial class Scene
 		boss.missileLauncher.shootInterval = 3;
 		boss.missileLauncher.missleTransform = mlObj.transform;
 		TriggerRange(mlObj, 1000);
-		GameObject missle = Prefab("Missle", typeof(Missle), typeof(Entity), typeof(BoxCollider));
-		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).isTrigger = true;
-		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(30, 30, 10);
-		(missle.GetComponent(typeof(Missle)) as Missle).boom = Prefab("MissleBoom");
-		boss.missileLauncher.missle = OwnParts(missle);
+		boss.missileLauncher.missle = MisslePrefab();
 		GameObject gunObj = Child(go.transform, "PositronGun");
 		boss.positronGun = gunObj.AddComponent(typeof(EnemyPositronGunController)) as EnemyPositronGunController;
 		boss.positronGun.baseDamage = 1;
@@ -255,6 +316,38 @@ public static partial class Scene
 		ray.isTrigger = true;
 		ray.center = new Vector3(-600, 0, 0);
 		ray.size = new Vector3(1200, 60, 10);
+	}
+
+	static LineRenderer Laser(Transform parent, string name)
+	{
+		LineRenderer line = Child(parent, name).AddComponent(typeof(LineRenderer)) as LineRenderer;
+		line.SetVertexCount(2);
+		return line;
+	}
+
+	static GameObject[] Levels(GameObject shot, int maxLevel)
+	{
+		GameObject[] shots = new GameObject[maxLevel + 1];
+		for (int i = 0; i < shots.Length; i++) shots[i] = shot;
+		return shots;
+	}
+
+	// A shot: its body (when it flies by one) and a small trigger.
+	static GameObject Shot(string name, Type type)
+	{
+		GameObject go = Prefab(name, type);
+		if (type.GetField("ent") != null) go.AddComponent(typeof(Entity));
+		TriggerRange(go, 20);
+		return OwnParts(go);
+	}
+
+	static GameObject MisslePrefab()
+	{
+		GameObject missle = Prefab("Missle", typeof(Missle), typeof(Entity), typeof(BoxCollider));
+		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).isTrigger = true;
+		(missle.GetComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(30, 30, 10);
+		(missle.GetComponent(typeof(Missle)) as Missle).boom = Prefab("MissleBoom");
+		return OwnParts(missle);
 	}
 
 	// An enemy's machine gun, shooting at the ship in range.
@@ -308,6 +401,17 @@ public static partial class Scene
 		Find<MissionPanel>().clearObj.AddComponent(typeof(Animator));
 		// The continue's free (video) button is framed: blue when a video is there, gray when not.
 		Find<CountDownMenu>().countDownFreeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
+		// A funnel's fang fires a beam of its own.
+		Fang fang = (Find<WeaponManager>().weapons[(int)WeaponType.Funnel].prefab.GetComponent(typeof(FunnelController)) as FunnelController).fang.GetComponent(typeof(Fang)) as Fang;
+		BoxCollider fangRay = fang.beam.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
+		fangRay.isTrigger = true;
+		fangRay.center = new Vector3(0, 300, 0);
+		fangRay.size = new Vector3(30, 600, 10);
+		fang.beam.gameObject.SetActive(false);
+		// The cats' animated parts have their three level tiers.
+		foreach (Weapon w in Find<WeaponManager>().weapons)
+			foreach (exSpriteAnimation anim in w.prefab.GetComponentsInChildren(typeof(exSpriteAnimation), true))
+				for (int i = anim.animations.Count; i < 3; i++) anim.animations.Add(new exSpriteAnimClip { name = anim.name + i });
 		// The boss's guns have no cat.
 		foreach (Component gun in Engine.AllComponents(typeof(MachineGunController)))
 			if (gun is MachineGunController mg && mg.cat.transform.parent == mg.transform) UnityEngine.Object.DestroyImmediate(mg.cat.gameObject);

@@ -181,7 +181,8 @@ public class WeaponSlot : MonoBehaviour
 		_slot.cat = cat;
 		cat.LifeTime = wm.catLife;
 		cat.dieFunc = new CallableAction(_slot.Sell);
-		cat.SetTarget(im.target);
+		if (im.target != null)
+			cat.SetTarget(im.target);
 		cat.LevelUp(weapon.GetLevel());
 		_slot.weaponObj = obj;
 		_slot.weapon = weapon;
