@@ -1,0 +1,350 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	// A new save past its tutorials, at the base, with the first ship's team set.
+	static Database Base()
+	{
+		Play.Start();
+		Database db = Scene.Find<Database>();
+		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = 0;
+		Engine.Step(60);
+		Play.Press(MenuSystem.Instance().titleMenu.gameStartBtn);
+		Engine.Step(90);
+		db.ships[0].team.weapons[0] = WeaponType.MachineGun;
+		db.ships[0].team.weapons[1] = WeaponType.RepairRobot;
+		return db;
+	}
+
+	static void Depart()
+	{
+		Play.Press(MenuSystem.Instance().readyMenu.readyBtn);
+		Engine.Step(30);
+		Play.Press(MenuSystem.Instance().readyMenu.readyPanel.playBtn);
+		Engine.Step(210);
+	}
+
+	// A finger drag; the dragged cat is drawn, and dropped, 100 above the finger. No target: thrown away.
+	static void Drag(Component from, Component to)
+	{
+		Engine.SetMouse(Camera.main.WorldToScreenPoint(from.transform.position));
+		Engine.MouseDown();
+		Engine.Step(2);
+		Engine.SetMouse(to == null ? new Vector3(320, 900, 0) : Camera.main.WorldToScreenPoint(to.transform.position) - new Vector3(0, 100, 0));
+		Engine.Step(2);
+		Engine.MouseUp();
+		Engine.Step(2);
+	}
+
+	static EquipSlot Seat(string name)
+	{
+		return Array.Find(InputManager.Instance().equipSlots, s => s.name == name);
+	}
+
+	// A cat of that type dealt at once in the first weapon slot.
+	static WeaponSlot Deal(WeaponType type)
+	{
+		WeaponManager wm = WeaponManager.Instance();
+		wm.testing = true;
+		wm.test = type;
+		wm.slots[0].Refresh();
+		Engine.Step(10);
+		return wm.slots[0];
+	}
+
+	static void Die()
+	{
+		PlayerController.Instance().Hurt(1000, HurtType.Shell);
+		Engine.Step(60);
+	}
+
+	[Fact]
+	public void FirstPlayTutorialStartsOnANewSaveAndEndsSavedAfterElevenSkips()
+	{
+		Play.Start();
+		Database db = Scene.Find<Database>();
+		Engine.Step(60);
+		int coins = db.player.GetCoins(), stamina = db.player.GetStamina();
+		Play.Press(MenuSystem.Instance().titleMenu.gameStartBtn);
+		Engine.Step(100);
+		TutorialManager tm = TutorialManager.Instance();
+		Assert.True(tm.InTutorial(TutorialStage.Gameplay));
+		Assert.Equal(GameMode.Tutorial, EnemyManager.Instance().GetCurLevel().mode);
+		Engine.Step(30);
+		Play.Press(tm.goalTip.backBtn);
+		Engine.Step(40);
+		Play.Press(tm.dragTip.backBtn);
+		Engine.Step(10);
+		Assert.True(tm.finger.gameObject.activeSelf);
+		Drag(WeaponManager.Instance().slots[0], Seat("Seat0"));
+		Assert.Equal(WeaponType.MachineGun, Seat("Seat0").weapon.type);
+		Assert.False(tm.finger.gameObject.activeSelf);
+
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Step(1);
+		Assert.False(GameManager.Instance().pauseMenu.gameObject.activeSelf);
+		for (int i = 0; i < 10; i++) Play.Press(tm.skipBtn);
+		Assert.True(tm.InTutorial());
+		Play.Press(tm.skipBtn);
+		Assert.False(tm.InTutorial());
+		Assert.Equal(0, db.tutorials[0]);
+		Assert.True(PlayerController.Instance().ent.alive);
+		Assert.Equal(coins, db.player.GetCoins());
+		Assert.Equal(stamina, db.player.GetStamina());
+		Engine.Step(120);
+		Assert.Same(MenuSystem.Instance().readyMenu, MenuSystem.Instance().curMenu);
+
+		Scene.Build(Play.save);
+		Engine.Step(1);
+		Assert.Equal(0, Scene.Find<Database>().tutorials[0]);
+	}
+
+	[Fact]
+	public void RunFromTheReadyPanelEndsInASavedResultAndBackAtTheBase()
+	{
+		Database db = Base();
+		db.AddLevelExp(450);
+		int coins = db.player.GetCoins(), stamina = db.player.GetStamina();
+		PlayGameServices.bestScores.Clear();
+		Depart();
+		Assert.Equal(stamina - 1, db.player.GetStamina());
+		PlayerController player = PlayerController.Instance();
+		Assert.True(player.ship.ent.alive);
+		Assert.Equal(3, InputManager.Instance().equipSlots.Length);
+
+		// The ship's cooldown passes, a cat is dealt and dragged onto a seat; it shoots the level's enemies.
+		Engine.Step(160);
+		WeaponSlot slot = WeaponManager.Instance().slots[0];
+		Assert.False(slot.drag.empty);
+		Drag(slot, Seat("Seat0"));
+		Assert.NotNull(Seat("Seat0").cat);
+		Engine.Step(600);
+		ScoreManager sm = ScoreManager.Instance();
+		int earned = sm.GetTotalCoins();
+		Assert.True(earned > 0 && sm.totalScore > 0);
+		Assert.True(MissionManager.Instance().GetCurMission().progress > 0);
+
+		Die();
+		Play.Press(player.countDownMenu.countDownNoBtn);
+		Engine.Step(60);
+		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
+		Engine.Step(150);
+		ResultMenu result = GameManager.Instance().resultMenu;
+		Play.Press(result.levelUpPanel.backBtn);
+		Engine.Step(150);
+		int distance = (int)sm.GetDistance();
+		Assert.Equal(string.Format("{0:n0} km", distance), result.distanceText.text);
+		Assert.Equal(distance, PlayGameServices.bestScores["YOUR_LEADERBOARD_ID"]);
+		Assert.Equal(2, db.GetPlayerLevel());
+		Assert.Equal(coins + earned + db.levelBonus[1].coins, db.player.GetCoins());
+		Assert.Equal(1, db.player.playTimes);
+		Play.Press(result.homeBtn);
+		Engine.Step(90);
+		Assert.Same(MenuSystem.Instance().readyMenu, MenuSystem.Instance().curMenu);
+		Assert.False(MenuSystem.Instance().inGameMenu.activeSelf);
+
+		Scene.Build(Play.save);
+		Engine.Step(1);
+		db = Scene.Find<Database>();
+		Assert.Equal(2, db.GetPlayerLevel());
+		Assert.Equal(1, db.player.playTimes);
+		Assert.Equal(stamina - 1, db.player.GetStamina());
+	}
+
+	[Fact]
+	public void DepartureWithAnEmptyTeamPlaceTooFewCatsOrNoStaminaIsRefusedAndTakesNothing()
+	{
+		Database db = Base();
+		MessageManager msg = MessageManager.Instance();
+		db.ships[0].team.weapons[1] = WeaponType.None;
+		Depart();
+		Assert.Equal("AssignCatTip", msg.text.text);
+		Assert.Equal(10, db.player.GetStamina());
+		Assert.Null(PlayerController.Instance().ship);
+
+		Play.Press(msg.okBtn);
+		db.ships[0].team.weapons[1] = WeaponType.RepairRobot;
+		db.player.AddStamina(-10);
+		db.player.nextRechargeTime = DateTime.Now.AddMinutes(10);
+		Depart();
+		Assert.Equal("Not enough Stamina !", msg.text.text);
+		Assert.Equal(0, db.player.GetStamina());
+		Assert.Null(PlayerController.Instance().ship);
+
+		Play.Press(msg.noBtn);
+		WeaponManager.Instance().weapons[(int)WeaponType.RepairRobot].itemState = ItemState.OnSale;
+		Play.Press(MenuSystem.Instance().readyMenu.readyPanel.playBtn);
+		Assert.Equal("NotEnoughCat", msg.text.text);
+	}
+
+	[Fact]
+	public void BossBlockRaisesTheAlertAndStopsTheShipBeforeTheBoss()
+	{
+		Base();
+		Depart();
+		EnemyManager em = EnemyManager.Instance();
+		em.LoadBlockSequence(2);
+		Engine.Step(100);
+		PlayerController player = PlayerController.Instance();
+		Assert.True(player.bossBattle);
+		Assert.True(em.alert.isAlerting);
+		Assert.Contains(em.GetEnemyList(), e => e is EnemyBoss01);
+		Assert.Equal(0, player.ent.velocity.x);
+	}
+
+	[Fact]
+	public void CatsAreDraggedOntoSeatsMovedSwappedAndThrownAwayAndThreeAlikeMakeACombo()
+	{
+		Base();
+		Depart();
+		InputManager im = InputManager.Instance();
+		ScoreManager sm = ScoreManager.Instance();
+		foreach (string seat in new[] { "Seat0", "Seat1", "Seat2" }) Drag(Deal(WeaponType.MachineGun), Seat(seat));
+		Assert.Equal(3, im.weaponCount[(int)WeaponType.MachineGun]);
+		Assert.Equal(1, sm.combo);
+
+		Drag(Seat("Seat2"), null);
+		Assert.True(Seat("Seat2").IsEmpty());
+		Assert.Equal(2, im.weaponCount[(int)WeaponType.MachineGun]);
+		Assert.Equal(0, sm.combo);
+
+		Drag(Seat("Seat1"), Seat("Seat2"));
+		Assert.True(Seat("Seat1").IsEmpty());
+		Assert.Equal(WeaponType.MachineGun, Seat("Seat2").weapon.type);
+
+		Drag(Deal(WeaponType.RepairRobot), Seat("Seat1"));
+		Drag(Seat("Seat0"), Seat("Seat1"));
+		Assert.Equal(WeaponType.RepairRobot, Seat("Seat0").weapon.type);
+		Assert.Equal(WeaponType.MachineGun, Seat("Seat1").weapon.type);
+		Assert.Same(Seat("Seat1").transform, Seat("Seat1").cat.transform.parent);
+	}
+
+	[Fact]
+	public void CannonAndItemFireOnlyWhenReadyAndTheItemSpendsAUse()
+	{
+		Database db = Base();
+		db.player.item = ShipSkillType.Shield;
+		db.shipSkills[(int)ShipSkillType.Shield].count = 2;
+		Depart();
+		PlayerController player = PlayerController.Instance();
+		Play.Press(player.fireBtn.btn);
+		Play.Press(player.skillBtn.btn);
+		Assert.False(player.shielding);
+		Assert.Equal(2, db.shipSkills[(int)ShipSkillType.Shield].count);
+
+		Engine.Step(600);
+		Assert.True(player.ship.fire.ready);
+		Play.Press(player.fireBtn.btn);
+		Assert.False(player.ship.fire.ready);
+		Assert.Equal(1, (player.ship.fire.GetComponent(typeof(FireCanonController)) as FireCanonController).stage);
+		Play.Press(player.skillBtn.btn);
+		Assert.True(player.shielding);
+		Assert.Equal(1, db.shipSkills[(int)ShipSkillType.Shield].count);
+		float hp = player.ship.HP;
+		player.Hurt(50, HurtType.Shell);
+		Assert.Equal(hp, player.ship.HP);
+	}
+
+	[Fact]
+	public void RunPausesByButtonBackKeyOrAppPauseAndResumes()
+	{
+		Base();
+		Depart();
+		GameManager gm = GameManager.Instance();
+		Play.Press(gm.puaseBtn);
+		Assert.True(gm.pauseMenu.gameObject.activeSelf);
+		Assert.Equal(0, Time.timeScale);
+		Play.Press(gm.pauseMenu.resumeBtn);
+		Assert.Equal(1, Time.timeScale);
+
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Step(1);
+		Assert.Equal(0, Time.timeScale);
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Step(1);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(gm.pauseMenu.gameObject.activeSelf);
+
+		Engine.Pause(true);
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(gm.pauseMenu.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void DeathOffersARevivalForFishOrAVideoElseTheGameIsOver()
+	{
+		Database db = Base();
+		db.player.AddFish(-db.player.GetFish());
+		Depart();
+		PlayerController player = PlayerController.Instance();
+		CountDownMenu countDown = player.countDownMenu;
+		Die();
+		Assert.False(countDown.countDownYesBtn.gameObject.activeSelf);
+
+		Play.Press(countDown.countDownNoBtn);
+		Engine.Step(10);
+		Assert.True(GameManager.Instance().missionResultMenu.gameObject.activeSelf);
+
+		db = Base();
+		Depart();
+		player = PlayerController.Instance();
+		Die();
+		Play.Press(player.countDownMenu.countDownYesBtn);
+		Assert.Equal(9, db.player.GetFish());
+		Engine.Step(90);
+		Assert.True(player.ent.alive);
+		Assert.Equal(player.ship.maxHP, player.ship.HP);
+
+		Die();
+		Play.Press(player.countDownMenu.countDownFreeBtn);
+		Engine.Step(5);
+		Play.Press(MessageManager.Instance().okBtn);
+		Engine.Step(90);
+		Assert.Equal(2, player.continueCount);
+		Assert.True(player.ent.alive);
+	}
+
+	[Fact]
+	public void NewEnemyTypeIsShownOnceAndTheResultKeepsTheScreenshot()
+	{
+		Base();
+		Depart();
+		EnemyManager em = EnemyManager.Instance();
+		Engine.Step(100);
+		Assert.True(em.enemyDetailBtn.gameObject.activeSelf);
+		EnemyType type = em.enemyDetailPanel.enemyType;
+		Play.Press(em.enemyDetailBtn);
+		Assert.True(em.enemyDetailPanel.gameObject.activeSelf);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(TypeStatus.OLD, PlayerPrefs.GetInt(type + "_status"));
+		Play.Press(em.enemyDetailPanel.backBtn);
+		Assert.Equal(1, Time.timeScale);
+		Engine.Step(300);
+		Assert.NotEqual(type, em.enemyDetailPanel.enemyType);
+
+		Die();
+		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
+		Engine.Step(60);
+		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
+		Engine.Step(150);
+		ResultMenu result = GameManager.Instance().resultMenu;
+		Play.Press(result.screenShotBtn);
+		Engine.Step(30);
+		Assert.NotNull(result.screenShotPanel.curTex);
+		Assert.Same(result.screenShotPanel.curTex, result.screenShotPanel.screenShotSprite.renderer.material.mainTexture);
+		Assert.Equal(3, result.screenShotPanel.transform.localScale.x, 3);
+	}
+
+	[Fact]
+	public void AutoplayPlacesTheDealtCats()
+	{
+		Base();
+		InputManager.Instance().AIOn = true;
+		Depart();
+		Engine.Step(300);
+		Assert.Contains(InputManager.Instance().equipSlots, s => s.cat != null);
+		Assert.All(WeaponManager.Instance().slots, s => Assert.True(s.drag.empty));
+	}
+}
