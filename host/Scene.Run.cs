@@ -414,8 +414,8 @@ public static partial class Scene
 				for (int i = anim.animations.Count; i < 3; i++) anim.animations.Add(new exSpriteAnimClip { name = anim.name + i });
 		// The boss's guns have no cat.
 		foreach (Component gun in Engine.AllComponents(typeof(MachineGunController)))
-			if (gun is MachineGunController mg && mg.cat.transform.parent == mg.transform) UnityEngine.Object.DestroyImmediate(mg.cat.gameObject);
+			if (gun is MachineGunController mg && mg.cat != null && mg.cat.transform.parent == mg.transform) UnityEngine.Object.DestroyImmediate(mg.cat.gameObject);
 		foreach (Component gun in Engine.AllComponents(typeof(MissleLauncherController)))
-			if (gun is MissleLauncherController ml && ml.cat.transform.parent == ml.transform) UnityEngine.Object.DestroyImmediate(ml.cat.gameObject);
+			if (gun is MissleLauncherController ml && ml.cat != null && ml.cat.transform.parent == ml.transform) UnityEngine.Object.DestroyImmediate(ml.cat.gameObject);
 	}
 }
