@@ -67,8 +67,11 @@ namespace UnityEngine
 				if (mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) Message(mb, "OnApplicationPause", paused);
 		}
 
+		// Unloads the scene as Unity does (OnDisable, OnDestroy), then resets the engine.
 		public static void Clear()
 		{
+			foreach (var go in objects.ToArray())
+				if (!go.destroyed && go._transform._parent == null) DestroyNow(go);
 			foreach (var go in objects)
 			{
 				go.destroyed = true;
