@@ -63,6 +63,8 @@ public class WeaponSlot : MonoBehaviour
 		exSprite avatar = weapon.GetAvatar();
 		graphics.SetSprite(avatar.atlas, avatar.index, true);
 		graphics.gameObject.SetActive(true);
+		if (im.AIOn)
+			AIManager.Instance().UpdateWeapons(0.1f);
 	}
 
 	/// <summary>
@@ -179,7 +181,8 @@ public class WeaponSlot : MonoBehaviour
 		_slot.cat = cat;
 		cat.LifeTime = wm.catLife;
 		cat.dieFunc = new CallableAction(_slot.Sell);
-		cat.SetTarget(im.target);
+		if (im.target != null)
+			cat.SetTarget(im.target);
 		cat.LevelUp(weapon.GetLevel());
 		_slot.weaponObj = obj;
 		_slot.weapon = weapon;

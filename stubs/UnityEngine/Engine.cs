@@ -67,10 +67,11 @@ namespace UnityEngine
 				if (mb.awoken && !mb.destroyed && mb.go.activeInHierarchy) Message(mb, "OnApplicationPause", paused);
 		}
 
+		// Unloads the scene as Unity does (OnDisable, OnDestroy), then resets the engine.
 		public static void Clear()
 		{
-			// As a scene unloading: the live behaviours are disabled first (they let go of outside events).
-			foreach (var mb in behaviours.ToArray()) if (mb.awoken && Runs(mb)) Message(mb, "OnDisable");
+			foreach (var go in objects.ToArray())
+				if (!go.destroyed && go._transform._parent == null) DestroyNow(go);
 			foreach (var go in objects)
 			{
 				go.destroyed = true;
