@@ -48,7 +48,7 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void DailyLevelFetchedShownAndPlayedInDailyMode()
+	public void DailyLevelFetchedPlayedInDailyModeAndItsRewardsSaved()
 	{
 		Database db = EnterBase(() => Scene.Find<Database>().ships[0].team.weapons = new[] { WeaponType.MachineGun, WeaponType.RepairRobot });
 		Level level = Array.Find(EnemyManager.Instance().levels, l => l.mode == GameMode.DailyLevel);
@@ -64,6 +64,30 @@ public class EconomyTests
 		Play.Press(ui.levelPanel.playBtn);
 		Assert.Equal(9, db.player.GetStamina());
 		Assert.Equal(GameMode.DailyLevel, EnemyManager.Instance().GetCurLevel().mode);
+
+		// A dealt cat dragged onto a seat (drawn 100 above the finger) fights the level to its end.
+		Engine.Step(370);
+		Engine.SetMouse(Camera.main.WorldToScreenPoint(WeaponManager.Instance().slots[0].transform.position));
+		Engine.MouseDown();
+		Engine.Step(2);
+		Engine.SetMouse(Camera.main.WorldToScreenPoint(InputManager.Instance().equipSlots[0].transform.position) - new Vector3(0, 100, 0));
+		Engine.Step(2);
+		Engine.MouseUp();
+		Engine.Step(1600);
+		DailyLevelResultMenu result = GameManager.Instance().dailyLevelResultMenu;
+		Assert.True(result.gameObject.activeSelf);
+		Assert.All(MissionManager.Instance().GetCurMissions(), m => Assert.True(m.IsClear()));
+		int coins = db.player.GetCoins();
+		Assert.True(coins >= 1800);
+		Assert.Equal(13, db.player.GetFish());
+		Assert.Equal(coins.ToString(), result.tCoins.text);
+		Play.Press(result.bOK);
+		Engine.Step(120);
+		Assert.Same(ui.readyMenu, ui.curMenu);
+
+		db = Restart();
+		Assert.Equal(coins, db.player.GetCoins());
+		Assert.Equal(13, db.player.GetFish());
 	}
 
 	[Fact]
