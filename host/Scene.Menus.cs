@@ -68,12 +68,6 @@ public static partial class Scene
 			panel.catTeamBar.catSelectBar = panel.catSelectBar;
 			panel.catSelectBar.catTeamBar = panel.catTeamBar;
 		}
-		// A ship board is itself a button (it scrolls), so the fill handed it, for their buttons, to the
-		// board and to the parts made under it (detail panel, upgrade menu): each gets its own button.
-		foreach (Component c in Engine.AllComponents(typeof(MonoBehaviour)))
-			foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
-				if (f.FieldType == typeof(CustomButton) && f.GetValue(c) is ShipBoard)
-					f.SetValue(c, Child(c.transform, f.Name).AddComponent(typeof(CustomButton)));
 		foreach (ShipBoard board in Engine.AllComponents(typeof(ShipBoard)))
 			if (board.freeUpgradeBtn.GetComponent(typeof(exSpriteBorder)) == null)
 				board.freeUpgradeBtn.gameObject.AddComponent(typeof(exSpriteBorder));
