@@ -252,6 +252,11 @@ public class GameManager : MonoBehaviour {
 		am.PlaySound(am.depart);
 		CameraFade.Instance().SlideTo(gameObject,"Restart");
 	}
+	// After the slide from the result: back to the base, then off again with the same level and team.
+	public virtual void Restart(){
+		GotoBase();
+		SlideToPlay();
+	}
 	public virtual void SlideToGotobase(){
 		am.PlaySound(am.depart);
 		CameraFade.Instance().SlideTo(gameObject,"GotoBase");

@@ -39,8 +39,10 @@ public class NavigationTests
 		Assert.Same(ui.readyMenu, ui.curMenu);
 		Back(30);
 		Assert.Same(ui.titleMenu, ui.curMenu);
-		Assert.False(Engine.quitRequested);
 		Back(1);
+		Assert.False(Engine.quitRequested);
+		Assert.Equal("Quit_Tip", MessageManager.Instance().text.text);
+		Play.Press(MessageManager.Instance().yesBtn);
 		Assert.True(Engine.quitRequested);
 	}
 

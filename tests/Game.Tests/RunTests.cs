@@ -154,6 +154,24 @@ public class RunTests
 	}
 
 	[Fact]
+	public void RestartFromTheResultDepartsAgainWithTheSameTeam()
+	{
+		Database db = Base();
+		int stamina = db.player.GetStamina();
+		Depart();
+		Die();
+		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
+		Engine.Step(60);
+		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
+		Engine.Step(300);
+		Play.Press(GameManager.Instance().resultMenu.restartBtn);
+		Engine.Step(300);
+		Assert.Equal(stamina - 2, db.player.GetStamina());
+		Assert.True(PlayerController.Instance().ship.ent.alive);
+		Assert.True(EnemyManager.Instance().alive);
+	}
+
+	[Fact]
 	public void DepartureWithAnEmptyTeamPlaceTooFewCatsOrNoStaminaIsRefusedAndTakesNothing()
 	{
 		Database db = Base();
