@@ -14,10 +14,6 @@ public static partial class Scene
 			(cat.attackPreview.GetComponent(typeof(CatController)) as CatController).isCatPreview = true;
 		}
 
-		// Short of coins, the game opens the coins pack panel.
-		InfoMenu info = Find<InfoMenu>();
-		if (info.coinsPanel == null) info.coinsPanel = Child(info.transform, "CoinsPanel").AddComponent(typeof(ShopPackPanel)) as ShopPackPanel;
-
 		// The cats menu's strip: controller > list > slots, one slot per cat the list scrolls through (0..14).
 		CatsMenu menu = Find<CatsMenu>();
 		menu.catsMenuController = Child(menu.transform, "CatsMenuController").AddComponent(typeof(CatsMenuController)) as CatsMenuController;
@@ -47,13 +43,6 @@ public static partial class Scene
 
 	static partial void ArrangeCats()
 	{
-		// A selection frame is four corner sprites.
-		foreach (SelectUI ui in Engine.AllComponents(typeof(SelectUI)))
-			if (ui.parts.Length == 0)
-			{
-				ui.parts = new exSprite[4];
-				for (int i = 0; i < 4; i++) ui.parts[i] = Child(ui.transform, "Corner" + i).AddComponent(typeof(exSprite)) as exSprite;
-			}
 		CatsMenu menu = Find<CatsMenu>();
 		menu.tDescription.gameObject.AddComponent(typeof(WrapText));
 		menu.face.gameObject.AddComponent(typeof(Animation));
