@@ -2,25 +2,12 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class CatTests : System.IDisposable
+public class CatTests
 {
-	public void Dispose()
-	{
-		LeaveAds();
-	}
-
-	// The ad SDKs' events are static and Engine.Clear sends no OnDisable: a scene's video adapters
-	// leave them before the next scene is built, or its videos would reach this scene.
-	internal static void LeaveAds()
-	{
-		if (WatchVideoManager.Instance() != null) WatchVideoManager.Instance().gameObject.SetActive(false);
-	}
-
 	// A new save whose tutorials are done (but those named), entered from the title into the base,
 	// the first day's login reward taken, with the coins given.
 	internal static void EnterBase(int coins, params int[] pending)
 	{
-		LeaveAds();
 		Play.Start();
 		Database db = Scene.Find<Database>();
 		for (int i = 0; i < db.tutorials.Length; i++) db.tutorials[i] = System.Array.IndexOf(pending, i) >= 0 ? 1 : 0;
@@ -34,7 +21,6 @@ public class CatTests : System.IDisposable
 	// The same save loaded again, as a new start of the program.
 	internal static void Reload()
 	{
-		LeaveAds();
 		Scene.Build(Play.save);
 		Engine.Step(1);
 	}
@@ -72,10 +58,9 @@ public class CatTests : System.IDisposable
 	public void CatUpgradedFedAndUpgradedFreeByVideoAllSaved()
 	{
 		EnterBase(1000);
-		// The server turns the cat video on; Chartboost off, as its static events still reach the
-		// adapters of earlier tests' scenes.
+		// The server turns the cat video on.
 		File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Play.save, "server", "classes", "GameVars")).FullName, "ads.json"),
-			"{\"Key\":\"AdParams\",\"Value\":\"{\\\"catUpgradeLimit\\\":5,\\\"CBVideoShowWeight\\\":0}\"}");
+			"{\"Key\":\"AdParams\",\"Value\":\"{\\\"catUpgradeLimit\\\":5}\"}");
 		Play.Press(MenuSystem.Instance().readyMenu.synBtn);
 		Engine.Step(5);
 		OpenCats();
@@ -271,7 +256,6 @@ public class CatTests : System.IDisposable
 	public void FreeSpinByVideoUpToFiveTimes()
 	{
 		EnterBase(1000);
-		WatchVideoManager.Instance().setVideoParameters(1, 1, 0, 5, -1, 5, -1); // AdColony only, as above
 		PlayerPrefs.SetInt("catSlotPlayTimes", 4);
 		Play.Press(MenuSystem.Instance().readyMenu.catSlotBtn);
 		Engine.Step(60);

@@ -1,13 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-public class StageTests : System.IDisposable
+public class StageTests
 {
-	public void Dispose()
-	{
-		CatTests.LeaveAds();
-	}
-
 	[Fact]
 	public void RunItemAndStagePickedAndSaved()
 	{
