@@ -7,8 +7,7 @@ public static partial class Scene
 	static partial void BuildMenus()
 	{
 		// Popups spawn their background fade from this prefab.
-		CameraController cc = Find<CameraController>();
-		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+		Find<CameraController>().bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
 		// Each ship's places pair a cat with a subship; the first ship's are the starter cats.
 		Database db = Find<Database>();
 		WeaponType[] cats = { WeaponType.MachineGun, WeaponType.RepairRobot, WeaponType.BeamGun, WeaponType.MissleLauncher,
@@ -16,16 +15,12 @@ public static partial class Scene
 		for (int i = 0; i < db.ships.Length; i++)
 			for (int j = 0; j < db.ships[i].catsAndSubShips.Length; j++)
 				db.ships[i].catsAndSubShips[j].cat = cats[(i + j) % cats.Length];
-		// The ready panel shows the current mission: its text by type (strings sheet "Missions") and its icon.
+		// Missions show their text by type (strings sheet "Missions") and their icon.
 		MissionManager mm = Find<MissionManager>();
-		if (mm.missionTypeString == null)
-		{
-			mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
-			mm.missionTypeIcon = MenuIcons(Enum.GetNames(typeof(EMissionType)));
-			string[] enemies = Enum.GetNames(typeof(EnemyType));
-			mm.enemyIcon = MenuIcons(enemies[..^1]);
-			mm.itemIcon = MenuIcons(Enum.GetNames(typeof(ShipSkillType))[..^1]);
-		}
+		mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
+		mm.missionTypeIcon = MenuIcons(Enum.GetNames(typeof(EMissionType)));
+		mm.enemyIcon = MenuIcons(Enum.GetNames(typeof(EnemyType))[..^1]);
+		mm.itemIcon = MenuIcons(Enum.GetNames(typeof(ShipSkillType))[..^1]);
 	}
 
 	static T[] MenuChildren<T>(Transform parent, string name, int count) where T : Component

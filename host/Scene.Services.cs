@@ -7,12 +7,6 @@ public static partial class Scene
 	static partial void BuildServices()
 	{
 		Find<ConfigHelper>().curGameVersion = 5;
-		// The dimmed backdrop every panel shows (the waiting panel of the cloud save among them).
-		CameraController cc = Find<CameraController>();
-		if (cc.bgfade == null) cc.bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
-		// A cleared mission's notice (and its achievement) names the mission by its type's text.
-		MissionManager mm = Find<MissionManager>();
-		if (mm.missionTypeString == null) mm.missionTypeString = Enum.GetNames(typeof(EMissionType));
 	}
 
 	static partial void ArrangeServices()
