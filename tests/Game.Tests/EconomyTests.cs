@@ -33,7 +33,7 @@ public class EconomyTests
 		return mm.box.activeSelf ? mm.text.text : null;
 	}
 
-	public static void ServerFile(string path, object json)
+	internal static void ServerFile(string path, object json)
 	{
 		string file = Path.Combine(Play.save, "server", path);
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
