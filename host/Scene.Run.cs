@@ -134,6 +134,7 @@ public static partial class Scene
 	static GameObject EnemyPrefab(EnemyType type, Type enemyClass)
 	{
 		GameObject go = Prefab(type.ToString(), enemyClass, typeof(Entity), typeof(BoxCollider));
+		(go.GetComponent(typeof(Enemy)) as Enemy).boss = enemyClass.Name.StartsWith("EnemyBoss0");
 		go.tag = "Enemy";
 		go.layer = 8;
 		BoxCollider box = go.GetComponent(typeof(BoxCollider)) as BoxCollider;

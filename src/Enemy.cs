@@ -172,6 +172,12 @@ public class Enemy : MonoBehaviour
 			return;
 		}
 
+		// A boss down, the ship flies on.
+		if (boss)
+		{
+			PlayerController.Instance().bossBattle = false;
+			PlayerController.Instance().Run();
+		}
 		Explode();
 		em.RemoveEnemy(this);
 	}

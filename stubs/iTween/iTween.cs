@@ -276,18 +276,13 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 	}
 
-	// The method named by nameKey (or a System.Action<object> given there) gets value; the
-	// receiver is the object under targetKey, else the tweened object.
+	// The method named by nameKey gets value; the receiver is the object under targetKey, else the
+	// tweened object.
 	void Send(string nameKey, string targetKey, object value)
 	{
 		object method = args[nameKey];
 		if (method == null)
 			return;
-		if (method is Action<object> action)
-		{
-			action(value);
-			return;
-		}
 		GameObject target = args[targetKey] as GameObject ?? gameObject;
 		if (value == null)
 			target.SendMessage((string)method);

@@ -198,7 +198,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void BossBlockRaisesTheAlertAndStopsTheShipBeforeTheBoss()
+	public void BossBlockRaisesTheAlertAndStopsTheShipUntilTheBossIsDown()
 	{
 		Base();
 		Depart();
@@ -210,6 +210,12 @@ public class RunTests
 		Assert.True(em.alert.isAlerting);
 		Assert.Contains(em.GetEnemyList(), e => e is EnemyBoss01);
 		Assert.Equal(0, player.ent.velocity.x);
+
+		// The boss down, the ship flies on.
+		em.GetEnemyList().Find(e => e is EnemyBoss01).HP = -1;
+		Engine.Step(40);
+		Assert.False(player.bossBattle);
+		Assert.True(player.ent.velocity.x > 0);
 	}
 
 	[Fact]
