@@ -95,7 +95,10 @@ public static class Commands
 		int dot = path.LastIndexOf('.');
 		object target = Resolve(path.Substring(0, dot));
 		MemberInfo member = Member(target?.GetType() ?? Scene.GameType(path.Substring(0, dot)), path.Substring(dot + 1));
-		if (member is FieldInfo field) field.SetValue(target, Convert(value, field.FieldType));
+		// Settings are what the inspector shows: public or [SerializeField] fields.
+		FieldInfo field = member as FieldInfo;
+		if (field != null && !field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) throw new Exception(path + " is not a setting");
+		if (field != null) field.SetValue(target, Convert(value, field.FieldType));
 		else ((PropertyInfo)member).SetValue(target, Convert(value, ((PropertyInfo)member).PropertyType));
 	}
 
