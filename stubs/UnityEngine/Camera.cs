@@ -12,14 +12,9 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = Screen.height / 2f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 
 		public float aspect => (float)Screen.width / Screen.height;
-		public int pixelWidth => Screen.width;
-		public int pixelHeight => Screen.height;
 
 		// The first enabled camera tagged MainCamera, else the first enabled camera.
 		public static Camera main

@@ -12,10 +12,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
@@ -51,7 +48,7 @@ namespace UnityEngine
 	{
 		bool _emit = true;
 		double aliveUntil;
-		public float minEnergy = 1f, maxEnergy = 1f, minEmission = 10f, maxEmission = 10f;
+		public float minEnergy = 1f, maxEnergy = 1f, maxEmission = 10f;
 		public bool enabled { get; set; } = true;
 		public bool emit
 		{
@@ -61,7 +58,6 @@ namespace UnityEngine
 		public int particleCount => _emit || Time.timeD < aliveUntil ? Mathf.Max(1, (int)(maxEmission * maxEnergy)) : 0;
 		public void Emit() => aliveUntil = Time.timeD + maxEnergy;
 		public void Emit(int count) => aliveUntil = Time.timeD + maxEnergy;
-		public void ClearParticles() => aliveUntil = 0;
 	}
 
 	public class ParticleSystem : Component
@@ -99,7 +95,6 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
 		public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out var v) ? v : 0f;
 	}
@@ -108,7 +103,6 @@ namespace UnityEngine
 	{
 		Material _material;
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get => _material; set => _material = value; }
 		public Material material { get => _material ??= new Material { name = name }; set => _material = value; }
 	}
 
@@ -116,10 +110,8 @@ namespace UnityEngine
 	{
 		public Vector3[] positions = new Vector3[0];
 		public Color startColor = Color.white, endColor = Color.white;
-		public float startWidth = 1f, endWidth = 1f;
 		public void SetVertexCount(int count) => System.Array.Resize(ref positions, count);
 		public void SetPosition(int index, Vector3 position) => positions[index] = position;
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
 			Engine.invokes.Add(new Engine.Invocation { mb = this, method = methodName, at = Time.timeD + time, repeat = repeatRate });
 		public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.mb, this));
 		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.mb, this) && i.method == methodName);
-		public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => ReferenceEquals(i.mb, this) && i.method == methodName);
 
 		public static void print(object message) => Debug.Log(message);
 	}

@@ -12,7 +12,6 @@ namespace UnityEngine
 		string _name = "";
 
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && !Alive(this);
 		public override int GetHashCode() => id;

@@ -86,7 +86,6 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction) { _origin = origin; _direction = direction.normalized; }
 		public Vector3 origin { get => _origin; set => _origin = value; }
 		public Vector3 direction { get => _direction; set => _direction = value.normalized; }
-		public Vector3 GetPoint(float d) => _origin + _direction * d;
 	}
 
 	public struct RaycastHit
@@ -101,7 +100,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = ~0;
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) => Raycast(ray, out hit, distance, DefaultRaycastLayers);

@@ -11,9 +11,7 @@ namespace UnityEngine
 		internal static double timeD, realD;
 		public static float time => (float)timeD;
 		public static float deltaTime => (float)(Frame * timeScale);
-		public static float unscaledDeltaTime => (float)Frame;
 		public static float realtimeSinceStartup => (float)realD;
-		public static float timeSinceLevelLoad => (float)timeD;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -34,35 +32,29 @@ namespace UnityEngine
 		internal static Vector3 mouse;
 		internal static bool pendDown, pendUp;
 		internal static List<KeyCode> pendKeys = new List<KeyCode>();
-		static bool held, down, up;
+		static bool down, up;
 		static List<KeyCode> keys = new List<KeyCode>();
 
 		public static Vector3 mousePosition => mouse;
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
-		public static bool GetMouseButton(int button) => button == 0 && held;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
-		public static bool anyKeyDown => down || keys.Count > 0;
 		public static bool multiTouchEnabled { get; set; } = true;
 
 		internal static void BeginFrame()
 		{
 			down = pendDown;
 			up = pendUp;
-			if (down) held = true;
-			else if (up) held = false;
 			keys = pendKeys;
 			pendKeys = new List<KeyCode>();
 			pendDown = pendUp = false;
 		}
 		internal static void EndFrame()
 		{
-			if (up) held = false;
 			down = up = false;
 			keys.Clear();
 		}
-		internal static void Reset() { mouse = Vector3.zero; pendDown = pendUp = held = false; EndFrame(); pendKeys.Clear(); }
+		internal static void Reset() { mouse = Vector3.zero; pendDown = pendUp = false; EndFrame(); pendKeys.Clear(); }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -77,7 +69,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor => false;
 		public static bool isPlaying => true;
 		// Settable by the start program and tests; the folder is created on use.
 		public static string persistentDataPath
@@ -103,7 +94,6 @@ namespace UnityEngine
 	// Writes to the console (stdout) and to the callback given to Application.RegisterLogCallback.
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
 		public static void Log(object message) => Write(LogType.Log, Text(message), "");
 		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Write(LogType.Warning, Text(message), "");
@@ -131,7 +121,6 @@ namespace UnityEngine
 		public static string deviceUniqueIdentifier { get; } = Convert.ToHexString(
 			System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
 		public static string operatingSystem => Environment.OSVersion.ToString();
-		public static string deviceModel => Environment.MachineName;
 	}
 
 	public static class Resources
@@ -153,11 +142,9 @@ namespace UnityEngine
 	public class TouchScreenKeyboard
 	{
 		public static bool hideInput { get; set; }
-		public static bool isSupported => true;
 		public string text { get; set; }
 		public bool active { get; set; } = true;
 		public bool done { get; set; }
-		public bool wasCanceled { get; set; }
 		public TouchScreenKeyboardType type { get; private set; }
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default,

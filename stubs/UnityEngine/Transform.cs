@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal Vector3 ls = Vector3.one;
 
 		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Quaternion localRotation { get => lr; set => lr = value; }
 		public Vector3 localScale { get => ls; set => ls = value; }
 		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
@@ -45,12 +44,10 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public Transform parent { get => _parent; set => SetParent(value, true); }
 		public Transform root => _parent == null ? this : _parent.root;
 		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 		public Transform Find(string n)
 		{
