@@ -252,9 +252,11 @@ public class GameManager : MonoBehaviour {
 		am.PlaySound(am.depart);
 		CameraFade.Instance().SlideTo(gameObject,"Restart");
 	}
-	// After the slide from the result: back to the base, then off again with the same level and team.
+	// After the slide from the result: back to the base, then off again with the same level, ship and team.
 	public virtual void Restart(){
+		int _ship = data.player.curShip;
 		GotoBase();
+		data.player.curShip = _ship;
 		SlideToPlay();
 	}
 	public virtual void SlideToGotobase(){

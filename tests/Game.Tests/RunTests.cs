@@ -156,19 +156,34 @@ public class RunTests
 	[Fact]
 	public void RestartFromTheResultDepartsAgainWithTheSameTeam()
 	{
+		// The first run levels up and unlocks a ship, which the base's board then centres on.
 		Database db = Base();
-		int stamina = db.player.GetStamina();
+		db.AddLevelExp(499);
+		int stamina = db.player.GetStamina(), ship = db.player.curShip;
 		Depart();
 		Die();
 		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
 		Engine.Step(60);
 		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
-		Engine.Step(300);
-		Play.Press(GameManager.Instance().resultMenu.restartBtn);
+		Engine.Step(150);
+		ResultMenu result = GameManager.Instance().resultMenu;
+		Play.Press(result.levelUpPanel.backBtn);
+		Engine.Step(150);
+		Play.Press(result.restartBtn);
 		Engine.Step(300);
 		Assert.Equal(stamina - 2, db.player.GetStamina());
 		Assert.True(PlayerController.Instance().ship.ent.alive);
 		Assert.True(EnemyManager.Instance().alive);
+		Assert.Equal(ship, db.player.curShip);
+
+		Die();
+		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
+		Engine.Step(60);
+		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
+		Engine.Step(300);
+		Play.Press(result.homeBtn);
+		Engine.Step(90);
+		Assert.Same(MenuSystem.Instance().readyMenu, MenuSystem.Instance().curMenu);
 	}
 
 	[Fact]
