@@ -11,6 +11,7 @@ public class SlotPanel : BasePanel
 	public virtual void ShowNewCat(WeaponType _cat)
 	{
 		Weapon weapon = WeaponManager.Instance().weapons[(int)_cat];
+		weapon.newGet = 1;
 		ShowMenu();
 		exSprite avatar = weapon.GetAvatar();
 		icon.SetSprite(avatar.atlas, avatar.index, true);

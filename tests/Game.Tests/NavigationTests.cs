@@ -127,6 +127,27 @@ public class NavigationTests
 		Enter(mission, done);
 		TutorialManager tm = TutorialManager.Instance();
 		Assert.Equal(expected == null ? null : tm.flows[(int)expected], tm.curTutorial);
+		if (expected != TutorialStage.SlotCat) return;
+
+		// The slot tutorial's spin wins a new cat; the ready panel then leads to picking it.
+		MenuSystem ui = MenuSystem.Instance();
+		Play.Press(ui.readyMenu.catSlotBtn);
+		Engine.Step(60);
+		Play.Press(ui.catSlotMenu.advanceSlotBtn);
+		Play.Press(MessageManager.Instance().yesBtn);
+		Engine.Step(70);
+		Assert.True(WeaponManager.Instance().CheckNew());
+		Play.Press(ui.catSlotMenu.slotPanel.backBtn);
+		Play.Press(ui.catSlotMenu.backBtn);
+		Engine.Step(90);
+		Play.Press(ui.readyMenu.readyBtn);
+		Assert.Same(tm.flows[(int)TutorialStage.SelectNewCat], tm.curTutorial);
+		Play.Press(ui.readyPanel.catTeamBar.teamSlots[1].btn);
+		Play.Press(ui.readyPanel.catSelectBar.selectSlots[0].btn);
+		Assert.Null(tm.curTutorial);
+		Scene.Build(Play.save);
+		Engine.Step(1);
+		Assert.Equal(0, Database.Instance().tutorials[(int)TutorialStage.SelectNewCat]);
 	}
 
 	[Fact]
