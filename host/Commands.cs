@@ -31,6 +31,7 @@ public static class Commands
 				case "call": Call(rest); break;
 				case "print": Print(Resolve(words[1])); break;
 				case "set": Set(words[1], rest.Substring(words[1].Length).Trim()); break;
+				case "pause": Engine.Pause(words[1] == "on"); break;
 				case "network": Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
 				case "quit": return false;
 				default: output.WriteLine("unknown command: " + words[0]); break;
