@@ -38,7 +38,6 @@ public class LevelItem : MonoBehaviour
 			MenuSystem menuSystem = MenuSystem.Instance();
 			Database.Instance().SetCurStage(this.levelIndex);
 			Database.Instance().Save();
-			menuSystem.readyPanel.mapPanel.HideMenu();
 			menuSystem.readyMenu.readyPanel.ShowMenu();
 		}
 		else

@@ -122,6 +122,7 @@ public class ShipUpgradeMenu : BasePanel
 			db.Save();	
 			
 			RefreshMenu();
+			readyMenu.shipSelectBoard.RefreshShip();
 
             Stats.Analytics.LogEvent("UpgradeShip", "Ship", curShip.name);
 			

@@ -97,9 +97,9 @@ public class TitleMenu : GameMenu {
 
         MenuSystem.Instance().infoMenu.HideMenu();
 
-        // On the title screen, Back asks to quit the app.
+        // On the title screen, Back quits the app.
         InputManager.Instance().ClearBackFunction();
-        InputManager.Instance().AddBackFunction(new CallableAction(InputManager.Instance().ShowQuit));
+        InputManager.Instance().AddBackFunction(new CallableAction(InputManager.Instance().QuitApp));
 
         UpdateLogo();
 

@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 /// </summary>
 public class XmlSaver
 {
-	// The game's own 32-byte AES key.
+	// This build's 32-byte AES key.
 	private static readonly byte[] key = Encoding.UTF8.GetBytes("k1tTy5h1p-s4v3.Qz7wM2xR9vN4pL6tB");
 
 	public static string Encrypt(string _toE)

@@ -40,9 +40,6 @@ public class NavigationTests
 		Back(30);
 		Assert.Same(ui.titleMenu, ui.curMenu);
 		Back(1);
-		Assert.False(Engine.quitRequested);
-		Assert.Equal("Quit_Tip", MessageManager.Instance().text.text);
-		Play.Press(MessageManager.Instance().yesBtn);
 		Assert.True(Engine.quitRequested);
 	}
 

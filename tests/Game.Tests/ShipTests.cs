@@ -99,6 +99,7 @@ public class ShipTests
 		Play.Press(board.shipUpgradeMenu.upgradeBtn);
 		Assert.Equal(1, db.ships[0].GetLevel());
 		Assert.Equal(coins - 1000, db.player.GetCoins());
+		Assert.Equal("LV.2", board.ships[0].textLevel.text);
 
 		Restart();
 		Assert.Equal(1, Database.Instance().ships[0].GetLevel());

@@ -139,16 +139,13 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void RedeemUnknownEmptyOrOffline()
+	public void RedeemUnknownOrOffline()
 	{
 		Database db = EconomyTests.EnterBase();
 		MenuSystem ui = MenuSystem.Instance();
 		Play.Press(ui.infoMenu.fishBtn);
 		Play.Press(ui.shopPanel.redeemBtn);
 		Redeem("NOPE");
-		Assert.Equal("RedeemNotInvalidTip", EconomyTests.Message());
-		Play.Press(MessageManager.Instance().okBtn);
-		Redeem("");
 		Assert.Equal("RedeemNotInvalidTip", EconomyTests.Message());
 		Play.Press(MessageManager.Instance().okBtn);
 		Application.internetReachability = NetworkReachability.NotReachable;

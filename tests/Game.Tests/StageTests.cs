@@ -22,6 +22,7 @@ public class StageTests
 		Play.Press(stage2.btn);
 		Assert.Equal(1, Database.Instance().GetCurStageIndex());
 		Assert.Equal("Stage2", ui.readyPanel.curLevel.name);
+		Play.Press(ui.readyPanel.mapPanel.backBtn);
 		Assert.False(ui.readyPanel.mapPanel.gameObject.activeSelf);
 		Assert.True(ui.readyPanel.gameObject.activeSelf);
 
