@@ -60,6 +60,11 @@ public static partial class Scene
 		LevelList levels = Child(Find<ReadyPanel>().mapPanel.transform, "LevelList").AddComponent(typeof(LevelList)) as LevelList;
 		levels.direction = ScrollingDirection.Horizontal;
 		levels.itemObj = Prefab("LevelItem", typeof(LevelItem));
-		(levels.itemObj.GetComponent(typeof(LevelItem)) as LevelItem).list = levels;
+		LevelItem item = levels.itemObj.GetComponent(typeof(LevelItem)) as LevelItem;
+		item.list = levels;
+		// A swipe scrolls the list wherever the finger lifts; the item it started on lets go of it.
+		levels.callRelease = true;
+		item.btn = Child(item.transform, "btn").AddComponent(typeof(CustomButton)) as CustomButton;
+		item.btn.moveCancel = true;
 	}
 }

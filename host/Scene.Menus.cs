@@ -6,8 +6,11 @@ public static partial class Scene
 {
 	static partial void BuildMenus()
 	{
-		// Popups spawn their background fade from this prefab.
-		Find<CameraController>().bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider));
+		// Popups spawn their background fade from this prefab; over the screen, 4 behind the popup, it catches
+		// the touches meant for what lies behind.
+		GameObject fade = Find<CameraController>().bgfade = Prefab("BGFade", typeof(BGFade), typeof(BoxCollider), typeof(CustomButton));
+		(fade.GetComponent(typeof(BoxCollider)) as BoxCollider).size = new Vector3(640, 960, 10);
+		(fade.GetComponent(typeof(CustomButton)) as CustomButton).block = true;
 		// Each ship's places pair a cat with a subship; the first ship's are the starter cats.
 		Database db = Find<Database>();
 		WeaponType[] cats = { WeaponType.MachineGun, WeaponType.RepairRobot, WeaponType.BeamGun, WeaponType.MissleLauncher,

@@ -40,7 +40,7 @@ public static partial class Scene
 		"RichCatController.target", "RobotController.target", "InputManager.target", "PlayerController.target", "PlayerController.ship",
 		"EnemyManager.mouthTarget", "EquipSlot.weaponObj", "EquipSlot.cat", "MenuSystem.curMenu", "MenuSystem.lastMenu",
 		"TutorialManager.curTutorial", "TutorialManager.tSlot", "TutorialManager.wSlot", "TutorialManager.eSlot", "ScreenShotPanel.curTex",
-		"SharePanel.shareTexture", "Fang.home", "ShipSkill.button", "DragItem.dragGraphics", "Ship.skill",
+		"SharePanel.shareTexture", "Fang.home", "ShipSkill.button", "DragItem.dragGraphics", "Ship.skill", "Subship.ship",
 	};
 
 	// The weapon controller each cat carries, by WeaponType.
@@ -208,6 +208,9 @@ public static partial class Scene
 				if (c.GetComponent(pair[1]) == null) c.gameObject.AddComponent(pair[1]);
 		foreach (ShipBoard board in Engine.AllComponents(typeof(ShipBoard)))
 		{
+			// The ships stand side by side: the board scrolls sideways and snaps wherever the finger lifts.
+			board.direction = ScrollingDirection.Horizontal;
+			board.callRelease = true;
 			board.ships = new ShipInfo[db.ships.Length];
 			for (int i = 0; i < db.ships.Length; i++)
 			{
@@ -231,12 +234,10 @@ public static partial class Scene
 				if (f.FieldType == typeof(AudioClip[]) && ((AudioClip[])f.GetValue(c)).Length == 0)
 					f.SetValue(c, new[] { new AudioClip() });
 		CameraController cc = Find<CameraController>();
-		cc.menuPos = new Transform[3];
-		for (int i = 0; i < 3; i++)
-		{
-			cc.menuPos[i] = new GameObject(((Menu)i).ToString()).transform;
-			cc.menuPos[i].position = new Vector3(0, -2000 * i, 0);
-		}
+		// The camera's places by Menu: the run starts at the origin; the base and the title show their menus.
+		cc.menuPos = new[] { new GameObject(Menu.Game.ToString()).transform, Find<ReadyMenu>().cameraTarget, Find<TitleMenu>().cameraTarget };
+		// The base lies behind its popups' fades.
+		Find<ReadyMenu>().transform.position = new Vector3(0, 0, 10);
 		WatchInterstialManager wim = Find<WatchInterstialManager>();
 		wim.facebookPluginGO.AddComponent(typeof(AudienceNetworkPlugin));
 		// Popups and menus wait hidden until they are shown; the title menu shows itself.

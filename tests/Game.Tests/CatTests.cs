@@ -36,13 +36,13 @@ public class CatTests
 		return mm.box.activeSelf ? mm.text.text : null;
 	}
 
-	// A swipe along the cats menu's strip.
-	static void Swipe(float dx)
+	// A swipe along the cats menu's strip (or across the screen at another height).
+	internal static void Swipe(float dx, float y = 180)
 	{
-		Engine.SetMouse(new Vector3(320, 180, 0));
+		Engine.SetMouse(new Vector3(320, y, 0));
 		Engine.MouseDown();
 		Engine.Step(3);
-		Engine.SetMouse(new Vector3(320 + dx, 180, 0));
+		Engine.SetMouse(new Vector3(320 + dx, y, 0));
 		Engine.Step(3);
 		Engine.MouseUp();
 		Engine.Step(5);

@@ -249,6 +249,7 @@ public class RunTests
 	public void CannonAndItemFireOnlyWhenReadyAndTheItemSpendsAUse()
 	{
 		Database db = Base();
+		db.AddLevelExp(1500);
 		db.player.item = ShipSkillType.Shield;
 		db.shipSkills[(int)ShipSkillType.Shield].count = 2;
 		Depart();

@@ -36,11 +36,12 @@ public class ShipTests
 	public void ChooseAndBuyShip()
 	{
 		ReadyMenu ready = Enter(500);
+		Play.Press(MenuSystem.Instance().dailyRewardPanel.okBtn);
 		Database db = Database.Instance();
 		db.AddCoins(8000);
 		int coins = db.player.GetCoins();
 		ShipSelectBoard board = ready.shipSelectBoard;
-		Right(board, 1);
+		CatTests.Swipe(-320, 480);
 		Assert.Equal(100001, db.player.curShip);
 		Assert.False(ready.readyBtn.gameObject.activeSelf);
 		Play.Press(board.buyBtn);

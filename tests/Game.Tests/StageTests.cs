@@ -41,7 +41,7 @@ public class StageTests
 	}
 
 	[Fact]
-	public void MapListsDailyLevelsOnlyAndOffCentreTapOnlyScrolls()
+	public void MapListsDailyLevelsOnlyAndOffCentreTapOrSwipeOnlyScrolls()
 	{
 		CatTests.EnterBase(1000);
 		MenuSystem ui = MenuSystem.Instance();
@@ -54,6 +54,8 @@ public class StageTests
 		Play.Press(list.items[1].btn);
 		Engine.Step(10);
 		Assert.Equal(2, list.curIndex);
+		CatTests.Swipe(320, 480);
+		Assert.Equal(1, list.curIndex);
 		Assert.Equal(0, Database.Instance().GetCurStageIndex());
 		Assert.True(ui.readyPanel.mapPanel.gameObject.activeSelf);
 	}
