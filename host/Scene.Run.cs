@@ -255,8 +255,21 @@ public static partial class Scene
 				fg.baseInterval = 6;
 				fg.baseRange = 150;
 				fg.missleTransform = muzzle;
+				fg.fireIntervalFactor = 1;
+				fg.baseExpDamage = 5;
 				fg.forzenShell = Shot("FrozenShell", typeof(FrozenShell));
 				fg.frozenShellObj = Levels(fg.forzenShell, maxLevel);
+				// The shell bursts into a freezing blast that hurts what it touches.
+				FrozenExplosion blast = Child(fg.forzenShell.transform, "Explosion").AddComponent(typeof(FrozenExplosion)) as FrozenExplosion;
+				(fg.forzenShell.GetComponent(typeof(FrozenShell)) as FrozenShell).explosion = blast;
+				blast.myTransform = blast.transform;
+				blast.expCollider = blast.gameObject.AddComponent(typeof(SphereCollider)) as SphereCollider;
+				blast.expCollider.isTrigger = true;
+				blast.gameObject.SetActive(false);
+				// The attack clip sends the shell, through the body's FrozenShellAnimEvent.
+				fg.catAnimation = Child(go.transform, "Body").AddComponent(typeof(Animation)) as Animation;
+				fg.catAnimation.AddClip(Clip("FrozenCat_attack_Animation", 1, (0.5f, "LaunchShell")), "FrozenCat_attack_Animation");
+				(fg.catAnimation.gameObject.AddComponent(typeof(FrozenShellAnimEvent)) as FrozenShellAnimEvent).frozenGunCtrl = fg;
 				break;
 			case LaserGunController lg:
 				lg.laserRainbow = Laser(go.transform, "LaserRainbow");
@@ -277,14 +290,34 @@ public static partial class Scene
 				db.gun = muzzle;
 				db.ballPrefab = new GameObject[3];
 				for (int i = 0; i < 3; i++) db.ballPrefab[i] = Shot("DragonBall" + i, typeof(DragonBall));
+				db.baseInterval = 1;
+				// The action clip fires the ball, then ends the action, through the action's DragonBallFireAction.
+				db.actionObj = Child(go.transform, "Action");
+				db.actionAnimatino = db.actionObj.AddComponent(typeof(exSpriteAnimation)) as exSpriteAnimation;
+				db.actionAnimatino.defaultAnimation = new exSpriteAnimClip { name = "DragonBall_action", length = 0.5f };
+				db.actionAnimatino.defaultAnimation.eventInfos.Add(new exSpriteAnimClip.EventInfo { time = 0.2f, methodName = "Fire" });
+				db.actionAnimatino.defaultAnimation.eventInfos.Add(new exSpriteAnimClip.EventInfo { time = 0.5f, methodName = "ActionFinish" });
+				db.actionAnimatino.animations.Add(db.actionAnimatino.defaultAnimation);
+				(db.actionObj.AddComponent(typeof(DragonBallFireAction)) as DragonBallFireAction).dc = db;
 				break;
 			case PandaController panda:
 				panda.ballTransform = muzzle;
 				panda.ballPrefab = Levels(Shot("QigongBall", typeof(QigongBall)), maxLevel);
+				// A ball bursts into a blast that holds and hurts the enemies in it.
+				GameObject qigong = (panda.ballPrefab[0].GetComponent(typeof(QigongBall)) as QigongBall).explosionObj = Prefab("QigongExplosion", typeof(QigongExplosion), typeof(ParticleSystem));
+				TriggerRange(qigong, 100);
+				// The attack clip, played first, readies the panda; then each time it throws the balls, through the
+				// body's PandaAttackAnimation.
+				panda.anim = Child(go.transform, "Body").AddComponent(typeof(Animator)) as Animator;
+				panda.anim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { Clip("CAT13_attack", 1, (0.5f, "Attack"), (1f, "Ready")) } };
+				(panda.anim.gameObject.AddComponent(typeof(PandaAttackAnimation)) as PandaAttackAnimation).cat = panda;
 				break;
 			case RichCatController rich:
 				rich.missileTransform = muzzle;
 				rich.shell = Shot("CoinsBullet", typeof(CoinsBullet));
+				// The attack clip throws the coins: the guard's animator is on the cat itself.
+				rich.guardAnim = go.AddComponent(typeof(Animator)) as Animator;
+				rich.guardAnim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { Clip("CAT16_attack", 0.5f, (0.25f, "LaunchShell")) } };
 				break;
 		}
 	}
@@ -324,6 +357,14 @@ public static partial class Scene
 		LineRenderer line = Child(parent, name).AddComponent(typeof(LineRenderer)) as LineRenderer;
 		line.SetVertexCount(2);
 		return line;
+	}
+
+	// An animation clip that long sending, at each time, the function named.
+	static AnimationClip Clip(string name, float length, params (float time, string function)[] events)
+	{
+		AnimationClip clip = new AnimationClip { name = name, length = length };
+		foreach (var e in events) clip.AddEvent(new AnimationEvent { time = e.time, functionName = e.function });
+		return clip;
 	}
 
 	static GameObject[] Levels(GameObject shot, int maxLevel)

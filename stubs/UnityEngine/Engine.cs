@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Collider> colliders = new List<Collider>();
 		internal static readonly List<Camera> cameras = new List<Camera>();
+		internal static readonly List<Behaviour> animated = new List<Behaviour>();
 		internal static readonly List<(Object obj, double at)> destroyQueue = new List<(Object, double)>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
@@ -77,7 +78,7 @@ namespace UnityEngine
 				go.destroyed = true;
 				foreach (var c in go.comps) c.destroyed = true;
 			}
-			objects.Clear(); behaviours.Clear(); colliders.Clear(); cameras.Clear();
+			objects.Clear(); behaviours.Clear(); colliders.Clear(); cameras.Clear(); animated.Clear();
 			destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); nextFrame.Clear();
 			Physics.touching.Clear();
 			loading = true;
@@ -113,6 +114,8 @@ namespace UnityEngine
 			foreach (var mb in behaviours.ToArray())
 				if (mb.started && Runs(mb)) Message(mb, "Update");
 			RunCoroutines(false);
+			foreach (var a in animated.ToArray())
+				if (!a.destroyed && a.enabled && a.go.activeInHierarchy) ((IAnimated)a).Animate(Time.deltaTime);
 			foreach (var mb in behaviours.ToArray())
 				if (mb.started && Runs(mb)) Message(mb, "LateUpdate");
 			RunInvokes();
@@ -144,6 +147,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb) behaviours.Add(mb);
 			else if (c is Collider col) colliders.Add(col);
 			else if (c is Camera cam) cameras.Add(cam);
+			else if (c is IAnimated) animated.Add((Behaviour)c);
 		}
 
 		static void Unregister(Component c)
@@ -156,6 +160,7 @@ namespace UnityEngine
 			}
 			else if (c is Collider col) colliders.Remove(col);
 			else if (c is Camera cam) cameras.Remove(cam);
+			else if (c is IAnimated) animated.Remove((Behaviour)c);
 		}
 
 		internal static void Awaken(MonoBehaviour mb)
@@ -297,6 +302,25 @@ namespace UnityEngine
 					else continue;
 				}
 				Invoke(mb, m, args, true);
+			}
+		}
+
+		// ---- animation ----
+		// Animation and Animator run their clips after Update, while enabled and active.
+		internal interface IAnimated { void Animate(float dt); }
+
+		// A clip `time` seconds in runs dt on: the functions of the events it passes are sent to go; false once it
+		// has ended (a clip that loops starts over). A clip of no length is a placeholder that runs on.
+		internal static bool RunClip(GameObject go, ref float time, float dt, float length, bool loop, List<(float at, string function)> events)
+		{
+			if (length <= 0) return true;
+			for (float to = time + dt; ; to -= length, time = 0)
+			{
+				bool end = to >= length;
+				foreach (var e in events)
+					if (e.at >= time && (e.at < to || end && e.at <= length)) go.SendMessage(e.function);
+				if (!end) { time = to; return true; }
+				if (!loop) return false;
 			}
 		}
 

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): audio, animation, particles and rendering placeholders that keep their state.
+// Stand-in for Unity's engine (UnityEngine): audio, animation, particles and rendering placeholders that keep their state;
+// animation clips given to an Animation or Animator run their length and send their events.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -21,26 +22,81 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale) => isPlaying = true;
 	}
 
-	public class Animation : Behaviour
+	// How a clip ends: one that loops starts over, the others stop.
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+
+	public sealed class AnimationEvent
 	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+	}
+
+	public class AnimationClip : Object
+	{
+		readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		// Settable here: the stand-in's clips have no curves to give it.
+		public float length { get; set; }
+		public WrapMode wrapMode { get; set; }
+		public void AddEvent(AnimationEvent evt) => events.Add(evt);
+		internal bool Run(GameObject go, ref float time, float dt) =>
+			Engine.RunClip(go, ref time, dt, length, wrapMode == WrapMode.Loop, events.ConvertAll(e => (e.time, e.functionName)));
+	}
+
+	// A name without a clip plays on until stopped.
+	public class Animation : Behaviour, Engine.IAnimated
+	{
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		string current;
+		float time;
 		public string clipName { get; set; } = "";
 		public bool isPlaying => current != null;
+		public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
 		public bool Play() { current = clipName; return true; }
-		public bool Play(string animation) { current = animation; return true; }
+		// The clip already playing goes on from where it is.
+		public bool Play(string animation) { if (current != animation) time = 0; current = animation; return true; }
 		public void Stop() => current = null;
 		public void Stop(string animation) { if (current == animation) current = null; }
 		public bool IsPlaying(string animation) => current == animation;
+		void Engine.IAnimated.Animate(float dt)
+		{
+			if (current != null && clips.TryGetValue(current, out AnimationClip clip) && !clip.Run(go, ref time, dt)) current = null;
+		}
 	}
 
-	public class Animator : Behaviour
+	// The states an Animator plays: here one per clip, of its name; there are no transitions.
+	public class RuntimeAnimatorController : Object
 	{
+		// Settable here: the scene makes the controller.
+		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+	}
+
+	// With a controller it starts in the state of the first clip; a state whose clip has ended stays, stopped.
+	public class Animator : Behaviour, Engine.IAnimated
+	{
+		bool running;
+		float time;
 		// Name of the state last played (not Unity API: lets the start program and tests see it).
 		public string currentState { get; private set; }
 		public float speed { get; set; } = 1f;
-		public void Play(string stateName) => currentState = stateName;
-		public void Play(string stateName, int layer) => currentState = stateName;
-		public void Play(string stateName, int layer, float normalizedTime) => currentState = stateName;
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
+		public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
+		// A state still running goes on, unless a time to start at is given.
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			if (stateName == currentState && running && float.IsNegativeInfinity(normalizedTime)) return;
+			currentState = stateName;
+			running = true;
+			time = 0;
+		}
+		void Engine.IAnimated.Animate(float dt)
+		{
+			AnimationClip[] clips = runtimeAnimatorController?.animationClips;
+			if (clips == null || clips.Length == 0) return;
+			if (currentState == null) Play(clips[0].name);
+			AnimationClip clip = System.Array.Find(clips, c => c.name == currentState);
+			if (running && clip != null && !clip.Run(go, ref time, dt * speed)) running = false;
+		}
 	}
 
 	// Particles live `lifetime` seconds: the count drops to 0 that long after emission stops.

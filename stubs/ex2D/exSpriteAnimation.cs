@@ -1,4 +1,5 @@
-// Stand-in for ex2D's exSpriteAnimation: keeps which clip plays, at which frame, and whether paused.
+// Stand-in for ex2D's exSpriteAnimation: keeps which clip plays, at which frame, and whether paused; a clip of its
+// animations runs its length and sends its events.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +11,7 @@ public class exSpriteAnimation : MonoBehaviour
 	string playing;
 	int frame;
 	bool paused;
+	float time;
 
 	public void Play(string name)
 	{
@@ -27,6 +29,7 @@ public class exSpriteAnimation : MonoBehaviour
 		playing = name;
 		this.frame = frame;
 		paused = false;
+		time = 0;
 	}
 
 	public void Stop()
@@ -43,5 +46,12 @@ public class exSpriteAnimation : MonoBehaviour
 	public bool IsPlaying(string name)
 	{
 		return playing == name && !paused;
+	}
+
+	void Update()
+	{
+		exSpriteAnimClip clip = playing == null || paused ? null : animations.Find(c => c.name == playing);
+		if (clip != null && !Engine.RunClip(gameObject, ref time, Time.deltaTime, clip.length, clip.wrapMode == WrapMode.Loop, clip.eventInfos.ConvertAll(e => (e.time, e.methodName))))
+			Stop();
 	}
 }

@@ -362,6 +362,28 @@ public class RunTests
 	}
 
 	[Fact]
+	public void CatsShootingOnTheirAttackClipsKillAnEnemyInRangeAndTheNextAfterTheirInterval()
+	{
+		foreach (WeaponType type in new[] { WeaponType.FrozenGun, WeaponType.PandaCat, WeaponType.RichCat, WeaponType.Dragonball })
+		{
+			Base();
+			Depart();
+			EnemyManager em = EnemyManager.Instance();
+			em.alive = false;
+			em.DestroyAllEnemies();
+			Drag(Deal(type), Seat("Seat0"));
+			// Weak, slow enemies one after the other, ahead in the cat's line.
+			for (int i = 0; i < 2; i++)
+			{
+				Enemy enemy = em.GenerateEnemy(EnemyType.EnemyBomb, Seat("Seat0").cat.transform.position + new Vector3(300, 0, 0), EnemyPath.Straight, 0, 0.1f).GetComponent(typeof(Enemy)) as Enemy;
+				enemy.maxHP = 5;
+				Engine.Step(240);
+				Assert.True(enemy.HP < 0, type + " did not kill enemy " + i);
+			}
+		}
+	}
+
+	[Fact]
 	public void AutoplayPlacesTheDealtCats()
 	{
 		Base();
