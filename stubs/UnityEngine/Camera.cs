@@ -9,7 +9,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = Screen.height / 2f;
 		public float nearClipPlane = 0.3f;
 		public float depth;

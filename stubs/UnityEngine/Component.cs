@@ -16,14 +16,11 @@ namespace UnityEngine
 		public AudioSource audio => go.GetComponent<AudioSource>();
 		public Animation animation => go.GetComponent<Animation>();
 		public Camera camera => go.GetComponent<Camera>();
-		public ParticleEmitter particleEmitter => go.GetComponent<ParticleEmitter>();
-		public ParticleSystem particleSystem => go.GetComponent<ParticleSystem>();
 
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
 		public Component GetComponent(string type) => go.GetComponent(type);
 		public Component[] GetComponents(Type type) => go.GetComponents(type);
-		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
 		public Component[] GetComponentsInChildren(Type type) => go.GetComponentsInChildren(type);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) => go.GetComponentsInChildren(type, includeInactive);
 		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();

@@ -31,8 +31,6 @@ namespace UnityEngine
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Animation animation => GetComponent<Animation>();
 		public Camera camera => GetComponent<Camera>();
-		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
 		public bool activeSelf => _active;
 		public bool activeInHierarchy
@@ -81,11 +79,6 @@ namespace UnityEngine
 		}
 		public Component[] GetComponents(Type type) => Collect(type, false, false);
 		public T[] GetComponents<T>() where T : Component => (T[])Collect(typeof(T), false, false);
-		public Component GetComponentInChildren(Type type)
-		{
-			var all = Collect(type, true, false);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public Component[] GetComponentsInChildren(Type type) => Collect(type, true, false);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) => Collect(type, true, includeInactive);
 		public T[] GetComponentsInChildren<T>() where T : Component => (T[])Collect(typeof(T), true, false);

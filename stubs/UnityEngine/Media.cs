@@ -75,8 +75,7 @@ namespace UnityEngine
 	{
 		bool running;
 		float time;
-		// Name of the state last played (not Unity API: lets the start program and tests see it).
-		public string currentState { get; private set; }
+		string currentState;
 		public float speed { get; set; } = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
@@ -120,13 +119,13 @@ namespace UnityEngine
 	{
 		bool playing = true;
 		double aliveUntil;
-		public float startLifetime = 1f, emissionRate = 10f;
+		public float emissionRate = 10f;
 		public bool enableEmission { get; set; } = true;
 		public bool loop = true;
 		public bool isPlaying => playing;
-		public int particleCount => (playing && enableEmission) || Time.timeD < aliveUntil ? Mathf.Max(1, (int)(emissionRate * startLifetime)) : 0;
+		public int particleCount => (playing && enableEmission) || Time.timeD < aliveUntil ? Mathf.Max(1, (int)emissionRate) : 0;
 		public void Play() => playing = true;
-		public void Stop() { if (playing) aliveUntil = Time.timeD + startLifetime; playing = false; }
+		public void Stop() { if (playing) aliveUntil = Time.timeD + 1; playing = false; }
 		public void Clear() => aliveUntil = 0;
 	}
 

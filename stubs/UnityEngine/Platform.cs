@@ -69,7 +69,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isPlaying => true;
 		// Settable by the start program and tests; the folder is created on use.
 		public static string persistentDataPath
 		{
