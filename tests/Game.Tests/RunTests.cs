@@ -60,6 +60,16 @@ public class RunTests
 		Engine.Step(60);
 	}
 
+	// A death, no continue, the mission result's ok; the result then counts for that many frames.
+	static void ToResult(int frames)
+	{
+		Die();
+		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
+		Engine.Step(60);
+		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
+		Engine.Step(frames);
+	}
+
 	[Fact]
 	public void FirstPlayTutorialStartsOnANewSaveAndEndsSavedAfterElevenSkips()
 	{
@@ -126,11 +136,7 @@ public class RunTests
 		Assert.True(earned > 0 && sm.totalScore > 0);
 		Assert.True(MissionManager.Instance().GetCurMission().progress > 0);
 
-		Die();
-		Play.Press(player.countDownMenu.countDownNoBtn);
-		Engine.Step(60);
-		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
-		Engine.Step(150);
+		ToResult(150);
 		ResultMenu result = GameManager.Instance().resultMenu;
 		Play.Press(result.levelUpPanel.backBtn);
 		Engine.Step(150);
@@ -161,11 +167,7 @@ public class RunTests
 		db.AddLevelExp(499);
 		int stamina = db.player.GetStamina(), ship = db.player.curShip;
 		Depart();
-		Die();
-		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
-		Engine.Step(60);
-		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
-		Engine.Step(150);
+		ToResult(150);
 		ResultMenu result = GameManager.Instance().resultMenu;
 		Play.Press(result.levelUpPanel.backBtn);
 		Engine.Step(150);
@@ -176,11 +178,7 @@ public class RunTests
 		Assert.True(EnemyManager.Instance().alive);
 		Assert.Equal(ship, db.player.curShip);
 
-		Die();
-		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
-		Engine.Step(60);
-		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
-		Engine.Step(300);
+		ToResult(300);
 		Play.Press(result.homeBtn);
 		Engine.Step(90);
 		Assert.Same(MenuSystem.Instance().readyMenu, MenuSystem.Instance().curMenu);
@@ -364,11 +362,7 @@ public class RunTests
 		Engine.Step(300);
 		Assert.NotEqual(type, em.enemyDetailPanel.enemyType);
 
-		Die();
-		Play.Press(PlayerController.Instance().countDownMenu.countDownNoBtn);
-		Engine.Step(60);
-		Play.Press(GameManager.Instance().missionResultMenu.okBtn);
-		Engine.Step(150);
+		ToResult(150);
 		ResultMenu result = GameManager.Instance().resultMenu;
 		Play.Press(result.screenShotBtn);
 		Engine.Step(30);
