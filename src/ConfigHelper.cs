@@ -58,11 +58,11 @@ public class ConfigHelper : UnityEngine.MonoBehaviour {
     }
 
     public virtual String GetBundleVersion() {
-        return string.Format("{0}.{1}.{2}", 3, Mathf.Floor(curGameVersion / 10), curGameVersion - Mathf.Floor(curGameVersion / 10));
+        return string.Format("{0}.{1}.{2}", 3, Mathf.Floor(curGameVersion / 10), curGameVersion - Mathf.Floor(curGameVersion / 10) * 10);
     }
 
     public virtual void LogWithFrame(String _logStr) {
-        Debug.Log(string.Format("{0} frame count {1} time {2}", _logStr, Time.realtimeSinceStartup, Time.frameCount));
+        Debug.Log(string.Format("{0} frame count {1} time {2}", _logStr, Time.frameCount, Time.realtimeSinceStartup));
     }
 
     public virtual void Start() {
@@ -206,6 +206,7 @@ public class ConfigHelper : UnityEngine.MonoBehaviour {
             }
 
         } catch (Exception e) {
+            requestingLevel = false;
             Debug.LogWarning(e.ToString());
         }
         

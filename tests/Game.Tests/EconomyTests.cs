@@ -90,10 +90,14 @@ public class EconomyTests
 		Assert.Equal(13, db.player.GetFish());
 	}
 
-	[Fact]
-	public void DailyLevelErrorSetsNothingAndClosesTheWait()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void DailyLevelErrorSetsNothingAndClosesTheWait(bool undecodable)
 	{
 		EnterBase();
+		if (undecodable)
+			ServerFile("functions/GetDailyLevel.json", new Hashtable { { "result", new Hashtable { { "Day", 5 }, { "LevelData", "?" } } } });
 		MenuSystem ui = MenuSystem.Instance();
 		Play.Press(ui.readyMenu.bLevel);
 		Assert.True(ui.waitingPanel.gameObject.activeSelf);

@@ -9,9 +9,11 @@ public class MenuTests
 	{
 		Play.Start();
 		Scene.Find<Database>().tutorials[0] = 0;
+		Scene.Find<ConfigHelper>().curGameVersion = 23;
 		Engine.Step(60);
 		MenuSystem ui = MenuSystem.Instance();
 		Assert.Same(ui.titleMenu, ui.curMenu);
+		Assert.Equal("ver. 3.2.3", ui.titleMenu.tVersion.text);
 		Assert.True(File.Exists(Path.Combine(Play.save, "naughtykitties2.png.tmp")));
 		Play.Press(ui.titleMenu.gameStartBtn);
 		Engine.Step(90);
