@@ -192,6 +192,7 @@ public class Level
 		bgm = LevelBgmEnum.Level0;
 		coinsFactor = 1;
 		expFactor = 1;
+		missionList = new MissionDetail[0];
 	}
 
     // load preview
@@ -204,9 +205,8 @@ public class Level
     public virtual void SetShipInfo(string _shipInfo)
     {
         Hashtable hash = null;
-        // A null requirement passes this check and decoding it fails, so only an empty string
-        // starts a fresh table.
-        if (this.requirement != string.Empty)
+        // A null or empty requirement starts a fresh table.
+        if (!string.IsNullOrEmpty(this.requirement))
         {
             hash = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(this.requirement);
             hash["Ship"] = _shipInfo;
@@ -225,7 +225,7 @@ public class Level
     public virtual void SetCatInfo(string _catInfo)
     {
         Hashtable hash = null;
-        if (this.requirement != string.Empty)
+        if (!string.IsNullOrEmpty(this.requirement))
         {
             hash = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(this.requirement);
             hash["Cats"] = _catInfo;
@@ -243,7 +243,7 @@ public class Level
     // get ship
     public virtual string GetShipInfo()
     {
-        if (this.requirement != string.Empty)
+        if (!string.IsNullOrEmpty(this.requirement))
         {
             Hashtable hash = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(this.requirement);
             if (hash.ContainsKey("Ship"))
@@ -260,7 +260,7 @@ public class Level
     // get cats
     public virtual string GetCatInfo()
     {
-        if (this.requirement != string.Empty)
+        if (!string.IsNullOrEmpty(this.requirement))
         {
             Hashtable hash = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(this.requirement);
             if (hash.ContainsKey("Cats"))

@@ -60,4 +60,13 @@ public class StageTests
 		Assert.Equal(0, Database.Instance().GetCurStageIndex());
 		Assert.True(ui.readyPanel.mapPanel.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void NewLevelCopiesAndAsksNoShipOrCats()
+	{
+		Level level = new Level(new Level());
+		Assert.Empty(level.missionList);
+		Assert.Equal(string.Empty, level.GetShipInfo());
+		Assert.Equal(string.Empty, level.GetCatInfo());
+	}
 }
