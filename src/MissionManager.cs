@@ -604,8 +604,7 @@ public class MissionManager : MonoBehaviour
 					AddProgress (detail, 1);
 				} else if (_type.ToString ().Contains ("EnemyBoss") && detail.enemyType == EnemyType.EnemyBossAll) {
 					AddProgress (detail, 1);
-				} else
-					AddProgress (detail, 1);
+				}
 			}
 		}
 	}

@@ -394,6 +394,22 @@ public class RunTests
 	}
 
 	[Fact]
+	public void FreezeGoalCountsOnlyItsEnemyType()
+	{
+		Base();
+		Depart();
+		MissionDetail goal = new MissionDetail { mid = "F1", type = EMissionType.FreezeEnemy, enemyType = EnemyType.EnemySnowman, goal = 5 };
+		MissionManager.Instance().curMissionList.Add(goal);
+		Vector3 pos = Seat("Seat0").transform.position + new Vector3(300, 0, 0);
+		foreach (EnemyType type in new[] { EnemyType.EnemyBomb, EnemyType.EnemySnowman })
+		{
+			Enemy enemy = EnemyManager.Instance().GenerateEnemy(type, pos, EnemyPath.Straight, 0, 0.1f).GetComponent(typeof(Enemy)) as Enemy;
+			enemy.Hurt(1, HurtType.Freeze, WeaponType.FrozenGun);
+		}
+		Assert.Equal(1, goal.progress);
+	}
+
+	[Fact]
 	public void AutoplayPlacesTheDealtCats()
 	{
 		Base();
