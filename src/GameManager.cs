@@ -414,7 +414,7 @@ public class GameManager : MonoBehaviour {
 		
 		
 		// If a None slot is found partway through, the loop returns early. By then the earlier
-		// cats are already equipped and their use counts incremented, and stamina is not spent.
+		// cats are already equipped, but use counts and stamina are not spent.
 		_wm.equipedWeapons.Clear();
 		for(int i = 0; i<_team.weapons.Length; i++){
 
@@ -425,23 +425,20 @@ public class GameManager : MonoBehaviour {
 			}
 
 			_wm.equipedWeapons.Add(_team.weapons[i]);
-			_wm.weapons[(int)_team.weapons[i]].AddUseTimes();
 
 			if(_wm.weapons[(int)_team.weapons[i]].newGet == 1){
 				_wm.weapons[(int)_team.weapons[i]].newGet = 0;
 			}
 		}
 
-		// The ship use count goes up before the stamina check, so it still counts when the run is
-		// refused for lack of stamina.
-		_shipData.AddUseTimes();
-
-		// Stamina is deducted only after the team has been validated. On a shortage, the message's
-		// yes action opens the stamina panel.
+		// Stamina is deducted, and the ship and cat use counts go up, only after the team has been
+		// validated. On a shortage, the message's yes action opens the stamina panel.
 		if(StaminaManager.Instance().StaminaCheck()){
 
 			staminaDisplay.Display();
 			StaminaManager.Instance().DecreaseStamina();
+			_shipData.AddUseTimes();
+			foreach(WeaponType _w in _wm.equipedWeapons) _wm.weapons[(int)_w].AddUseTimes();
 		}else{
 
 			MessageManager.Instance().AddMessage(Language.Get("Message","Menu"), Language.Get("Not enough Stamina !","Menu"),new CallableAction(MenuSystem.Instance().infoMenu.staminaPanel.ShowMenu));
