@@ -121,7 +121,8 @@ public class OfferwallManager : MonoBehaviour {
 
 	/// <summary>
 	/// The balance is refreshed on every pause and every resume. The pause and resume calls are
-	/// forwarded only while shouldTransition is false, and ShowOfferwall sets it to true.
+	/// forwarded only while shouldTransition is false. ShowOfferwall sets it to true, and the resume
+	/// from the offerwall sets it back to false.
 	/// </summary>
 	public virtual void OnApplicationPause(bool pause)
 	{
@@ -132,6 +133,8 @@ public class OfferwallManager : MonoBehaviour {
 				} else {
 						TapjoyPlugin.AppResume();
 				}
+		} else if (!pause) {
+				shouldTransition = false;
 		}
 	}
 		
