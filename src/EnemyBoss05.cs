@@ -124,12 +124,14 @@ public class EnemyBoss05 : Enemy{
 	            // Stops any MoveTo still easing it into its ring position so it cannot fight the
 	            // straight path.
 	            iTween.Stop(bombList[i].gameObject);
+	            // Off the ring, so the next call launches the next bomb.
+	            bombList.RemoveAt(i);
 	            
 	            return;
 	        }
 	    }
 	    
-	    //All bombs are destroyed
+	    //All bombs are launched or destroyed
 	    bombList.Clear();
 	    stage = 1;
 	    bar.Show();

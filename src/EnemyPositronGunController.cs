@@ -30,8 +30,8 @@ public class EnemyPositronGunController : MonoBehaviour {
 		}else if (stage==2){
 			// Stage 1 waits on the Open coroutine; stage 2 counts the beam's duration.
 			if (toggle>=positron.duration){
-				// Update keeps running during the 1 s fade, so Finish may be started on several
-				// frames until Close sets stage 0.
+				// Stage 3 waits out the 1 s fade, so Finish starts once and its Close sets stage 0.
+				stage = 3;
 				StartCoroutine(Finish());
 			}else
 				toggle += TimerController.deltaTime;

@@ -223,12 +223,43 @@ public class RunTests
 		Assert.True(em.alert.isAlerting);
 		Assert.Contains(em.GetEnemyList(), e => e is EnemyBoss01);
 		Assert.Equal(0, player.ent.velocity.x);
+		EnemyBoss01 boss = em.GetEnemyList().Find(e => e is EnemyBoss01) as EnemyBoss01;
+		boss.LevelUp(2);
+		Assert.Equal(40 * 1.2f, boss.machineGun.damage, 3);
+
+		// The positron gun fires and fades out once; a charge right after is not cut short.
+		EnemyPositronGunController gun = boss.positronGun;
+		boss.StartCoroutine(gun.Open());
+		Engine.Step(125);
+		Assert.Equal(0, gun.stage);
+		boss.StartCoroutine(gun.Open());
+		Engine.Step(20);
+		Assert.Equal(1, gun.stage);
 
 		// The boss down, the ship flies on.
-		em.GetEnemyList().Find(e => e is EnemyBoss01).HP = -1;
+		boss.HP = -1;
 		Engine.Step(40);
 		Assert.False(player.bossBattle);
 		Assert.True(player.ent.velocity.x > 0);
+	}
+
+	[Fact]
+	public void BombBossLaunchesItsRingBombsOneASecond()
+	{
+		Base();
+		Depart();
+		EnemyManager em = EnemyManager.Instance();
+		EnemyBoss05 boss = em.enemies[(int)EnemyType.EnemyBoss05_Bomb].GetComponent(typeof(EnemyBoss05)) as EnemyBoss05;
+		boss.bombPrefab = em.enemies[(int)EnemyType.EnemyBomb];
+		// A bar hides by its parent: each bar in a holder of its own.
+		foreach (GameObject go in new[] { boss.gameObject, boss.bombPrefab })
+			(go.GetComponent(typeof(Enemy)) as Enemy).bar.transform.parent = Scene.Child(go.transform, "BarHolder").transform;
+		boss = em.GenerateEnemy(EnemyType.EnemyBoss05_Bomb, PlayerController.Instance().transform.position + new Vector3(600, 0, 0), EnemyPath.Straight, 0, 0).GetComponent(typeof(EnemyBoss05)) as EnemyBoss05;
+		Engine.Step(1);
+		Enemy first = boss.bombList[0], second = boss.bombList[1];
+		Engine.Step(70);
+		Assert.Single(first.GetComponents(typeof(StraightPath)));
+		Assert.NotNull(second.GetComponent(typeof(StraightPath)));
 	}
 
 	[Fact]
