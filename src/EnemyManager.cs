@@ -162,7 +162,7 @@ public class EnemyManager : MonoBehaviour {
 	
 	public virtual void Update()
 	{
-		if(Input.GetKeyDown(KeyCode.H))
+		if(alive && GetCurLevel().mode == GameMode.DailyLevel && Input.GetKeyDown(KeyCode.H))
 		    StartCoroutine(DailyLevelFinish());
 			
 		if(!alive)

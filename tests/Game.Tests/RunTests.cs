@@ -335,6 +335,10 @@ public class RunTests
 		Engine.Step(1);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(gm.pauseMenu.gameObject.activeSelf);
+		// The daily level's finish key does nothing in an endless run.
+		Engine.PressKey(KeyCode.H);
+		Engine.Step(1);
+		Assert.True(EnemyManager.Instance().alive);
 
 		Engine.Pause(true);
 		Assert.Equal(0, Time.timeScale);
