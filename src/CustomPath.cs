@@ -126,9 +126,10 @@ public class CustomPath : MonoBehaviour
 	/// </summary>
 	public virtual Vector3 GetPathPos(float _curLength, float _totalLength)
 	{
-		// When _curLength passes the last node the previous segment is reused, and InverseLerp
-		// clamps t to 1.
-		this.endPoint = 1;
+		// When _curLength passes the last node the last segment is used, and InverseLerp clamps t
+		// to 1.
+		this.endPoint = this.pathDist.Count - 1;
+		this.startPoint = this.endPoint - 1;
 		int i = 1;
 		while (i < this.pathDist.Count)
 		{
