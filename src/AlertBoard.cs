@@ -27,7 +27,6 @@ public class AlertBoard : MonoBehaviour
     /// </summary>
     public virtual void NormalAlert()
     {
-        alertType = 0;
         gameObject.SetActive(true);
         if (!isAlerting)
         {
@@ -37,6 +36,7 @@ public class AlertBoard : MonoBehaviour
         {
             return;
         }
+        alertType = 0;
         toggle = 0;
         AudioManager.Instance().PlaySFX(AudioManager.Instance().alertClip);
         InputManager im = InputManager.Instance();
