@@ -111,6 +111,7 @@ public class CatSlotMenu : GameMenu
     public virtual void FreeSlot()
     {
         MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdAskSlot", "Tip"), PlayVideoToNormalSlot);
+        catLevel = 0;
     }
 
 
@@ -183,7 +184,7 @@ public class CatSlotMenu : GameMenu
         requester.SetProduct(new Hash { { "type", "iapslotcat" }, { "productname", "疯狂抽" }, { "price", "5" }, { "productid", s } });
         requester.RequestDeal();
 
-        // Paid draws give new cats at level 3; the fish slots set catLevel to 0 before confirming.
+        // Paid draws give new cats at level 3; the fish and video slots set catLevel to 0 before confirming.
         catLevel = 3;
     }
 
