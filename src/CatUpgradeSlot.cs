@@ -83,8 +83,10 @@ public class CatUpgradeSlot : MonoBehaviour
 		}
 
 		if(wm.weapons[(int)weapon].itemState == ItemState.Bought){			
-			catMenuSlotList.selectedCat = weapon;
-			catMenuSlotList.SendMessage("ChangeSelectCat");
+			if(catMenuSlotList != null){
+				catMenuSlotList.selectedCat = weapon;
+				catMenuSlotList.SendMessage("ChangeSelectCat");
+			}
 			
 			MenuSystem.Instance().catsMenu.SetCat(weapon);
 			MenuSystem.Instance().catsMenu.SlideToCatsDetailMenu();
@@ -100,7 +102,7 @@ public class CatUpgradeSlot : MonoBehaviour
 		}
 		// Records this slot's index in the parent menu controller for bought and unknown cats
 		// alike.
-		var ccm = (CatsMenuController) catMenuSlotList.gameObject.transform.parent.GetComponent(typeof(CatsMenuController));
+		var ccm = catMenuSlotList == null ? null : (CatsMenuController) catMenuSlotList.gameObject.transform.parent.GetComponent(typeof(CatsMenuController));
 		if(ccm != null)
 			ccm.curIndex = catIndex;
 	}
