@@ -104,10 +104,7 @@ public class GameMenu : MonoBehaviour
 		MenuSystem.Instance().lastMenu = this;
 		AudioManager am = AudioManager.Instance();
 		
-		// Target is only replaced when it has a camera anchor; otherwise the previous target is
-		// kept, because Sliding reads cameraTarget.
-		if(_target.cameraTarget != null)
-			target = _target;
+		target = _target;
 			
 		if(navigate != null)
 		{
@@ -135,14 +132,16 @@ public class GameMenu : MonoBehaviour
 			navigate.SetActive(false);
 		
 		CameraController cc = CameraController.Instance();
-		// The target is shown before the camera moves, so it is visible during the pan.
+		// The target is shown before the camera moves, so it is visible during the pan; a menu
+		// without a camera anchor is shown where the camera is.
 		target.ShowMenu();
+		Transform anchor = target.cameraTarget != null ? target.cameraTarget : cc.transform;
 		
 		iTween.MoveTo(cc.gameObject, 
 			iTween.Hash(
 			            "time",0.6f,
-						"x", target.cameraTarget.position.x,
-						"y", target.cameraTarget.position.y,                                         
+						"x", anchor.position.x,
+						"y", anchor.position.y,                                         
 			            "oncompletetarget",gameObject,
 			            "oncomplete","SlideFinish",
 			            "EaseType",iTween.EaseType.easeInOutQuad
