@@ -187,7 +187,8 @@ public class MissionPanel : BasePanel
 			// and displays the current mission.
 			MissionManager.Instance().SetNextMission();
 			StartCoroutine(SwitchMission());
-			clearObj.SetActive(false);
+			if(clearObj != null)
+				clearObj.SetActive(false);
 			yield return new WaitForSeconds(1);
 		}
 		else
