@@ -275,11 +275,13 @@ public class ReadyMenu : GameMenu
 		
 		if(Database.Instance().tutorials[3] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
 		{
+			shipsBtn.gameObject.SetActive(true);
 			shipsEmptyBtn.gameObject.collider.enabled = false;
 		}
 		else
 		{
 			shipsBtn.gameObject.SetActive(false);
+			shipsEmptyBtn.gameObject.collider.enabled = true;
 		}
 		 
 		if(Database.Instance().tutorials[2] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.SlotCat))
