@@ -83,14 +83,14 @@ public class ReadyPanel : BasePanel {
 
 		if ( catInfo != string.Empty ) {
 			catHash = (Hashtable)UniParseJSON.JSONHelper.JsonDecode(catInfo);
-			// Unused below; read after SetupShipConfig so it reflects the ship just configured.
+			// Read after SetupShipConfig so it reflects the ship just configured.
 			s = data.GetShipByID( GameManager.Instance().GetCurShipID() );
 			
 			team = new CatTeam();
-			// The array is sized to the JSON entry count, so every slot is filled by the loop and
-			// the padding loop after it does nothing. Each key must be a WeaponType name or
-			// Enum.Parse throws.
-			team.weapons = new WeaponType[ catHash.Count ];
+			// The array has a place for each of the ship's cat slots (or each JSON entry, if more),
+			// and the loop after the listed cats pads the rest with None. Each key must be a
+			// WeaponType name or Enum.Parse throws.
+			team.weapons = new WeaponType[ Mathf.Max(catHash.Count, s.slots) ];
 			i = 0;
 			foreach( DictionaryEntry de in catHash ) {
 				team.weapons[i++] = (WeaponType)System.Enum.Parse(typeof(WeaponType), (string)de.Key);
