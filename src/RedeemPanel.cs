@@ -49,6 +49,7 @@ public class RedeemPanel : BasePanel {
 			yield return null;
 
 		if (pc.items == null){
+			ui.waitingPanel.HideMenu();
 			MessageManager.Instance().AddMessage(
 				Language.Get("Message", "Menu"),
 					string.Format(Language.Get("NetworkErrorTip", "Tip"), -1));
@@ -88,6 +89,10 @@ public class RedeemPanel : BasePanel {
 				}
 			}catch (System.Exception e){
 				Debug.LogWarning(e);
+				ui.waitingPanel.HideMenu();
+				MessageManager.Instance().AddMessage(
+					Language.Get("Message", "Menu"),
+						string.Format(Language.Get("NetworkErrorTip", "Tip"), -1));
 				yield break;
 			}
 				
@@ -96,6 +101,13 @@ public class RedeemPanel : BasePanel {
 			pi.Update(delegate(){});
 			while (pi.isDone == false)
 				yield return null;
+			if (pi.error != null){
+				ui.waitingPanel.HideMenu();
+				MessageManager.Instance().AddMessage(
+					Language.Get("Message", "Menu"),
+						string.Format(Language.Get("NetworkErrorTip", "Tip"), -1));
+				yield break;
+			}
 
             string redeemMsg = null;
 			if (msg == string.Empty || msg == null)
