@@ -291,6 +291,7 @@ public class ResultMenu : MonoBehaviour
 				expbar.scale = expbar.scale.Modified(x:145);
 			}
 			textCoins.text = displayCoins.ToString("n0");
+			textTotalCoins.text = displayTotalCoins.ToString("n0");
 
 			yield return new WaitForEndOfFrame();
 		}
