@@ -35,7 +35,7 @@ public class ScrollingBlockList : ScrollingList{
 	public virtual void SetIndex ( int _index  ){
 		index = Mathf.Clamp(_index, 0, (blockNum - 1));
 		if (direction == ScrollingDirection.Vertical){
-			float _tPos = (blockListStart - (_index - 0.5f) * blockSize);
+			float _tPos = (blockListStart - (_index + 0.5f) * blockSize);
 			Vector3 _tPosition = target.transform.localPosition;
 			_tPosition.y = _tPos;
 			target.transform.localPosition = _tPosition;
@@ -51,7 +51,7 @@ public class ScrollingBlockList : ScrollingList{
 	public virtual void MoveToIndex ( int _index  ){
 		index = Mathf.Clamp(_index, 0, (blockNum - 1));
 		if (direction == ScrollingDirection.Vertical)
-			iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", (blockListStart - (_index - 0.5f) * blockSize), "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
+			iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", (blockListStart - (_index + 0.5f) * blockSize), "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
 		else
 			iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "x", (-blockListEnd - (_index + 0.5f) * blockSize), "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
 	}
@@ -64,7 +64,7 @@ public class ScrollingBlockList : ScrollingList{
 		if (_blockIndex < 0 || _blockIndex >= blockNum) return;
 		blockNum--;
 		if (direction == ScrollingDirection.Vertical)
-			end -= blockSize;
+			end += blockSize;
 		else
 			start -= blockSize;
 		UpdateBlockRange();
