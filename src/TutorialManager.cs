@@ -1310,7 +1310,7 @@ public class TutorialManager : MonoBehaviour
 		remove = false;
 		// Stages 0 to 7 prompt any waiting cat; stages 9 and 11 prompt only their weapon type, and
 		// other stages clear the prompt.
-		if(stage <= 7)
+		if(stage >= 0 && stage <= 7)
 		{
 			promptWeapon = GetWeaponSlot();
 			if(promptWeapon != wSlot && wSlot != null)
