@@ -310,8 +310,8 @@ public class CatsMenu : GameMenu
 		wrapText.Wrap();
 		UpdatePreviewAnimation();
 		UpdateText();
-		// The feed button is active while tutorials[4] is 0 or the feed tutorial is running. Both
-		// branches disable the empty button's collider, so tapping it never shows the unlock tip.
+		// The feed button is active while tutorials[4] is 0 or the feed tutorial is running;
+		// otherwise the empty button's collider is enabled, so tapping it shows the unlock tip.
 		if (Database.Instance().tutorials[4] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.FeedCat))
 		{
 			feedBtn.gameObject.SetActive(true);
@@ -320,7 +320,7 @@ public class CatsMenu : GameMenu
 		else
 		{
 			feedBtn.gameObject.SetActive(false);
-			feedEmptyBtn.collider.enabled = false;
+			feedEmptyBtn.collider.enabled = true;
 		}
 	}
 	
@@ -405,8 +405,8 @@ public class CatsMenu : GameMenu
 	}
 	
 	/// <summary>
-	/// Video reward path: this levels up the cat with no cost check or deduction. It does not
-	/// refresh the preview animation, unlike Upgrade.
+	/// Video reward path: this levels up the cat with no cost check or deduction, then refreshes
+	/// the texts and the preview animation as Upgrade does.
 	/// </summary>
 	public virtual void FreeUpgrade()
 	{
@@ -437,6 +437,7 @@ public class CatsMenu : GameMenu
 			TutorialManager.Instance().curTutorial.NextStage();
 		}
 		UpdateText();
+		UpdatePreviewAnimation();
 	}
 	
 	public virtual void Upgrade()
@@ -585,6 +586,10 @@ public class CatsMenu : GameMenu
 				upgradeFX.SetActive(true);
 				evolveFX.SetActive(false);
 			}
+			textCoins.text = weaponManager.weapons[(int)weapon].GetLevelupCost().coins.ToString("n0");
+			textFish.text = weaponManager.weapons[(int)weapon].GetLevelupCost().fish.ToString();
+			textCoins.gameObject.SetActive(true);
+			textFish.gameObject.SetActive(true);
 			// A zero cost hides that currency's label and the "free" text. If both costs are zero,
 			// both labels stay hidden.
 			if (weaponManager.weapons[(int)weapon].GetLevelupCost().coins == 0)
