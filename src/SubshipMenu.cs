@@ -178,7 +178,7 @@ public class SubshipMenu : BasePanel {
 				continue;
 			
 			// if this weapon is already selected, remove it
-			for(int j = i; j < curShip.team.weapons.Length; j++)
+			for(int j = 0; j < curShip.team.weapons.Length; j++)
 				if(curShip.team.weapons[j] == weapon)	curShip.team.weapons[j] = WeaponType.None;
 				
 			// adding this weapon !
