@@ -144,8 +144,8 @@ public class CatDescription : MonoBehaviour {
 		{
 			NurseCat weapon = goCat.GetComponent<NurseCat>() as NurseCat;
 			
-			// For this weapon the position argument gets the max-level heal value, not one of the
-			// layout offsets above, so its block is placed by that value.
+			// The fifth argument is the bars' full scale: this heal (an amount, not a rate) is scaled
+			// by its own max-level value, so its max bar is full.
 			propertyGroup.AddValueBlock(Language.Get("HEAL", "Cats"),			weapon.GetHeal(curLvl), weapon.GetHeal(nextLvl), weapon.GetHeal(maxLvl), weapon.GetHeal(maxLvl) ,_isUpgradeFlag);
 			propertyGroup.AddValueBlock(Language.Get("SPEED", "Cats"),			weapon.GetSpeed() * 10, gui_speed_frist_point_x);
 			propertyGroup.AddTextBlock (Language.Get("POWER", "Cats"),			Language.Get(RuntimeServices.op_Addition(powerName, "_Power"), "Cats"));			

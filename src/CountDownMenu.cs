@@ -127,6 +127,8 @@ public class CountDownMenu : BasePanel{
 			countDownYesBtn.gameObject.SetActive(false);
 			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
 			countDownFreeBtn.GetComponent<exSpriteBorder>().SetBorder(database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
+			textFree.outlineColor = new Color(150f/255f, 150f/255f, 150f/255f);
+			textFree.Commit();
 		}
 	}
 

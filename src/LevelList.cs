@@ -121,7 +121,7 @@ public class LevelList : ScrollingList
 			Vector3 localScale = this.items[i].transform.localScale;
 			localScale.x = a;
 			this.items[i].transform.localScale = localScale;
-			float x = this.items[i].transform.lossyScale.x;
+			float x = this.items[i].transform.localScale.x;
 			Vector3 localScale4 = this.items[i].transform.localScale;
 			localScale4.y = x;
 			this.items[i].transform.localScale = localScale4;

@@ -243,8 +243,9 @@ public class ShipBoard : ScrollingList
 				upgradeBtn.gameObject.SetActive(false);
 				upgradeFX.SetActive(false);
 			}
-			// A zero cost hides its label. Nothing here re-enables these labels, so a zero cost
-			// can leave one hidden after switching ships.
+			// A zero cost hides its label; the labels are shown again first, for a ship with a cost.
+			textExp.gameObject.SetActive(true);
+			textFish.gameObject.SetActive(true);
 			if(ships[shipIndex].shipData.GetLevelupCost().coins == 0)
 				textExp.gameObject.SetActive(false);
 			if(ships[shipIndex].shipData.GetLevelupCost().fish == 0)

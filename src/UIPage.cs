@@ -30,8 +30,7 @@ public class UIPage : MonoBehaviour {
 	
 	public virtual void SetIndex(int _index)
 	{
-		// The upper check allows index == maxPage, one past the last page.
-		if( (_index < 0) || (_index > maxPage) ) return;
+		if( (_index < 0) || (_index >= maxPage) ) return;
 		
 		index = _index;
 		UpdatePage();

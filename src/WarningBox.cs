@@ -66,6 +66,7 @@ public class WarningBox : MonoBehaviour
 		alertText.renderer.enabled = false;
 		alertbox.renderer.enabled = false;
 		stage = 0;
+		toggle = 0;
 	}
 	
 	public virtual void  ShowGraphics()
