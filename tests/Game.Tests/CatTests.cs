@@ -101,16 +101,25 @@ public class CatTests
 		EnterBase(1000);
 		OpenCats();
 		CatsMenu menu = MenuSystem.Instance().catsMenu;
+		Assert.Equal("300", menu.textCoins.text);
+		Cat(WeaponType.RepairRobot).SetLevel(WeaponManager.Instance().catMaxLevel);
 		Swipe(-220);
 		Swipe(-220);
 		Assert.Equal("RepairRobot_Name", menu.textName.text);
+		Assert.False(menu.textCoins.gameObject.activeSelf);
 		Swipe(220);
 		Assert.Equal("MachineGun_Name", menu.textName.text);
+		Assert.True(menu.textCoins.gameObject.activeSelf);
+		Assert.Equal("300", menu.textCoins.text);
 		Play.Press(menu.catUpgradeSlots[(int)WeaponType.RepairRobot].btn);
 		Assert.Equal("RepairRobot_Name", menu.textName.text);
 		Play.Press(menu.catUpgradeSlots[(int)WeaponType.BeamGun].btn);
 		Assert.Equal("GetNewCatTip", Message());
 		Assert.Equal("RepairRobot_Name", menu.textName.text);
+		// A slot not given its list still opens its cat.
+		menu.catUpgradeSlots[(int)WeaponType.MachineGun].catMenuSlotList = null;
+		Play.Press(menu.catUpgradeSlots[(int)WeaponType.MachineGun].btn);
+		Assert.Equal("MachineGun_Name", menu.textName.text);
 	}
 
 	[Fact]
@@ -172,9 +181,12 @@ public class CatTests
 	public void NormalSlotSpendsFishAndGivesCatOrItemUsesSaved()
 	{
 		EnterBase(1000);
+		// Without a camera anchor of its own the slot menu is shown where the camera is.
+		MenuSystem.Instance().catSlotMenu.cameraTarget = null;
 		Play.Press(MenuSystem.Instance().readyMenu.catSlotBtn);
 		Engine.Step(60);
 		CatSlotMenu slot = MenuSystem.Instance().catSlotMenu;
+		Assert.Same(slot, MenuSystem.Instance().curMenu);
 		Play.Press(slot.normalSlotBtn);
 		Play.Press(MessageManager.Instance().yesBtn);
 		Assert.Equal(0, Database.Instance().player.GetFish());
@@ -257,6 +269,9 @@ public class CatTests
 	{
 		EnterBase(1000);
 		PlayerPrefs.SetInt("catSlotPlayTimes", 4);
+		// Only new cats are drawn.
+		ConfigHelper.Instance().catConfig.itemRate = -1;
+		foreach (Weapon cat in WeaponManager.Instance().weapons) if (cat.itemState == ItemState.Bought) cat.weight = 0;
 		Play.Press(MenuSystem.Instance().readyMenu.catSlotBtn);
 		Engine.Step(60);
 		CatSlotMenu slot = MenuSystem.Instance().catSlotMenu;
@@ -268,6 +283,8 @@ public class CatTests
 		Engine.Step(70);
 		Assert.True(slot.slotPanel.gameObject.activeSelf);
 		Assert.Equal(10, Database.Instance().player.GetFish());
+		Assert.Equal(3, WeaponManager.Instance().GetCatCount());
+		Assert.All(WeaponManager.Instance().weapons, cat => Assert.True(cat.itemState != ItemState.Bought || cat.GetLevel() == 0));
 		Play.Press(slot.slotPanel.backBtn);
 		Play.Press(slot.backBtn);
 		Engine.Step(60);

@@ -173,6 +173,15 @@ public class NavigationTests
 		Play.Press(msg.okBtn);
 		Play.Press(ui.readyMenu.catSlotEmptyBtn);
 		Assert.Equal("Complete 3 more missions to unlock this.", msg.text.text);
+		Play.Press(msg.okBtn);
+		Assert.False(ui.readyMenu.shipsBtn.gameObject.activeSelf);
+		// Unlocked, the ships button is back on the next visit.
+		Database.Instance().tutorials[(int)TutorialStage.UpgradeShip] = 0;
+		Play.Press(ui.readyMenu.backBtn);
+		Engine.Step(30);
+		Play.Press(ui.titleMenu.gameStartBtn);
+		Engine.Step(90);
+		Assert.True(ui.readyMenu.shipsBtn.gameObject.activeSelf);
 
 		ui = Enter(4, 0, 1, 2, 3, 4, 6);
 		Database db = Database.Instance();

@@ -145,6 +145,7 @@ public class RunTests
 		Assert.Equal(distance, PlayGameServices.bestScores["YOUR_LEADERBOARD_ID"]);
 		Assert.Equal(2, db.GetPlayerLevel());
 		Assert.Equal(coins + earned + db.levelBonus[1].coins, db.player.GetCoins());
+		Assert.Equal((coins + earned).ToString("n0"), result.textTotalCoins.text);
 		Assert.Equal(1, db.player.playTimes);
 		Play.Press(result.homeBtn);
 		Engine.Step(90);
@@ -223,12 +224,17 @@ public class RunTests
 		Assert.True(em.alert.isAlerting);
 		Assert.Contains(em.GetEnemyList(), e => e is EnemyBoss01);
 		Assert.Equal(0, player.ent.velocity.x);
+		// A normal alert meanwhile leaves the boss music to start when the flash ends.
+		em.alert.NormalAlert();
 
 		// The boss down, the ship flies on.
 		em.GetEnemyList().Find(e => e is EnemyBoss01).HP = -1;
 		Engine.Step(40);
 		Assert.False(player.bossBattle);
 		Assert.True(player.ent.velocity.x > 0);
+		Engine.Step(60);
+		Assert.True(GameManager.Instance().bgm.isPlaying);
+		Assert.Same(GameManager.Instance().bossBGM, GameManager.Instance().bgm.clip);
 	}
 
 	[Fact]
@@ -238,6 +244,10 @@ public class RunTests
 		Depart();
 		InputManager im = InputManager.Instance();
 		ScoreManager sm = ScoreManager.Instance();
+		// Outside a tutorial the drag tip shows no finger.
+		Deal(WeaponType.MachineGun);
+		TutorialManager.Instance().DragTipCheck();
+		Assert.False(TutorialManager.Instance().finger.gameObject.activeSelf);
 		foreach (string seat in new[] { "Seat0", "Seat1", "Seat2" }) Drag(Deal(WeaponType.MachineGun), Seat(seat));
 		Assert.Equal(3, im.weaponCount[(int)WeaponType.MachineGun]);
 		Assert.Equal(1, sm.combo);
@@ -318,12 +328,17 @@ public class RunTests
 		Depart();
 		PlayerController player = PlayerController.Instance();
 		CountDownMenu countDown = player.countDownMenu;
+		// The mission is cleared in this run; the panel has no clear mark to show.
+		MissionManager.Instance().GetCurMission().SetClear(true);
+		GameManager.Instance().missionResultMenu.clearObj = null;
 		Die();
 		Assert.False(countDown.countDownYesBtn.gameObject.activeSelf);
 
 		Play.Press(countDown.countDownNoBtn);
 		Engine.Step(10);
 		Assert.True(GameManager.Instance().missionResultMenu.gameObject.activeSelf);
+		Engine.Step(120);
+		Assert.True(GameManager.Instance().missionResultMenu.okBtn.alive);
 
 		db = Base();
 		Depart();

@@ -190,6 +190,7 @@ public class ShipTests
 	{
 		ReadyMenu ready = Enter(1500);
 		WeaponManager.Instance().weapons[(int)WeaponType.MachineGun].itemState = ItemState.OnSale;
+		Database.Instance().GetCurTeam().weapons[0] = WeaponType.RepairRobot;
 		Play.Press(ready.subshipBtn);
 		Play.Press(ready.subshipMenu.loadAllCatBtn);
 		Assert.Equal(new[] { WeaponType.None, WeaponType.RepairRobot }, Database.Instance().GetCurTeam().weapons);

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -147,6 +148,12 @@ public class ShopTests
 		Play.Press(ui.shopPanel.redeemBtn);
 		Redeem("NOPE");
 		Assert.Equal("RedeemNotInvalidTip", EconomyTests.Message());
+		Play.Press(MessageManager.Instance().okBtn);
+		// The server fails to answer: its message, and the wait is closed.
+		File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Play.save, "server", "classes", "Redeem")).FullName, "bad.json"), "{");
+		Redeem("NOPE");
+		Assert.Equal("Network error (-1). Please try again later.", EconomyTests.Message());
+		Assert.False(ui.waitingPanel.gameObject.activeSelf);
 		Play.Press(MessageManager.Instance().okBtn);
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Redeem("CATS2014");

@@ -15,7 +15,10 @@ public class StageTests
 		Assert.Equal(ShipSkillType.Health, Database.Instance().player.item);
 		Play.Press(ui.readyMenu.itemPanel.backBtn);
 
+		// The stage's own team of one cat fills the ship's two places.
+		EnemyManager.Instance().levels[0].SetCatInfo("{\"MachineGun\":0}");
 		Play.Press(ui.readyMenu.readyBtn);
+		Assert.Equal(new[] { WeaponType.MachineGun, WeaponType.None }, ui.readyPanel.catTeamBar.catTeam.weapons);
 		Play.Press(ui.readyPanel.mapBtn);
 		LevelItem stage2 = Scene.Find<LevelList>().items[0];
 		Play.Press(stage2.btn);
@@ -59,5 +62,25 @@ public class StageTests
 		Assert.Equal(1, list.curIndex);
 		Assert.Equal(0, Database.Instance().GetCurStageIndex());
 		Assert.True(ui.readyPanel.mapPanel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void VerticalBlockListSnapsToTheBlockSetAndLosesTheRangeOfARemovedBlock()
+	{
+		Play.Start();
+		GameObject go = new GameObject("Blocks");
+		go.SetActive(false);
+		ScrollingBlockList list = go.AddComponent(typeof(ScrollingBlockList)) as ScrollingBlockList;
+		list.target = new GameObject("Target").transform;
+		list.direction = ScrollingDirection.Vertical;
+		list.blockNum = 3;
+		list.blockSize = 100;
+		list.start = 300;
+		go.SetActive(true);
+		list.SetIndex(2);
+		list.EndScrolling();
+		Assert.Equal(2, list.GetIndex());
+		list.RemoveBlock(2);
+		Assert.Equal(200, list.start - list.end);
 	}
 }
