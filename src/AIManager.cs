@@ -462,15 +462,17 @@ public class AIManager : MonoBehaviour
 		
 		// init curPlan
 		curPlan = new PlanInfo(equipCount, weaponCount);
+		int j = 0;
 		for(i=0; i<im.equipSlots.Length; ++i)
 		{
 			if(im.equipSlots[i].gameObject.activeInHierarchy)
-				curPlan.equips[i].slot = im.equipSlots[i];
+				curPlan.equips[j++].slot = im.equipSlots[i];
 		}
+		j = 0;
 		for(i=0; i<wm.slots.Length; ++i)
 		{
 			if(wm.slots[i].alive)
-				curPlan.weapons[i].slot = wm.slots[i];
+				curPlan.weapons[j++].slot = wm.slots[i];
 		}
 		
 		// init expect weapon array
