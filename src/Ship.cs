@@ -202,7 +202,7 @@ public class Ship : MonoBehaviour {
         // does not get duplicates.
         if (subships != null) {
             for (int i = 0; i < subships.Length; i++) 
-                if (subships[i] != null) Destroy(subships[i]);
+                if (subships[i] != null) Destroy(subships[i].gameObject);
             subships = null;
         }
         // subshipInfos is indexed the same way, so it needs at least as many entries as
