@@ -104,6 +104,8 @@ public class BeamGunController : MonoBehaviour
 			AudioManager.Instance().PlaySFX(beamClip);
 		beamHalo.PlayDefault();
 		beamAnimation.PlayDefault();
+		// Damage set after Awake (a level-up, a boss's level) goes with each shot.
+		beam.damage = damage;
 		beam.Reset();
 		
 		if (beamGunAnimation != null)

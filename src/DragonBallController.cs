@@ -90,8 +90,8 @@ public class DragonBallController : MonoBehaviour
 	public virtual void FireStage()
 	{
 		// A target alone does not trigger a shot. At least charge stage 1 is needed, which is
-		// reached after one full interval.
-		if (chargeStage == 0)
+		// reached after one full interval; a shot under way is left to finish.
+		if (chargeStage == 0 || stage != 0)
 			return;
 		stage = 1;
 	}
@@ -107,6 +107,9 @@ public class DragonBallController : MonoBehaviour
 	public virtual void ActionFinish()
 	{
 		stage = 0;
+		// The next shot charges again from nothing.
+		toggle = 0;
+		chargeStage = 0;
 		idleObj.SetActive(true);
 		actionObj.SetActive(false);
 	}
@@ -156,8 +159,7 @@ public class DragonBallController : MonoBehaviour
 
 	public virtual void SetChargeStage(int _stage)
 	{
-		// The charge stage only ever rises. Falling back to 0 relies on chargeStage being reset
-		// somewhere else, since ActionFinish only resets stage.
+		// The charge stage only ever rises here; ActionFinish sets it back to 0 after a shot.
 		if (chargeStage >= _stage)
 			return;
 		chargeStage = _stage;
@@ -289,7 +291,7 @@ public class DragonBallController : MonoBehaviour
 		{
 			for (i= 0; i < ballPool.Length; ++i)
 			{
-				if (ballPool[i].ent.alive) ballPool[i].SetToDestroy();
+				if (ballPool[i] != null && ballPool[i].ent.alive) ballPool[i].SetToDestroy();
 				else
 				{
 					if (ballPool[i] != null)
@@ -299,7 +301,7 @@ public class DragonBallController : MonoBehaviour
 			
 			for (i= 0; i < ballPool2.Length; ++i)
 			{
-				if (ballPool2[i].ent.alive) ballPool2[i].SetToDestroy();
+				if (ballPool2[i] != null && ballPool2[i].ent.alive) ballPool2[i].SetToDestroy();
 				else
 				{
 					if (ballPool2[i] != null)
@@ -309,7 +311,7 @@ public class DragonBallController : MonoBehaviour
 			
 			for (i= 0; i < ballPool3.Length; ++i)
 			{
-				if (ballPool3[i].ent.alive) ballPool3[i].SetToDestroy();
+				if (ballPool3[i] != null && ballPool3[i].ent.alive) ballPool3[i].SetToDestroy();
 				else
 				{
 					if (ballPool3[i] != null)

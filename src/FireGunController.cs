@@ -5,7 +5,7 @@ public class FireGunController : MonoBehaviour
 {
 	public FireExplosion							fire;
 	public WeaponFlag 					flag;
-	public int 							damage;
+	public float 						damage;
 	public CatController				cat;
 	public Entity        				target;
 	public Entity        				ent;
@@ -134,9 +134,8 @@ public class FireGunController : MonoBehaviour
 
 	public virtual void LevelUp() 
 	{
-		// DPS is divided by 50, presumably to turn it into damage per tick. The integer cast
-		// truncates, so any DPS below 50 gives 0.
-		damage = (int)(WeaponManager.Instance().GetCatDps(WeaponType.FireGun)/50);
+		// DPS is divided by 50, presumably to turn it into damage per tick, e.g. DPS 28 gives 0.56.
+		damage = WeaponManager.Instance().GetCatDps(WeaponType.FireGun)/50;
 		rangeWidth = baseWidth;
 		// The length is always 12 times the width. rangeLength and baseLength are not used here.
 		rangeLength = rangeWidth * 12;

@@ -12,6 +12,9 @@ public class LaserGunController : MonoBehaviour
 			cat.powerUpFunc = new CallableAction(PowerUp);
 			cat.powerDownFunc = new CallableAction(PowerDown);
 			if (cat.isCatPreview) SetLevel (1);
+		} else {
+			// Nothing levels up a gun without a cat (an enemy's): it draws the lowest tier's beam.
+			line = laserRed;
 		}
 		
 		if (fightObj != null) {

@@ -82,7 +82,7 @@ public class Missle : MonoBehaviour {
 
             // With a live target only that object detonates the missile; without one, the first
             // enemy touched does.
-            if (target != null) {
+            if (target != null && target.alive && target.collider.enabled) {
                 if (target.gameObject == other.gameObject) {
                     e.Hurt(damage, HurtType.Shell, WeaponType.MissleLauncher);
                     Explode();

@@ -15,7 +15,7 @@ public class RichCatController : MonoBehaviour {
 	float shootToggle;
 	float shootInterval = 0.5f;
 	public Entity target;
-	float shootIntervalFactor;
+	float shootIntervalFactor = 1;
 	
 	Transform myTransform;
 	public Transform missileTransform;
@@ -32,7 +32,7 @@ public class RichCatController : MonoBehaviour {
 		if (shellPool==null)
 			return;
 		for (int i=0; i<shellPool.Length; i++) {
-			if (!shellPool[i].ent.alive){
+			if (shellPool[i]==null || !shellPool[i].ent.alive){
 				if (shellPool[i]!=null)
 					GameObject.Destroy(shellPool[i].gameObject);
 			}else
