@@ -26,6 +26,8 @@ public class BeamWeaponController : MonoBehaviour {
 	
 	public void Reborn () {
 		gameObject.SetActive(true);
+		// An attack cut off by the ship's death never finishes.
+		stage = 0;
 	}
 	
 	public void Finish () {
@@ -39,6 +41,7 @@ public class BeamWeaponController : MonoBehaviour {
 		// nothing.
 		if (stage==0 && skill.Fire ()) {
 			this.Fire();
+			stage = 1;
 		}
 	}
 	

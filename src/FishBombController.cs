@@ -95,7 +95,7 @@ public class FishBombController : MonoBehaviour
 	{
 		for(int i = 0; i < fishPool.Length; i++)
 		{
-			if(!fishPool[i].ent.alive)
+			if(fishPool[i] == null || !fishPool[i].ent.alive)
 			{
 				if(fishPool[i] != null)
 				{

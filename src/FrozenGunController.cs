@@ -194,8 +194,8 @@ public class FrozenGunController : MonoBehaviour
 	}
 	
 	public float GetExplosionRange (int _level) {
-		// Uses 50 per level, unlike LevelUp's 20, so displayed and actual ranges can differ.
-		return baseRange + (_level  * 50);
+		// 20 per level, as LevelUp gives it.
+		return baseRange + (_level  * 20);
 	}
 	
 	public float GetDamage (int _level) {

@@ -118,7 +118,8 @@ public class MachineGunController : MonoBehaviour
 				temp.z = temp0;
 				gun.eulerAngles = temp;
 				
-				Shoot ();
+				// A target just dropped for its side gets no shot.
+				if (target != null) Shoot ();
 				
 				// count the catravel
 	            MGshootToggle += TimerController.deltaTime;

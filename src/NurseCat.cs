@@ -75,6 +75,7 @@ public class NurseCat : MonoBehaviour {
 	public virtual void  SerachCat (){
 		// Only cats below 100 energy qualify; nurse cats are never chosen.
 		float minEnergy = 100;
+		targetCat = null;
 		for(int i = 0; i < im.equipSlots.Length ; i ++)
 		{
 			if(im.equipSlots[i].weaponObj != null)

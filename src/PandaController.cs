@@ -51,7 +51,7 @@ public class PandaController : MonoBehaviour {
 		if ( ballPool == null ) return;
 		for ( int i= 0; i < ballPool.Length; i ++ )
 		{
-			if(ballPool[i].ent.alive == true)
+			if(ballPool[i] != null && ballPool[i].ent.alive == true)
 			{
 				ballPool[i].toDestroy = true;
 			}else{
@@ -102,8 +102,8 @@ public class PandaController : MonoBehaviour {
 		if(ready == false)
 			return;	
 		
-		// Entries removed in this forward loop shift the next one past the index check.
-		for(int i = 0 ; i < target.Count ; i ++)
+		// Backwards, so a removal shifts only entries already checked.
+		for(int i = target.Count - 1 ; i >= 0 ; i --)
 		{
 			if(target[i] == null)
 				target.Remove(target[i]);

@@ -182,7 +182,8 @@ public class PlayerController : MonoBehaviour
 		{
 			return;
 		}
-		if (Input.GetKeyDown(KeyCode.D))
+		// Debug key: kills the ship, in debug builds and while it lives.
+		if (Stats.Analytics.DEBUG && this.ent.alive && Input.GetKeyDown(KeyCode.D))
 		{
 			this.Die();
 		}

@@ -58,6 +58,7 @@ public class QigongBall : MonoBehaviour {
     public void SearchTarget() {
         EnemyManager em = EnemyManager.Instance();
         System.Collections.Generic.List<Enemy> enemies = em.GetEnemyList();
+        target = null;
         for (int i = 0; i < enemies.Count; i++) {
             if (enemies[i].ent.alive) target = enemies[i].ent;
         }
@@ -97,8 +98,10 @@ public class QigongBall : MonoBehaviour {
 
         if (stage == 0) {
             // After lifeTime, 2 seconds, the ball explodes wherever it is.
-            if (life >= lifeTime)
+            if (life >= lifeTime) {
                 Explode();
+                return;
+            }
             else
                 life += TimerController.deltaTime;
 

@@ -70,7 +70,8 @@ public class ShipSkill : MonoBehaviour
 	
 	public virtual void  Update()
 	{
-		if (Input.GetKeyDown(KeyCode.E))
+		// Debug key: ends the cooldown, in debug builds.
+		if (Stats.Analytics.DEBUG && Input.GetKeyDown(KeyCode.E))
 			toggle = interval;
 
 		if (ready)
