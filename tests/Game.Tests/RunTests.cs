@@ -325,15 +325,19 @@ public class RunTests
 		Engine.Step(10);
 		Assert.True(GameManager.Instance().missionResultMenu.gameObject.activeSelf);
 
+		// At player level 3 the ship flies with support ships; a revival gives it a new set, not another.
 		db = Base();
+		db.AddLevelExp(1500);
 		Depart();
 		player = PlayerController.Instance();
+		int parts = player.ship.transform.childCount;
 		Die();
 		Play.Press(player.countDownMenu.countDownYesBtn);
 		Assert.Equal(9, db.player.GetFish());
 		Engine.Step(90);
 		Assert.True(player.ent.alive);
 		Assert.Equal(player.ship.maxHP, player.ship.HP);
+		Assert.Equal(parts, player.ship.transform.childCount);
 
 		Die();
 		Play.Press(player.countDownMenu.countDownFreeBtn);
@@ -391,6 +395,69 @@ public class RunTests
 				Assert.True(enemy.HP < 0, type + " did not kill enemy " + i);
 			}
 		}
+	}
+
+	// A cat of that type, at that level, on the first seat of a run with no enemies but those the test makes.
+	static CatController SeatCat(WeaponType type, int level)
+	{
+		Base();
+		WeaponManager.Instance().weapons[(int)type].SetLevel(level);
+		Depart();
+		EnemyManager.Instance().alive = false;
+		EnemyManager.Instance().DestroyAllEnemies();
+		Drag(Deal(type), Seat("Seat0"));
+		return Seat("Seat0").cat;
+	}
+
+	// A slow enemy that far ahead in the first seat's line, with that much HP.
+	static Enemy Ahead(float x, float hp)
+	{
+		Enemy enemy = EnemyManager.Instance().GenerateEnemy(EnemyType.EnemyBomb, Seat("Seat0").cat.transform.position + new Vector3(x, 0, 0), EnemyPath.Straight, 0, 0.1f).GetComponent(typeof(Enemy)) as Enemy;
+		enemy.maxHP = hp;
+		Engine.Step(1);
+		return enemy;
+	}
+
+	[Fact]
+	public void BeamCatShootsItsLevelsDamageAndFireCatBurnsUnderFiftyDps()
+	{
+		BeamGunController beam = SeatCat(WeaponType.BeamGun, 3).GetComponent(typeof(BeamGunController)) as BeamGunController;
+		Enemy enemy = Ahead(300, 100000);
+		Engine.Step(30);
+		Assert.Equal((int)beam.GetDamage(3), enemy.maxHP - enemy.HP);
+
+		SeatCat(WeaponType.FireGun, 0);
+		enemy = Ahead(180, 100000);
+		Engine.Step(30);
+		Assert.InRange(enemy.HP, 0, enemy.maxHP - 1);
+	}
+
+	[Fact]
+	public void DragonBallFinishesEachShotAndChargesAgainAfterIt()
+	{
+		DragonBallController dragon = SeatCat(WeaponType.Dragonball, 0).GetComponent(typeof(DragonBallController)) as DragonBallController;
+		Enemy enemy = Ahead(300, 100000);
+		// Each shot: a second's charge, half a second's aim, the half-second action that throws a plain ball.
+		Engine.Step(200);
+		Assert.Equal(3 * dragon.GetDamage(0), enemy.maxHP - enemy.HP);
+	}
+
+	[Fact]
+	public void RichCatWaitsItsIntervalBetweenVolleys()
+	{
+		SeatCat(WeaponType.RichCat, 0);
+		Ahead(300, 100000);
+		System.Collections.Generic.List<int> volleys = new System.Collections.Generic.List<int>();
+		int flying = 0;
+		for (int frame = 0; volleys.Count < 3 && frame < 150; frame++)
+		{
+			Engine.Step(1);
+			int now = Array.FindAll(UnityEngine.Object.FindObjectsOfType(typeof(CoinsBullet)) as CoinsBullet[], c => c.ent.alive).Length;
+			if (now > flying) volleys.Add(frame);
+			flying = now;
+		}
+		// The half-second attack clip alone would take 15 frames.
+		Assert.InRange(volleys[2] - volleys[1], 16, 30);
 	}
 
 	[Fact]
