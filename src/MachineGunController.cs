@@ -118,8 +118,7 @@ public class MachineGunController : MonoBehaviour
 				temp.z = temp0;
 				gun.eulerAngles = temp;
 				
-				// A target just dropped for its side gets no shot.
-				if (target != null) Shoot ();
+				Shoot ();
 				
 				// count the catravel
 	            MGshootToggle += TimerController.deltaTime;
