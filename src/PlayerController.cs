@@ -182,7 +182,7 @@ public class PlayerController : MonoBehaviour
 		{
 			return;
 		}
-		// Debug key: kills the ship, in debug builds and while it lives.
+		// Debug key, with the DEBUG switch on: kills the living ship.
 		if (Stats.Analytics.DEBUG && this.ent.alive && Input.GetKeyDown(KeyCode.D))
 		{
 			this.Die();

@@ -70,7 +70,7 @@ public class ShipSkill : MonoBehaviour
 	
 	public virtual void  Update()
 	{
-		// Debug key: ends the cooldown, in debug builds.
+		// Debug key, with the DEBUG switch on: ends the cooldown.
 		if (Stats.Analytics.DEBUG && Input.GetKeyDown(KeyCode.E))
 			toggle = interval;
 
