@@ -142,7 +142,7 @@ public class FrozenGunController : MonoBehaviour
 			for (var i = 0; i < shellPool.Length; i++) {
 				// Shells still in flight are told to destroy themselves when they finish, while
 				// idle ones are destroyed at once.
-				if (!shellPool[i].ent.alive) {
+				if (shellPool[i] == null || !shellPool[i].ent.alive) {
 					if (shellPool[i] != null) Destroy (shellPool[i].gameObject);
 				} else {
 					shellPool[i].ToDestroy ();

@@ -197,7 +197,7 @@ public class MachineGunController : MonoBehaviour
 	void OnDestroy () {
 		if (bulletPool == null) return;
 		for (var i = 0; i < bulletPool.Length; i++) {
-			if (bulletPool[i].alive) {
+			if (bulletPool[i] != null && bulletPool[i].alive) {
 				bulletPool[i].toDestroy = true;
 			} else {
 				if (bulletPool[i] != null) Destroy (bulletPool[i].gameObject);
