@@ -142,7 +142,7 @@ public class FrozenGunController : MonoBehaviour
 			for (var i = 0; i < shellPool.Length; i++) {
 				// Shells still in flight are told to destroy themselves when they finish, while
 				// idle ones are destroyed at once.
-				if (!shellPool[i].ent.alive) {
+				if (shellPool[i] == null || !shellPool[i].ent.alive) {
 					if (shellPool[i] != null) Destroy (shellPool[i].gameObject);
 				} else {
 					shellPool[i].ToDestroy ();
@@ -194,8 +194,8 @@ public class FrozenGunController : MonoBehaviour
 	}
 	
 	public float GetExplosionRange (int _level) {
-		// Uses 50 per level, unlike LevelUp's 20, so displayed and actual ranges can differ.
-		return baseRange + (_level  * 50);
+		// 20 per level, as LevelUp gives it.
+		return baseRange + (_level  * 20);
 	}
 	
 	public float GetDamage (int _level) {

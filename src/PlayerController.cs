@@ -182,7 +182,8 @@ public class PlayerController : MonoBehaviour
 		{
 			return;
 		}
-		if (Input.GetKeyDown(KeyCode.D))
+		// Debug key, with the DEBUG switch on: kills the living ship.
+		if (Stats.Analytics.DEBUG && this.ent.alive && Input.GetKeyDown(KeyCode.D))
 		{
 			this.Die();
 		}

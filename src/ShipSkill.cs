@@ -70,7 +70,8 @@ public class ShipSkill : MonoBehaviour
 	
 	public virtual void  Update()
 	{
-		if (Input.GetKeyDown(KeyCode.E))
+		// Debug key, with the DEBUG switch on: ends the cooldown.
+		if (Stats.Analytics.DEBUG && Input.GetKeyDown(KeyCode.E))
 			toggle = interval;
 
 		if (ready)
