@@ -162,7 +162,8 @@ public class EnemyManager : MonoBehaviour {
 	
 	public virtual void Update()
 	{
-		if(alive && GetCurLevel().mode == GameMode.DailyLevel && Input.GetKeyDown(KeyCode.H))
+		// Debug key, with the DEBUG switch on: finishes the daily level.
+		if(Stats.Analytics.DEBUG && Input.GetKeyDown(KeyCode.H))
 		    StartCoroutine(DailyLevelFinish());
 			
 		if(!alive)

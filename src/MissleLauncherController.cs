@@ -125,7 +125,7 @@ public class MissleLauncherController : MonoBehaviour
 		// mid-flight.
 		for ( int i= 0; i < misslePool.Length; i ++ )
 		{
-			if(misslePool[i].ent.alive == false)
+			if(misslePool[i] == null || misslePool[i].ent.alive == false)
 			{
 				if(misslePool[i] != null )
 					Destroy(misslePool[i].gameObject);

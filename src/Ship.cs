@@ -49,8 +49,7 @@ public class Ship : MonoBehaviour {
     }
 
     public void Heal(float _point) {
-        // Healing can overshoot maxHP, since only the HP before healing is checked.
-        if (HP < maxHP) HP += _point;
+        if (HP < maxHP) HP = Mathf.Min(HP + _point, maxHP);
     }
 
     public void Awake() {

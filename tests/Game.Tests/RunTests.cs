@@ -346,7 +346,7 @@ public class RunTests
 		Engine.Step(1);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(gm.pauseMenu.gameObject.activeSelf);
-		// The daily level's finish key does nothing in an endless run.
+		// The finish key is a debug key: without the DEBUG switch it does nothing.
 		Engine.PressKey(KeyCode.H);
 		Engine.Step(1);
 		Assert.True(EnemyManager.Instance().alive);
